@@ -1,0 +1,58 @@
+using TSConnect;
+using System.Windows.Forms;
+
+namespace NordaVik
+{
+  public class tsMatchUI : ItsMatchUI
+  {
+    /// <summary>
+    /// Shows the form modelessly and pumps messages until the form sets a result. If the form is
+    /// hidden or cancelled, the method returns cancel instead.
+    /// </summary>
+    public tsMatchUIResult doGUI()
+    {
+      // show the UI with a callback for updated parameters
+      tsMatchForm form = new tsMatchForm(this);
+      // Reset before showing so the loop waits for a fresh choice rather than reusing an earlier
+      // one.
+      form.tsResult = tsMatchUIResult.none;
+      form.Show();
+      
+      // block here while not none (result) or not visible (esc)
+      do
+      {
+        Connect.octopus().PumpMessages();
+        if (!form.Visible)
+          return tsMatchUIResult.cancel;
+        
+        if(form.DialogResult == DialogResult.Cancel)
+          return tsMatchUIResult.cancel;
+        
+        
+      }while(form.tsResult == tsMatchUIResult.none);
+      
+        return form.tsResult;
+    }
+    
+    /// <summary>
+    /// Match parameters. The form reads and writes them through the reference passed to its
+    /// constructor.
+    /// </summary>
+    public int num_refinement_steps {get;set;}
+    public bool use_doc_tolerance {get;set;}
+    public double refinement_tolerance {get;set;}
+    
+    public int match_quality {get;set;}
+    
+    public bool use_arclength {get;set;}
+    public bool use_refinement {get;set;}
+    public bool use_propagation {get;set;}
+    public double width_of_propagation {get;set;}
+    public int propagation_fn {get;set;}
+    
+    public double tangent_scale {get;set;}
+    public double curv_param_weight {get;set;}
+    
+    public int c_available_match_quality {get;set;}
+  }
+}
