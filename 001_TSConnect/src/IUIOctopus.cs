@@ -4,32 +4,32 @@ namespace TSConnect
 {
 	public enum HUDStyles
 	{
-		HUD_HIDDEN,
-		HUD_TRANSLATE,
-		HUD_ROTATE,
-		HUD_SCALE
+		HUD_None,
+		HUD_Translate,
+		HUD_Rotate,
+		HUD_Scale
 	};
 	public enum HUDSelModes
 	{
-		HUD_VERT,
-		HUD_EDGE,
-		HUD_FACE,
-		HUD_SURF
+		HUD_Verts,
+		HUD_Edges,
+		HUD_Faces,
+		HUD_Surfs
 	};
 
 	public enum HUDDragModes
 	{
-		HUD_WORLD,
-		HUD_CPLANE,
-		HUD_VIEW,
-		HUD_UVN
+		HUD_DragWorld,
+		HUD_DragCPlane,
+		HUD_DragView,
+		HUD_DragNSRF
 	};
 
 	public enum HUDSpeedSettings
 	{
-		HUD_COMPATIBLE,
-		HUD_FAST,
-		HUD_FASTEST
+		HUD_Compatible,
+		HUD_FastClicking,
+		HUD_FastestClicking
 	};
 
 

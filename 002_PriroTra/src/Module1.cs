@@ -75,6 +75,19 @@ internal partial class Module1 {
 		return result;
 	}
 	
+	// mp: the resolver is installed; qx: the octopus is provided.
+	internal static bool mp, qx;
+	
+	/// <summary>
+	/// Loads the requested assembly by its simple name from the folder of this assembly, or gives
+	/// null when no such file is there.
+	/// </summary>
+	internal static System.Reflection.Assembly aae(object sender, ResolveEventArgs args) {
+		string dir = System.IO.Path.GetDirectoryName(typeof(Module1).Assembly.Location);
+		string path = System.IO.Path.Combine(dir, new System.Reflection.AssemblyName(args.Name).Name + ".dll");
+		return System.IO.File.Exists(path) ? System.Reflection.Assembly.LoadFrom(path) : null;
+	}
+	
 	internal static void installAssemblyResolver() {
 		AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(aae);
 		// Set only after the handler is attached; both glue methods do nothing until then.

@@ -1,4 +1,5 @@
 namespace PriroTraGH {
+    using Rhino;
     using Rhino.Geometry;
 
     using System;
@@ -99,16 +100,16 @@ namespace PriroTraGH {
             List<Topo> bridge_topos1 = new List<Topo>();
             List<Topo> bridge_topos2 = new List<Topo>();
             foreach (int e in bridge_edges1) {
-                bridge_topos1.Add(new Topo(surf1, e, Topo.TopoType.Edge));
+                bridge_topos1.Add(new Topo(surf1, e, Topo.TopoType.T_EDGE));
             }
             foreach (int f in bridge_faces1) {
-                bridge_topos1.Add(new Topo(surf1, f, Topo.TopoType.Face));
+                bridge_topos1.Add(new Topo(surf1, f, Topo.TopoType.T_FACE));
             }
             foreach (int e in bridge_edges2) {
-                bridge_topos2.Add(new Topo(surf2, e, Topo.TopoType.Edge));
+                bridge_topos2.Add(new Topo(surf2, e, Topo.TopoType.T_EDGE));
             }
             foreach (int f in bridge_faces2) {
-                bridge_topos2.Add(new Topo(surf2, f, Topo.TopoType.Face));
+                bridge_topos2.Add(new Topo(surf2, f, Topo.TopoType.T_FACE));
             }
 
             Curve inCrv = null;

@@ -9,6 +9,7 @@ using Rhino.Geometry;
 
 // PriroTra
 using PriroTra;
+using Plane = Rhino.Geometry.Plane;
 
 /* A complete list of PriroTra API commands can be found in:
  * "C:\Program Files (x86)\PriroTra\PriroTra for Rhino v3.0 for Rhinoceros\SDKs\C#\man\index.html"

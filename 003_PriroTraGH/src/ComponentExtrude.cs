@@ -90,10 +90,10 @@ namespace PriroTraGH
 				// curve from (0,0,0) to (0,0,2) moves its face by 2 along Z.
 				Vector3d diff = cur.PointAtEnd - cur.PointAtStart;
 				PriroTra.Face curFace = faces[i];
-				extrudedTopo.Add(new PriroTra.Topo(TSobj, curFace.index, PriroTra.Topo.TopoType.FACE));
-				// This builds a translation only; the six zeros leave rotation and scale
-				// unchanged.
-				xforms.Add(GHUtil.makeWorldTransform(diff.X, diff.Y, diff.Z, 0, 0, 0, 0, 0, 0));
+				extrudedTopo.Add(new PriroTra.Topo(TSobj, curFace.index, PriroTra.Topo.TopoType.T_FACE));
+				// This builds a translation only; zero rotations and scale factors of 1 leave
+				// rotation and scale unchanged.
+				xforms.Add(GHUtil.makeWorldTransform(diff.X, diff.Y, diff.Z, 0, 0, 0, 1, 1, 1));
 			}
 			
 			GHUtil.transformComponentsWorld(TSobj, extrudedTopo, xforms);

@@ -92,7 +92,7 @@ namespace PriroTraGH
                 // The closest face is searched again for every curve because earlier extrusions
                 // change the surface and its faces.
                 firstTopo.Clear();
-                firstTopo.Add(new Topo(outputSurface, outputSurface.getClosestFace(Convert.toPoint4d(currentCurve.PointAtStart)).index, Topo.TopoType.Face));
+                firstTopo.Add(new Topo(outputSurface, outputSurface.getClosestFace(Convert.toPoint4d(currentCurve.PointAtStart)).index, Topo.TopoType.T_FACE));
 
                 // create a pointer to the native curve
                 IntPtr nativeCurvePointer = System.IntPtr.Zero;

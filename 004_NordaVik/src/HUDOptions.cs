@@ -365,8 +365,8 @@ namespace NordaVik
             r[i++] = true; // set_pivot = HUDOptions.Pivot
             r[i++] = false; // vef = HUDOptions.VEF_Combined
             r[i++] = true; // vef_true = HUDOptions.VEF_Radio
-            r[i++] = false; // dragmode = HUDOptions.DragMode_Combined
             r[i++] = true; // paint = HUDOptions.Paint_Toggle
+            r[i++] = false; // dragmode = HUDOptions.DragMode_Combined
             r[i++] = false; // multiplier = HUDOptions.Multiplier_Button
             r[i++] = false; // multip_edit = HUDOptions.Multiplier_Edit
             r[i++] = false; // softmanip = HUDOptions.Soft_Toggle

@@ -504,7 +504,7 @@ namespace NordaVik
 
 		private void manual_alignment_button_Click(object sender, EventArgs e)
 		{
-			tsResult = TSConnect.tsMatchUIResult.tsMatchManualAlignment;
+			tsResult = TSConnect.tsMatchUIResult.Manual_Alignment;
 
 			// Preview and manual alignment also return OK, so callers must read tsResult to tell
 			// the three actions apart.
@@ -515,7 +515,7 @@ namespace NordaVik
 
 		private void OK_button_Click(object sender, EventArgs e)
 		{
-			tsResult = TSConnect.tsMatchUIResult.tsMatchClick;
+			tsResult = TSConnect.tsMatchUIResult.OK;
 
 			DialogResult = DialogResult.OK;
 			copybackToFields();
@@ -524,7 +524,7 @@ namespace NordaVik
 
 		private void cancel_button_Click(object sender, EventArgs e)
 		{
-			tsResult = TSConnect.tsMatchUIResult.tsCancelClick;
+			tsResult = TSConnect.tsMatchUIResult.Cancel;
 
 			// Cancel still copies the dialog values back, so edits reach mTSMatchUI even when the
 			// result is Cancel.
@@ -535,7 +535,7 @@ namespace NordaVik
 
 		private void preview_button_Click(object sender, EventArgs e)
 		{
-			tsResult = TSConnect.tsMatchUIResult.tsPreviewClick;
+			tsResult = TSConnect.tsMatchUIResult.Preview;
 
 			DialogResult = DialogResult.OK;
 			copybackToFields();

@@ -6,8 +6,9 @@ namespace NordaVik
   public class tsMatchUI : ItsMatchUI
   {
     /// <summary>
-    /// Shows the form modelessly and pumps messages until the form sets a result. If the form is
-    /// hidden or cancelled, the method returns cancel instead.
+    /// Shows the form modelessly and pumps messages until the form sets a result, which a button
+    /// sets before closing the form. If the form is hidden or cancelled without one, the method
+    /// returns Cancel instead.
     /// </summary>
     public tsMatchUIResult doGUI()
     {
@@ -15,21 +16,23 @@ namespace NordaVik
       tsMatchForm form = new tsMatchForm(this);
       // Reset before showing so the loop waits for a fresh choice rather than reusing an earlier
       // one.
-      form.tsResult = tsMatchUIResult.none;
+      form.tsResult = tsMatchUIResult.Nothing;
       form.Show();
       
       // block here while not none (result) or not visible (esc)
       do
       {
         Connect.octopus().PumpMessages();
+        if (form.tsResult != tsMatchUIResult.Nothing)
+          break;
         if (!form.Visible)
-          return tsMatchUIResult.cancel;
+          return tsMatchUIResult.Cancel;
         
         if(form.DialogResult == DialogResult.Cancel)
-          return tsMatchUIResult.cancel;
+          return tsMatchUIResult.Cancel;
         
         
-      }while(form.tsResult == tsMatchUIResult.none);
+      }while(form.tsResult == tsMatchUIResult.Nothing);
       
         return form.tsResult;
     }

@@ -17,6 +17,128 @@ namespace PriroTra {
 				return s == null ? null : TSpline.mesh(s);
 			}
 		}
+
+		bool mine(Topo t) { return t != null && t.parent == this && t.isValid; }
+
+		/// <summary>
+		/// A face goes alone; an edge between two faces merges them into one; a border edge takes its
+		/// face along; a vert or its grip takes its edges and faces. What is left loose goes too.
+		/// </summary>
+		public void deleteTopology(Face[] faces, Edge[] edges, Vert[] verts, Grip[] grips) {
+			TMesh m = tmesh;
+			if (m == null)
+				return;
+			List<Topo> all = new List<Topo>();
+			foreach (Topo[] ts in new Topo[][] { faces, edges, verts, grips })
+				if (ts != null)
+					all.AddRange(ts);
+			foreach (Topo t in all) {
+				if (!mine(t))
+					continue;
+				List<int> fs = new List<int>(t.faceIndices());
+				if (t.type == Topo.TopoType.T_EDGE && fs.Count == 2) {
+					TEdge e = m.edges[t.index];
+					List<int> a = m.faces[fs[0]].loop, b = m.faces[fs[1]].loop;
+					bool bRuns = b[(b.IndexOf(e.v0) + 1) % b.Count] == e.v1;
+					int u = a[(a.IndexOf(e.v0) + 1) % a.Count] == e.v1 ? e.v0 : e.v1, v = u == e.v0 ? e.v1 : e.v0;
+					if (bRuns == (u == e.v0))
+						b.Reverse();
+					List<int> loop = rotate(a, v);
+					List<int> rb = rotate(b, u);
+					loop.AddRange(rb.GetRange(1, rb.Count - 2));
+					m.faces[fs[0]].loop = cleanLoop(loop);
+					m.faces[fs[1]] = null;
+					m.edges[t.index] = null;
+				} else {
+					foreach (int f in fs)
+						m.faces[f] = null;
+					if (t.type == Topo.TopoType.T_EDGE)
+						m.edges[t.index] = null;
+				}
+				m.changed();
+			}
+			m.dropLoose();
+		}
+
+		internal static List<int> rotate(List<int> loop, int first) {
+			int i = loop.IndexOf(first);
+			List<int> r = loop.GetRange(i, loop.Count - i);
+			r.AddRange(loop.GetRange(0, i));
+			return r;
+		}
+
+		/// <summary>Drops repeated neighbours and spurs (a, b, a) from a loop.</summary>
+		static List<int> cleanLoop(List<int> loop) {
+			for (bool again = true; again && loop.Count > 0;) {
+				again = false;
+				for (int i = 0, n = loop.Count; i < n && !again; i++) {
+					if (loop[i] == loop[(i + 1) % n]) {
+						loop.RemoveAt(i);
+						again = true;
+					} else if (n > 2 && loop[(i + n - 1) % n] == loop[(i + 1) % n]) {
+						loop.RemoveAt(i);
+						loop.RemoveAt(i < loop.Count ? i : 0);
+						again = true;
+					}
+				}
+			}
+			return loop;
+		}
+
+		/// <summary>b's edges and faces pass to a; what collapses goes. False unless a and b are two valid verts of this surface.</summary>
+		public bool weldVerts(Vert a, Vert b, bool keepB, bool merge) {
+			if (!mine(a) || !mine(b) || a.index == b.index)
+				return false;
+			TMesh m = tmesh;
+			int va = a.index, vb = b.index;
+			for (int f = 0; f < m.faces.Count; f++)
+				if (m.faces[f] != null) {
+					List<int> loop = cleanLoop(m.faces[f].loop.ConvertAll(v => v == vb ? va : v));
+					if (loop.Count < 3)
+						m.faces[f] = null;
+					else
+						m.faces[f].loop = loop;
+				}
+			Dictionary<long, TEdge> seen = new Dictionary<long, TEdge>();
+			for (int e = 0; e < m.edges.Count; e++) {
+				TEdge t = m.edges[e];
+				if (t == null)
+					continue;
+				if (t.v0 == vb)
+					t.v0 = va;
+				if (t.v1 == vb)
+					t.v1 = va;
+				long k = Math.Min(t.v0, t.v1) * (long)int.MaxValue + Math.Max(t.v0, t.v1);
+				if (t.v0 == t.v1 || seen.ContainsKey(k)) {
+					if (t.v0 != t.v1)
+						seen[k].crease |= t.crease;
+					m.edges[e] = null;
+				} else
+					seen[k] = t;
+			}
+			m.verts[vb] = null;
+			m.dropLoose();
+			return true;
+		}
+
+		/// <summary>Welds every pair of border verts closer than tol.</summary>
+		public void weldAllVerts(double tol, bool keepB, bool merge) {
+			TMesh m = tmesh;
+			if (m == null)
+				return;
+			List<Vert> border = new List<Vert>();
+			for (int v = 0; v < m.verts.Count; v++)
+				if (m.isVert(v) && new Vert(this, v).isOnBorder)
+					border.Add(new Vert(this, v));
+			for (int i = 0; i < border.Count; i++)
+				for (int j = i + 1; j < border.Count; j++)
+					if (border[i].isValid && border[j].isValid) {
+						double[] p = m.point(border[i].index), q = m.point(border[j].index);
+						double dx = p[0] - q[0], dy = p[1] - q[1], dz = p[2] - q[2];
+						if (dx * dx + dy * dy + dz * dz < tol * tol)
+							weldVerts(border[i], border[j], keepB, merge);
+					}
+		}
 	}
 
 	/// <summary>
@@ -122,6 +244,159 @@ namespace PriroTra {
 				}
 			}
 			return best;
+		}
+
+		/// <summary>
+		/// One Catmull–Clark step on a compressed copy: borders, creased and non-manifold edges by the
+		/// crease rule (a vert on two of them moves along them; on more, or with only two edges, it stays).
+		/// </summary>
+		internal static TMesh catmullClark(TMesh src) {
+			TMesh m = src.clone(), r = new TMesh();
+			m.compress();
+			int nv = m.verts.Count, ne = m.edges.Count;
+			double[][] p = new double[nv + ne + m.faces.Count][];
+			Func<IEnumerable<double[]>, double[]> avg = ps => {
+				double[] a = new double[3];
+				int n = 0;
+				foreach (double[] q in ps) {
+					for (int i = 0; i < 3; i++)
+						a[i] += q[i];
+					n++;
+				}
+				return new double[] { a[0] / n, a[1] / n, a[2] / n };
+			};
+			Func<int, bool> sharp = e => m.edges[e].crease || m.edgeFaces(e).Count != 2;
+			Func<int, double[]> mid = e => avg(new[] { m.point(m.edges[e].v0), m.point(m.edges[e].v1) });
+			for (int f = 0; f < m.faces.Count; f++)
+				p[nv + ne + f] = avg(m.faces[f].loop.ConvertAll(v => m.point(v)));
+			for (int e = 0; e < ne; e++)
+				p[nv + e] = sharp(e) ? mid(e) : avg(new[] { m.point(m.edges[e].v0), m.point(m.edges[e].v1), p[nv + ne + m.edgeFaces(e)[0]], p[nv + ne + m.edgeFaces(e)[1]] });
+			for (int v = 0; v < nv; v++) {
+				List<int> es = m.vertEdges(v), cs = es.FindAll(e => sharp(e));
+				double[] P = m.point(v), q;
+				int n = es.Count;
+				if (cs.Count > 2 || (cs.Count == 2 && n == 2) || n == 0)
+					q = P;
+				else if (cs.Count == 2) {
+					double[] a = m.point(m.otherVert(cs[0], v)), b = m.point(m.otherVert(cs[1], v));
+					q = new double[] { (6 * P[0] + a[0] + b[0]) / 8, (6 * P[1] + a[1] + b[1]) / 8, (6 * P[2] + a[2] + b[2]) / 8 };
+				} else {
+					double[] Q = avg(m.vertFaces(v).ConvertAll(f => p[nv + ne + f])), R = avg(es.ConvertAll(e => mid(e)));
+					q = new double[3];
+					for (int i = 0; i < 3; i++)
+						q[i] = (Q[i] + 2 * R[i] + (n - 3) * P[i]) / n;
+				}
+				p[v] = q;
+			}
+			foreach (double[] q in p)
+				r.addVert(q[0], q[1], q[2]);
+			for (int f = 0; f < m.faces.Count; f++) {
+				List<int> loop = m.faces[f].loop, fe = m.faceEdges(f);
+				for (int i = 0, k = loop.Count; i < k; i++)
+					r.addFace(new[] { loop[i], nv + fe[i], nv + ne + f, nv + fe[(i + k - 1) % k] });
+			}
+			for (int e = 0; e < ne; e++)
+				if (m.edges[e].crease) {
+					r.edges[r.findEdge(m.edges[e].v0, nv + e)].crease = true;
+					r.edges[r.findEdge(m.edges[e].v1, nv + e)].crease = true;
+				}
+			return r;
+		}
+
+		/// <summary>The control mesh after two Catmull–Clark steps, or null for an invalid surface.</summary>
+		Rhino.Geometry.Mesh smoothMesh() {
+			if (!isValid)
+				return null;
+			TMesh m = catmullClark(catmullClark(tmesh));
+			Rhino.Geometry.Mesh r = new Rhino.Geometry.Mesh();
+			foreach (TVert v in m.verts)
+				r.Vertices.Add(v.x, v.y, v.z);
+			foreach (TFace f in m.faces)
+				r.Faces.AddFace(f.loop[0], f.loop[1], f.loop[2], f.loop[3]);
+			return r;
+		}
+
+		public IntPtr toMesh() { return Rhino.Runtime.Interop.NativeGeometryConstPointer(smoothMesh()); }
+
+		public IntPtr toBrep() {
+			Rhino.Geometry.Mesh mesh = smoothMesh();
+			return mesh == null ? IntPtr.Zero : Rhino.Runtime.Interop.NativeGeometryConstPointer(Rhino.Geometry.Brep.CreateFromMesh(mesh, false));
+		}
+
+		/// <summary>
+		/// A surface on the grid of grips when the surface is one open rectangular grid of quads, else
+		/// IntPtr.Zero. Grid places spread from a corner's face across each edge: in a loop p, q, r, s
+		/// running counterclockwise, r and s lie one step left of q and p.
+		/// </summary>
+		public IntPtr toSingleSurface() {
+			TMesh m = tmesh;
+			if (!isValid)
+				return IntPtr.Zero;
+			int corner = -1;
+			for (int v = 0; v < m.verts.Count && corner < 0; v++)
+				if (m.isVert(v) && m.vertEdges(v).Count == 2 && m.vertFaces(v).Count == 1)
+					corner = v;
+			if (corner < 0)
+				return IntPtr.Zero;
+			var at = new Dictionary<int, (int i, int j)>();
+			var back = new Dictionary<(int i, int j), int>();
+			Func<int, (int i, int j), bool> put = (v, k) => {
+				(int i, int j) old;
+				if (at.TryGetValue(v, out old) || back.ContainsKey(k))
+					return at.TryGetValue(v, out old) && old == k;
+				at[v] = k;
+				back[k] = v;
+				return true;
+			};
+			int f0 = m.vertFaces(corner)[0];
+			List<int> l0 = rotate(m.faces[f0].loop, corner);
+			put(l0[0], (0, 0));
+			put(l0[1], (1, 0));
+			List<int> queue = new List<int> { f0 };
+			HashSet<int> done = new HashSet<int> { f0 };
+			for (int q = 0; q < queue.Count; q++) {
+				List<int> loop = m.faces[queue[q]].loop;
+				if (loop.Count != 4)
+					return IntPtr.Zero;
+				int s = 0;
+				while (s < 4 && !(at.ContainsKey(loop[s]) && at.ContainsKey(loop[(s + 1) % 4])))
+					s++;
+				if (s == 4)
+					return IntPtr.Zero;
+				var p = at[loop[s]];
+				var r = at[loop[(s + 1) % 4]];
+				int di = r.i - p.i, dj = r.j - p.j;
+				if (Math.Abs(di) + Math.Abs(dj) != 1 || !put(loop[(s + 2) % 4], (r.i - dj, r.j + di)) || !put(loop[(s + 3) % 4], (p.i - dj, p.j + di)))
+					return IntPtr.Zero;
+				foreach (int e in m.faceEdges(queue[q]))
+					foreach (int f in m.edgeFaces(e))
+						if (done.Add(f))
+							queue.Add(f);
+			}
+			int nu = 0, nv = 0;
+			foreach (var k in back.Keys) {
+				if (k.i < 0 || k.j < 0)
+					return IntPtr.Zero;
+				nu = Math.Max(nu, k.i);
+				nv = Math.Max(nv, k.j);
+			}
+			if (queue.Count != m.faceCount || back.Count != m.vertCount || back.Count != (nu + 1) * (nv + 1))
+				return IntPtr.Zero;
+			Rhino.Geometry.Point3d[] pts = new Rhino.Geometry.Point3d[back.Count];
+			foreach (var kv in back) {
+				double[] p = m.point(kv.Value);
+				pts[kv.Key.i * (nv + 1) + kv.Key.j] = new Rhino.Geometry.Point3d(p[0], p[1], p[2]);
+			}
+			return Rhino.Runtime.Interop.NativeGeometryConstPointer(Rhino.Geometry.NurbsSurface.Create(nu + 1, nv + 1, pts));
+		}
+
+		/// <summary>The brep added to the active document: its id, or Guid.Empty with no document.</summary>
+		public Guid addToActiveDocument() {
+			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
+			Rhino.Geometry.Mesh mesh = smoothMesh();
+			if (doc == null || mesh == null)
+				return Guid.Empty;
+			return doc.Objects.Add(Rhino.Geometry.Brep.CreateFromMesh(mesh, false));
 		}
 
 		static double[] sub(double[] a, double[] b) { return new double[] { a[0] - b[0], a[1] - b[1], a[2] - b[2] }; }

@@ -32,7 +32,11 @@ namespace ts4 {
 		Dictionary<long, int> m_edgeMap;
 		List<int>[] m_vertEdges, m_vertFaces, m_edgeFaces;
 
-		static long key(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
+		/// <summary>One number per pair of verts, spread well for hashing.</summary>
+		static long key(int a, int b) {
+			long lo = System.Math.Min(a, b), hi = System.Math.Max(a, b);
+			return hi * (hi + 1) / 2 + lo;
+		}
 
 		/// <summary>Marks a change of topology.</summary>
 		public void changed() {
@@ -91,13 +95,15 @@ namespace ts4 {
 
 		public int addVert(double x, double y, double z) {
 			verts.Add(new TVert { x = x, y = y, z = z });
-			changed();
+			version++;
+			m_vertEdges = null;
 			return verts.Count - 1;
 		}
 
 		/// <summary>The edge between a and b, or -1.</summary>
 		public int findEdge(int a, int b) {
-			build();
+			if (m_edgeMap == null)
+				build();
 			int e;
 			return m_edgeMap.TryGetValue(key(a, b), out e) ? e : -1;
 		}
@@ -108,7 +114,9 @@ namespace ts4 {
 			if (e >= 0)
 				return e;
 			edges.Add(new TEdge { v0 = a, v1 = b });
-			changed();
+			version++;
+			m_vertEdges = null;
+			m_edgeMap[key(a, b)] = edges.Count - 1;
 			return edges.Count - 1;
 		}
 
@@ -117,7 +125,8 @@ namespace ts4 {
 			for (int i = 0; i < loop.Count; i++)
 				addEdge(loop[i], loop[(i + 1) % loop.Count]);
 			faces.Add(new TFace { loop = new List<int>(loop) });
-			changed();
+			version++;
+			m_vertEdges = null;
 			return faces.Count - 1;
 		}
 
@@ -145,15 +154,13 @@ namespace ts4 {
 		public void dropLoose() {
 			changed();
 			for (int e = 0; e < edges.Count; e++)
-				if (edges[e] != null && edgeFaces(e).Count == 0) {
+				if (edges[e] != null && edgeFaces(e).Count == 0)
 					edges[e] = null;
-					changed();
-				}
+			changed();
 			for (int v = 0; v < verts.Count; v++)
-				if (verts[v] != null && vertEdges(v).Count == 0) {
+				if (verts[v] != null && vertEdges(v).Count == 0)
 					verts[v] = null;
-					changed();
-				}
+			changed();
 		}
 
 		/// <summary>Closes the gaps in each index space, keeping the order.</summary>
