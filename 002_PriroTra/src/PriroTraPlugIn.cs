@@ -78,8 +78,8 @@ namespace tsImplementationDetails {
 	}
 	
 	/// <summary>
-	/// Shows the match dialog again after Preview or Manual Alignment, then prints the result and
-	/// the settings chosen.
+	/// Shows the match dialog again while it answers Preview, Manual_Alignment or Property_Change,
+	/// then prints the result (OK or Cancel) and the settings chosen.
 	/// </summary>
 	public class tsMatchCommand : MRhinoCommand {
 		public override string EnglishCommandName() {

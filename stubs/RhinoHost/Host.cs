@@ -25,6 +25,7 @@ namespace RhinoHost
     readonly Label m_prompt = new Label();
     readonly Watcher m_watcher = new Watcher();
     bool m_waiting, m_saved;
+    int m_shown;
     string m_answer;
 
     public static MRhinoApp App { get { return RhUtil.RhinoApp(); } }
@@ -75,7 +76,7 @@ namespace RhinoHost
       m_watcher.Enable(true);
 
       foreach (string file in Directory.GetFiles(dir, "*.dll").OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
-        Load(file);
+        LoadPlugIns(file);
       foreach (MRhinoUiDockBar bar in MRhinoDockBarManager.DockBars())
         Frame(bar);
       Controls.Add(m_doc_list);
@@ -99,7 +100,7 @@ namespace RhinoHost
     /// Loads each utility plug-in of an assembly built against the SDK: registers its commands, then
     /// calls LoadProfile and OnLoadPlugIn.
     /// </summary>
-    void Load(string file)
+    void LoadPlugIns(string file)
     {
       Assembly a;
       try { a = Assembly.Load(AssemblyName.GetAssemblyName(file)); }
@@ -252,7 +253,8 @@ namespace RhinoHost
 
     void ShowHistory(object sender, EventArgs e)
     {
-      if (IsDisposed || m_history.Lines.Length == App.m_command_history.Count) return;
+      if (IsDisposed || m_shown == App.m_command_history.Count) return;
+      m_shown = App.m_command_history.Count;
       m_history.Lines = App.m_command_history.ToArray();
       m_history.SelectionStart = m_history.TextLength;
       m_history.ScrollToCaret();

@@ -47,6 +47,8 @@ namespace PriroTra {
 					List<int> rb = rotate(b, u);
 					loop.AddRange(rb.GetRange(1, rb.Count - 2));
 					m.faces[fs[0]].loop = cleanLoop(loop);
+					if (loop.Count < 3)
+						m.faces[fs[0]] = null;
 					m.faces[fs[1]] = null;
 					m.edges[t.index] = null;
 				} else {
@@ -86,7 +88,7 @@ namespace PriroTra {
 		}
 
 		/// <summary>b's edges and faces pass to a; what collapses goes. False unless a and b are two valid verts of this surface.</summary>
-		public bool weldVerts(Vert a, Vert b, bool keepB, bool merge) {
+		public bool weldVerts(Vert a, Vert b, bool b0, bool b1) {
 			if (!mine(a) || !mine(b) || a.index == b.index)
 				return false;
 			TMesh m = tmesh;
@@ -122,7 +124,7 @@ namespace PriroTra {
 		}
 
 		/// <summary>Welds every pair of border verts closer than tol.</summary>
-		public void weldAllVerts(double tol, bool keepB, bool merge) {
+		public void weldAllVerts(double tol, bool b0, bool b1) {
 			TMesh m = tmesh;
 			if (m == null)
 				return;
@@ -136,7 +138,7 @@ namespace PriroTra {
 						double[] p = m.point(border[i].index), q = m.point(border[j].index);
 						double dx = p[0] - q[0], dy = p[1] - q[1], dz = p[2] - q[2];
 						if (dx * dx + dy * dy + dz * dz < tol * tol)
-							weldVerts(border[i], border[j], keepB, merge);
+							weldVerts(border[i], border[j], b0, b1);
 					}
 		}
 	}
