@@ -152,8 +152,6 @@ namespace PriroTra {
 			}
 		}
 
-		internal static long edgeKey(int a, int b) { return a < b ? ((long)a << 32) | (uint)b : ((long)b << 32) | (uint)a; }
-
 		/// <summary>The curve behind a pointer from Rhino.Runtime.Interop, or null.</summary>
 		internal static Rhino.Geometry.Curve readCurve(IntPtr p) {
 			return Rhino.Runtime.Interop.CreateFromNativePointer(p) as Rhino.Geometry.Curve;

@@ -42,7 +42,7 @@ namespace PriroTra {
 			foreach (List<int> c in cycles.OrderBy(c => c.Count)) {
 				List<long> keys = new List<long>();
 				for (int i = 0; i < c.Count; i++)
-					keys.Add(BaseUtil.edgeKey(c[i], c[(i + 1) % c.Count]));
+					keys.Add(TMesh.key(c[i], c[(i + 1) % c.Count]));
 				if (keys.Exists(k => edgeFaces.ContainsKey(k) && edgeFaces[k].Count >= 2))
 					continue;
 				foreach (long k in keys) {
@@ -64,7 +64,7 @@ namespace PriroTra {
 					List<int> f = faces[todo[t]];
 					for (int i = 0; i < f.Count; i++) {
 						int a = f[i], b = f[(i + 1) % f.Count];
-						foreach (int g in edgeFaces[BaseUtil.edgeKey(a, b)])
+						foreach (int g in edgeFaces[TMesh.key(a, b)])
 							if (!done[g]) {
 								done[g] = true;
 								if (faces[g][(faces[g].IndexOf(a) + 1) % faces[g].Count] == b)

@@ -110,7 +110,7 @@ namespace PriroTra {
 					t.v0 = va;
 				if (t.v1 == vb)
 					t.v1 = va;
-				long k = Math.Min(t.v0, t.v1) * (long)int.MaxValue + Math.Max(t.v0, t.v1);
+				long k = TMesh.key(t.v0, t.v1);
 				if (t.v0 == t.v1 || seen.ContainsKey(k)) {
 					if (t.v0 != t.v1)
 						seen[k].crease |= t.crease;
@@ -320,9 +320,15 @@ namespace PriroTra {
 
 		public IntPtr toMesh() { return Rhino.Runtime.Interop.NativeGeometryConstPointer(smoothMesh()); }
 
-		public IntPtr toBrep() {
+		/// <summary>A brep of the smooth mesh's faces, or null for an invalid surface.</summary>
+		Rhino.Geometry.Brep smoothBrep() {
 			Rhino.Geometry.Mesh mesh = smoothMesh();
-			return mesh == null ? IntPtr.Zero : Rhino.Runtime.Interop.NativeGeometryConstPointer(Rhino.Geometry.Brep.CreateFromMesh(mesh, false));
+			return mesh == null ? null : Rhino.Geometry.Brep.CreateFromMesh(mesh, false);
+		}
+
+		public IntPtr toBrep() {
+			Rhino.Geometry.Brep brep = smoothBrep();
+			return brep == null ? IntPtr.Zero : Rhino.Runtime.Interop.NativeGeometryConstPointer(brep);
 		}
 
 		/// <summary>
@@ -395,10 +401,8 @@ namespace PriroTra {
 		/// <summary>The brep added to the active document: its id, or Guid.Empty with no document.</summary>
 		public Guid addToActiveDocument() {
 			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
-			Rhino.Geometry.Mesh mesh = smoothMesh();
-			if (doc == null || mesh == null)
-				return Guid.Empty;
-			return doc.Objects.Add(Rhino.Geometry.Brep.CreateFromMesh(mesh, false));
+			Rhino.Geometry.Brep brep = doc == null ? null : smoothBrep();
+			return brep == null ? Guid.Empty : doc.Objects.Add(brep);
 		}
 
 		static double[] sub(double[] a, double[] b) { return new double[] { a[0] - b[0], a[1] - b[1], a[2] - b[2] }; }

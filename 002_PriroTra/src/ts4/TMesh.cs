@@ -33,7 +33,7 @@ namespace ts4 {
 		List<int>[] m_vertEdges, m_vertFaces, m_edgeFaces;
 
 		/// <summary>One number per pair of verts, spread well for hashing.</summary>
-		static long key(int a, int b) {
+		internal static long key(int a, int b) {
 			long lo = System.Math.Min(a, b), hi = System.Math.Max(a, b);
 			return hi * (hi + 1) / 2 + lo;
 		}
