@@ -102,15 +102,8 @@ namespace PriroTra {
 			for (int v = 0; v < nv; v++) {
 				double[] d = vec;
 				if (d == null && m.isVert(v)) {
-					d = new double[3];
-					foreach (int f in m.vertFaces(v)) {
-						double[] n = surf.faceNormal(f);
-						for (int i = 0; i < 3; i++)
-							d[i] += n[i];
-					}
-					double l = Math.Sqrt(d[0] * d[0] + d[1] * d[1] + d[2] * d[2]);
-					for (int i = 0; i < 3; i++)
-						d[i] = l == 0 ? 0 : d[i] * offset / l;
+					Point4d n = surf.getUVNFrames(new Topo[] { new Vert(surf, v) })[0].N;
+					d = new[] { n.x * offset, n.y * offset, n.z * offset };
 				}
 				moves.Add(d);
 			}
