@@ -187,10 +187,7 @@ namespace PriroTra {
 				for (int i = 0; i < (closed[0] ? cnt : cnt - 1); i++) {
 					int j = (i + 1) % cnt;
 					int[] quad = rev ? new[] { rows[r][j], rows[r][i], rows[r + 1][i], rows[r + 1][j] } : new[] { rows[r][i], rows[r][j], rows[r + 1][j], rows[r + 1][i] };
-					List<int> loop = new List<int>();
-					foreach (int v in quad)
-						if (loop.Count == 0 || (loop[loop.Count - 1] != v && loop[0] != v))
-							loop.Add(v);
+					List<int> loop = quadLoop(quad);
 					if (loop.Count > 2)
 						w.addFace(loop);
 				}

@@ -19,16 +19,20 @@ namespace PriroTra {
 
 		static long key(int i, int j, int k) { return ((long)i << 42) | ((long)j << 21) | (long)k; }
 
-		/// <summary>Quads over an nu by nv grid of verts vert(i, j); a corner met twice in a row is dropped (a triangle at a pole).</summary>
+		/// <summary>A quad's corners with a corner met twice in a row dropped (a triangle at a pole).</summary>
+		static List<int> quadLoop(int[] quad) {
+			List<int> loop = new List<int>();
+			foreach (int v in quad)
+				if (loop.Count == 0 || (loop[loop.Count - 1] != v && loop[0] != v))
+					loop.Add(v);
+			return loop;
+		}
+
+		/// <summary>Quads over an nu by nv grid of verts vert(i, j), through quadLoop.</summary>
 		static void gridQuads(TMesh m, int nu, int nv, Func<int, int, int> vert) {
 			for (int i = 0; i < nu; i++)
-				for (int j = 0; j < nv; j++) {
-					List<int> loop = new List<int>();
-					foreach (int v in new[] { vert(i, j), vert(i + 1, j), vert(i + 1, j + 1), vert(i, j + 1) })
-						if (loop.Count == 0 || (loop[loop.Count - 1] != v && loop[0] != v))
-							loop.Add(v);
-					m.addFace(loop);
-				}
+				for (int j = 0; j < nv; j++)
+					m.addFace(quadLoop(new[] { vert(i, j), vert(i + 1, j), vert(i + 1, j + 1), vert(i, j + 1) }));
 		}
 
 		/// <summary>The six sides of an nx by ny by nz lattice, facing out; vert(i, j, k) makes or finds each vert.</summary>
