@@ -1,8 +1,7 @@
 using System;
+using PriroTra;
 using RMA.Rhino;
 using TSConnect;
-
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NordaVik.Tests")]
 
 namespace tsImplementationDetails {
 	/// <summary>
@@ -27,6 +26,8 @@ namespace tsImplementationDetails {
 		public override int OnLoadPlugIn() {
 			Module1.installAssemblyResolver();
 			Module1.glueConnectOctopus();
+			if (TSUIOctopus.sHUDStatusUpdatedFuncs != null)
+				TSUIOctopus.sHUDStatusUpdatedFuncs.Invoke();
 			mWatcher.Register();
 			mWatcher.Enable(true);
 			return 1;
@@ -90,6 +91,16 @@ namespace tsImplementationDetails {
 			if (Connect.squid() == null)
 				return IRhinoCommand.result.failure;
 			ItsMatchUI ui = Connect.squid().getMatchUI();
+			// The match takes G0 to G2; a dialog not yet offered them starts from the match's defaults.
+			if (ui.c_available_match_quality == 0) {
+				Util.MatchOptions d = new Util.MatchOptions();
+				ui.c_available_match_quality = 2;
+				ui.match_quality = d.desired_match_continuity;
+				ui.tangent_scale = d.tangent_scale;
+				ui.use_refinement = d.use_refinement;
+				ui.refinement_tolerance = d.refinement_tolerance;
+				ui.num_refinement_steps = d.num_refinement_steps;
+			}
 			tsMatchUIResult r;
 			do
 				r = ui.doGUI();

@@ -171,14 +171,14 @@ namespace tsImplementationDetails {
 		public void HUDInteractiveGetMultiplier() {
 			MRhinoGetNumber gn = new MRhinoGetNumber();
 			gn.SetCommandPrompt("Multiplier");
-			if (gn.GetNumber() == IRhinoGet.result.number)
+			if (gn.GetNumber() == IRhinoGet.result.number && gn.Number() >= 0 && gn.Number() <= 100)
 				HUDMultiplier = gn.Number();
 		}
 		
 		public void HUDInteractiveGetSoftRadius() {
 			MRhinoGetNumber gn = new MRhinoGetNumber();
 			gn.SetCommandPrompt("Soft manipulation radius");
-			if (gn.GetNumber() == IRhinoGet.result.number)
+			if (gn.GetNumber() == IRhinoGet.result.number && gn.Number() >= 0 && gn.Number() <= 1000)
 				HUDSoftManipRadius = gn.Number();
 		}
 		

@@ -66,14 +66,16 @@ namespace NordaVik
 
     public void toggleHUD()
     {
-      // When hiding with auto-show on, HUDEnabled is also cleared. Otherwise the next
-      // refreshHUDStatus would show the panel again.
+      // When hiding with auto-show on, HUDEnabled is also cleared, and when showing with auto-hide
+      // on, it is set. Otherwise the next refreshHUDStatus would undo the toggle.
       bool isVisible = MRhinoDockBarManager.IsDockBarVisible(HUDDockBar.ID());
       if (!isVisible)
       {
         // show the hud
         MRhinoDockBarManager.ShowDockBar(HUDDockBar.ID(), true, false);
 
+        if (HUDOptionItem.OptAutohideHUD && octopus()!=null)
+          octopus().HUDEnabled = true;
       }
       else
       {

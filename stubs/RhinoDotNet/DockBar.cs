@@ -17,10 +17,7 @@ namespace RMA.UI
     public readonly Guid m_id;
     public readonly string m_name;
     public readonly Control m_control;
-    public bool m_small_gripper;
     public Size m_size_docked_horz, m_size_docked_vert, m_size_floating;
-    public control_bar_flags m_flags = control_bar_flags.cdockAllowNoDocked;
-    public caption_button m_caption_buttons;
     public DockLocation m_location = DockLocation.dockLocationFloating;
     public bool m_visible;
     /// <summary>The host's window around the control, shown and hidden with it; null until the host makes one.</summary>
@@ -33,20 +30,14 @@ namespace RMA.UI
       m_control = control;
     }
 
-    public void UseSmallGripper(bool b) { m_small_gripper = b; }
     public void SetInitialSizeDockedHorz(Size s) { m_size_docked_horz = s; }
     public void SetInitialSizeDockedVert(Size s) { m_size_docked_vert = s; }
     public void SetInitialSizeFloating(Size s) { m_size_floating = s; }
 
-    public void SetDockBarFlag(control_bar_flags flag, bool on)
-    {
-      m_flags = on ? (m_flags | flag) : (m_flags & ~flag);
-    }
-
-    public void ShowCaptionButton(caption_button button, bool show)
-    {
-      m_caption_buttons = show ? (m_caption_buttons | button) : (m_caption_buttons & ~button);
-    }
+    // The host's frames have no gripper, dock flags or caption buttons, so these set nothing.
+    public void UseSmallGripper(bool b) { }
+    public void SetDockBarFlag(control_bar_flags flag, bool on) { }
+    public void ShowCaptionButton(caption_button button, bool show) { }
 
     /// <summary>Asked before the user closes the bar; false keeps it open.</summary>
     public virtual bool CanClose() { return true; }

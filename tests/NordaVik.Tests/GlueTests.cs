@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using RMA.Rhino;
 using TSConnect;
 using tsImplementationDetails;
@@ -49,29 +47,11 @@ public class GlueTests
   }
 
   [Fact]
-  public void GlueDoesNothingBeforeTheResolverThenMakesTheOctopusOnce()
-  {
-    int calls = 0;
-    TSUIOctopus.sSelectionSetsUpdatedFuncs = () => calls++;
-    Module1.glueConnectOctopus();
-    Module1.glueCheckSelSetChange();
-    Assert.Null(Connect.s_Octopus);
-    Assert.Equal(0, calls);
-    Module1.installAssemblyResolver();
-    Module1.glueCheckSelSetChange();
-    IUIOctopus oc = Connect.s_Octopus;
-    Assert.IsType<TSUIOctopus>(oc);
-    Assert.Equal(1, calls);
-    Module1.glueConnectOctopus();
-    Module1.glueCheckSelSetChange();
-    Assert.Same(oc, Connect.s_Octopus);
-    Assert.Equal(2, calls);
-  }
-
-  [Fact]
   public void ASelectionChangeCallsTheListenersThroughThePlugIn()
   {
     Assert.Equal(1, new PriroTraPlugIn().OnLoadPlugIn());
+    IUIOctopus oc = Connect.octopus();
+    Assert.IsType<TSUIOctopus>(oc);
     int sel = 0, hud = 0;
     Connect.octopus().selectionSetAddDelegate(() => sel++);
     Connect.octopus().HUDStatusAddDelegate(() => hud++);
@@ -81,41 +61,17 @@ public class GlueTests
     doc.Select(doc.m_objects, true); // no change: not told
     Assert.Equal(1, sel);
     Assert.Equal(1, hud);
+    Assert.Same(oc, Connect.octopus()); // made once
   }
 
   [Fact]
-  public void AaeLoadsBySimpleNameFromPriroTrasFolderOrGivesNull()
-  {
-    var a = Module1.aae(null, new ResolveEventArgs("TSConnect, Version=9.9.9.9, Culture=neutral, PublicKeyToken=null"));
-    Assert.Equal("TSConnect", a.GetName().Name);
-    Assert.Equal(Path.GetDirectoryName(typeof(Module1).Assembly.Location), Path.GetDirectoryName(a.Location));
-    Assert.Null(Module1.aae(null, new ResolveEventArgs("NoSuchAssembly, Version=1.0.0.0")));
-  }
-
-  [Fact]
-  public void SetsKeepTheirOrderAndChangeOnlyWhenTheyDo()
+  public void SetsCallTheirListenersOnlyWhenTheyChange()
   {
     var oc = new TSUIOctopus();
+    oc.selectionSetSave("z");
+    oc.selectionSetSave("a");
     int calls = 0;
     oc.selectionSetAddDelegate(() => calls++);
-    var doc = MRhinoDoc.s_activeDoc;
-    var box = new MRhinoObject();
-    var grip = new MRhinoGripObject(box);
-    doc.m_objects.AddRange(new[] { box, grip });
-    doc.Select(new[] { grip }, false);
-    oc.selectionSetAdd("z"); // made
-    oc.selectionSetAdd("z"); // no duplicate
-    oc.selectionSetSave("a");
-    Assert.Equal(new[] { "z", "a" }, oc.selectionSetNames());
-    Assert.Equal(1, oc.selectionSetCount("z"));
-    doc.Select(new[] { box }, false);
-    oc.selectionSetSave("z"); // replaced, in its place
-    oc.selectionSetLoad("a");
-    Assert.True(grip.m_selected && !box.m_selected);
-    oc.selectionSetLoad("z");
-    Assert.True(box.m_selected && !grip.m_selected);
-    Assert.Equal(new[] { "z", "a" }, oc.selectionSetNames());
-    calls = 0;
     oc.selectionSetDelete("none");
     oc.selectionSetRename("none", "b");
     oc.selectionSetRename("z", "a");

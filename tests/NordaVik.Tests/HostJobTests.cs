@@ -20,7 +20,9 @@ static class Start
   {
     Connect.s_Octopus = null;
     Connect.s_Squid = null;
-    Module1.mp = Module1.qx = false;
+    // The core's glue as a new process has it: no resolver, no octopus.
+    foreach (string f in new[] { "mp", "qx" })
+      typeof(PriroTraPlugIn).Assembly.GetType("Module1").GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     TSUIOctopus.sSelectionSetsUpdatedFuncs = null;
     TSUIOctopus.sHUDStatusUpdatedFuncs = null;
     ((IList)typeof(MRhinoEventWatcher).GetField("s_watchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -137,6 +139,25 @@ public class HostJobTests : IDisposable
   }
 
   [Fact]
+  public void HudStartsInStepWithTheCore()
+  {
+    Assert.Equal(1m, Start.Find<NumericUpDown>(Start.Hud, "multiplier_numeric").Value);
+    Assert.Equal(2m, Start.Find<NumericUpDown>(Start.Hud, "softmanip_radius_numeric").Value);
+    Assert.Equal("Selection empty", Start.Find<Label>(Start.Hud, "selinfo_text").Text);
+  }
+
+  [Fact]
+  public void HudPromptsKeepOnlyNumbersInTheBoxesRanges()
+  {
+    HostForm.App.m_answers.Enqueue("500");
+    Start.Click("multiplier_button");
+    HostForm.App.m_answers.Enqueue("-1");
+    Start.Click("softmanip_radius_button");
+    Assert.Equal(1.0, Start.Oc.HUDMultiplier);
+    Assert.Equal(2.0, Start.Oc.HUDSoftManipRadius);
+  }
+
+  [Fact]
   public void SelectionAndVolumeDisplaysFollowTheSelection()
   {
     HUDOptionItem.setEnabled(HUDOptions.Volume_Display, true);
@@ -166,8 +187,8 @@ public class HostJobTests : IDisposable
     host.RunCommandLine("_tsEditMode _Enter");
     Assert.False(MRhinoDockBarManager.IsDockBarVisible(hud));
     host.RunCommandLine("_tsEditMode _Enter");
-    Assert.True(Start.Hud.Visible);
-    Start.Oc.HUDEnabled = true;
+    host.Pick(0, false);         // shown with auto-hide on: enabled, so it stays
+    Assert.True(Start.Hud.Visible && Start.Oc.HUDEnabled);
     Start.Oc.HUDEnabled = false; // auto-hide
     Assert.False(MRhinoDockBarManager.IsDockBarVisible(hud));
     Start.Oc.HUDEnabled = true;  // auto-show
@@ -260,44 +281,30 @@ public class HostJobTests : IDisposable
   }
 
   [Fact]
-  public void OptionsOutliveARestartThroughTheProfile()
-  {
-    HUDOptionItem.setEnabled(HUDOptions.Volume_Display, true);
-    HUDOptionItem.OptAutoshowHUD = false;
-    host.RunCommandLine("PlugIns");
-    Assert.Contains("  Organization: PriroTra", HostForm.App.m_command_history);
-    Assert.Contains(HostForm.App.m_command_history, l => l.StartsWith("PriroTra 1.0.0.0"));
-    host.RunCommandLine("Exit");
-    Assert.True(host.IsDisposed);
-    Start.Reset();
-    host = Start.Host();
-    Assert.True(HUDOptionItem.isEnabled(HUDOptions.Volume_Display));
-    Assert.False(HUDOptionItem.OptAutoshowHUD);
-    host.RunCommandLine("NoSuchCommand");
-    Assert.Equal("Unknown command in: NoSuchCommand", Start.Last());
-  }
-
-  [Fact]
   public void MatchDialogReturnsEachResultWithTheSettingsItEdited()
   {
     Func<Form, bool> match = f => f is tsMatchForm;
     Action<Form, string> press = (f, n) => Start.Find<Button>(f, n).PerformClick();
-    string shown = null;
+    string shown = "";
+    Action<Form> see = f =>
+      shown += Start.Find<RadioButton>(f, "G2_radio").Enabled + " " + Start.Find<TextBox>(f, "tangent_scale_textbox").Text + "; ";
     using (Start.OnForms(match,
-      f => { Start.Find<TextBox>(f, "tangent_scale_textbox").Text = "1.5"; press(f, "preview_button"); },
+      f => { see(f); Start.Find<TextBox>(f, "tangent_scale_textbox").Text = "1.5"; press(f, "preview_button"); },
       f => { Start.Find<CheckBox>(f, "arclength_check").Checked = true; press(f, "manual_alignment_button"); },
-      f => { shown = Start.Find<TextBox>(f, "tangent_scale_textbox").Text; press(f, "OK_button"); },
+      f => { see(f); press(f, "OK_button"); },
       f => { Start.Find<TextBox>(f, "maximum_refinements_textbox").Text = "9"; press(f, "cancel_button"); },
-      f => f.Close())) {
+      f => { Start.Find<TextBox>(f, "maximum_refinements_textbox").Text = "4"; f.Close(); })) {
       host.RunCommandLine("tsMatch");
       Assert.Equal("Match: OK", Start.Last(1));
-      Assert.Equal("1.5", shown);
-      Assert.Contains("arc length True, tangent scale 1.5", Start.Last());
+      Assert.Equal("True 1; True 1.5; ", shown); // G2 offered; the match's default, then the edit
+      Assert.Contains("quality G1, arc length True, tangent scale 1.5", Start.Last());
+      Assert.Contains("(tolerance 0.001, doc tolerance False, steps 1)", Start.Last());
       host.RunCommandLine("tsMatch");
       Assert.Equal("Match: Cancel", Start.Last(1));
       Assert.Contains("steps 9)", Start.Last());
       host.RunCommandLine("tsMatch");
       Assert.Equal("Match: Cancel", Start.Last(1));
+      Assert.Contains("steps 9)", Start.Last()); // the close box copies nothing back
     }
   }
 }

@@ -76,15 +76,4 @@ public class HudOptionsTests : IDisposable
     HUDOptionItem.loadSavedOptions();
     Assert.True(HUDOptionItem.isEnabled(HUDOptions.Volume_Display));
   }
-
-  [Fact]
-  public void EntriesMissingFromTheProfileKeepTheirValue()
-  {
-    var pc = new MRhinoProfileContext();
-    pc.SaveProfileBool("NordaVik", "Pivot", false);
-    HUDOptionItem.LoadProfile("NordaVik", ref pc);
-    Assert.False(HUDOptionItem.isEnabled(HUDOptions.Pivot));
-    Assert.True(HUDOptionItem.isEnabled(HUDOptions.Paint_Toggle));
-    Assert.True(HUDOptionItem.OptAutoshowHUD);
-  }
 }

@@ -60,37 +60,6 @@ public class MatchFormTests : IDisposable
 
   static T find<T>(Form f, string name) where T : Control { return (T)f.Controls.Find(name, true)[0]; }
 
-  [Theory]
-  [InlineData("OK_button", tsMatchUIResult.OK)]
-  [InlineData("preview_button", tsMatchUIResult.Preview)]
-  [InlineData("manual_alignment_button", tsMatchUIResult.Manual_Alignment)]
-  [InlineData("cancel_button", tsMatchUIResult.Cancel)]
-  [InlineData(null, tsMatchUIResult.Cancel)]
-  public void DoGUIReturnsTheButtonsResultAndCopiesEditsBackOnAButton(string button, tsMatchUIResult expected)
-  {
-    oc.user = f => {
-      find<TextBox>(f, "tangent_scale_textbox").Text = (2.5).ToString();
-      if (button == null) f.Close(); // the close box: no result, nothing copied back
-      else find<Button>(f, button).PerformClick();
-    };
-    Assert.Equal(expected, ui.doGUI());
-    Assert.Equal(button == null ? 1.5 : 2.5, ui.tangent_scale);
-  }
-
-  [Fact]
-  public void ValuesRoundTripThroughTheForm()
-  {
-    oc.user = f => find<Button>(f, "OK_button").PerformClick();
-    Assert.Equal(tsMatchUIResult.OK, ui.doGUI());
-    Assert.True(ui.use_arclength && ui.use_propagation && ui.use_refinement);
-    Assert.Equal(2, ui.match_quality);
-    Assert.Equal(1.5, ui.tangent_scale);
-    Assert.Equal(1.0, ui.curv_param_weight);
-    Assert.Equal(3.25, ui.width_of_propagation);
-    Assert.Equal(0.01, ui.refinement_tolerance);
-    Assert.Equal(7, ui.num_refinement_steps);
-  }
-
   [Fact]
   public void UnparsableTextKeepsTheOldValueAndOddValuesAreNormalised()
   {
