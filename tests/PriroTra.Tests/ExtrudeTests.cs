@@ -81,10 +81,14 @@ public class ExtrudeTests {
 		s = Util.extrudeCurve(curve(0, 0, 0, 0, 0, 2), ref ce, ref re);
 		Assert.Equal(new[] { 1, 1, 1 }, new[] { s.getFaceCount(), ce.Length, re.Length });
 		near(new[] { 2, 0, 1.0 }, re[0].getEdgePoint());
-		s = Util.extrudeCurve(IntPtr.Zero, ref ce, ref re);
-		Assert.False(s.isValid);
-		Assert.Empty(ce);
-		Assert.Empty(re);
+	}
+
+	[Fact]
+	public void extrudeCurveGoesSquareToABentCurve() {
+		Edge[] ce = null, re = null;
+		Util.extrudeCurve(curve(0, 0, 0, 0, 0, 1, 1, 0, 1), ref ce, ref re);
+		near(new[] { 0, 1, 0.5 }, re[0].getEdgePoint());
+		near(new[] { 0.5, 1, 1 }, re[1].getEdgePoint());
 	}
 
 	[Fact]

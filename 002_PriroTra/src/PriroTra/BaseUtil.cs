@@ -12,12 +12,10 @@ namespace PriroTra {
 		/// each face) and rings its boundary with side quads; the faces keep their indices on the new verts.
 		/// </summary>
 		public static void extrudeFaces(Surf surf, List<Face> faces, bool combined) {
-			TMesh m = surf == null ? null : surf.tmesh;
-			if (m == null || faces == null)
-				return;
+			TMesh m = surf.tmesh;
 			HashSet<int> all = new HashSet<int>();
 			foreach (Face f in faces)
-				if (f != null && f.parent == surf && f.isValid)
+				if (f.parent == surf && f.isValid)
 					all.Add(f.index);
 			List<HashSet<int>> regions = new List<HashSet<int>>();
 			foreach (int f in all) {
@@ -86,7 +84,7 @@ namespace PriroTra {
 
 		/// <summary>Thickens by one vector for every grip.</summary>
 		public static void thickenSurface(Surf surf, Point4d vector, ThickenEdgeType type) {
-			thicken(surf, vector == null ? null : new[] { vector.x, vector.y, vector.z }, 0, type);
+			thicken(surf, new[] { vector.x, vector.y, vector.z }, 0, type);
 		}
 
 		/// <summary>
@@ -94,9 +92,7 @@ namespace PriroTra {
 		/// its copy by a quad, both creased when asked.
 		/// </summary>
 		static void thicken(Surf surf, double[] vec, double offset, ThickenEdgeType type) {
-			TMesh m = surf == null ? null : surf.tmesh;
-			if (m == null)
-				return;
+			TMesh m = surf.tmesh;
 			int nv = m.verts.Count, ne = m.edges.Count, nf = m.faces.Count;
 			List<double[]> moves = new List<double[]>();
 			for (int v = 0; v < nv; v++) {

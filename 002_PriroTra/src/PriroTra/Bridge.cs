@@ -147,20 +147,23 @@ namespace PriroTra {
 			List<int> p = side[0], q = side[1];
 			if (closed[0] != closed[1] || p.Count != q.Count)
 				return BridgeResult.failOrientation;
-			if (closed[0]) {
-				if (align1 != null && align2 != null && align1.parent == s1 && align2.parent == s2 && p.Contains(align1.index) && q.Contains(align2.index + off[0])) {
-					p = BaseSurf.rotate(p, align1.index);
-					q = BaseSurf.rotate(q, align2.index + off[0]);
-				}
-				if (flip)
-					q = new[] { q[0] }.Concat(q.Skip(1).Reverse()).ToList();
-			} else if (flip)
-				q.Reverse();
+			bool aligned = closed[0] && align1 != null && align2 != null && align1.parent == s1 && align2.parent == s2 && p.Contains(align1.index) && q.Contains(align2.index + off[0]);
+			if (aligned) {
+				p = BaseSurf.rotate(p, align1.index);
+				q = BaseSurf.rotate(q, align2.index + off[0]);
+			}
+			Func<List<int>, List<int>> back = l => closed[0] ? new[] { l[0] }.Concat(l.Skip(1).Reverse()).ToList() : Enumerable.Reverse(l).ToList();
+			// side 2 runs the same way round as side 1, from its vert nearest side 1's first (or from the align
+			// vert): as at pipe's joints, of its ways round from each start, the one least far from side 1 in all
+			IEnumerable<List<int>> ways = new[] { q, back(q) };
+			if (closed[0] && !aligned)
+				ways = ways.SelectMany(l => l.Select(v => BaseSurf.rotate(l, v)));
+			q = ways.OrderBy(l => Enumerable.Range(0, p.Count).Sum(i => vpt(w, p[i]).DistanceTo(vpt(w, l[i])))).First();
+			if (flip)
+				q = back(q);
 			foreach (int f in gone)
 				w.faces[f] = null;
 			w.changed();
-			int e0 = w.findEdge(p[0], p[1]);
-			bool rev = e0 >= 0 && w.edgeFaces(e0).Any(f => { List<int> l = w.faces[f].loop; return l[(l.IndexOf(p[0]) + 1) % l.Count] == p[1]; });
 
 			segs = Math.Max(1, segs);
 			int cnt = p.Count;
@@ -183,6 +186,11 @@ namespace PriroTra {
 				}
 				rows[r] = pts.Select(x => w.addVert(x.X, x.Y, x.Z)).ToArray();
 			}
+			// the quads are wound like the faces beside both sides; where those disagree, they face out as pipe's do
+			Func<int, int, int> runs = (a, b) => w.edgeFaces(w.findEdge(a, b)).Sum(f => { List<int> l = w.faces[f].loop; return l[(l.IndexOf(a) + 1) % l.Count] == b ? 1 : -1; });
+			int vote = runs(p[0], p[1]) + runs(q[1], q[0]);
+			RG.Vector3d nrm = RG.Vector3d.CrossProduct(vpt(w, p[1]) - vpt(w, p[0]), vpt(w, rows[1][0]) - vpt(w, p[0]));
+			bool rev = vote > 0 || vote == 0 && nrm * ((vpt(w, p[0]) + vpt(w, p[1])) * 0.5 - c1) < 0;
 			for (int r = 0; r < segs; r++)
 				for (int i = 0; i < (closed[0] ? cnt : cnt - 1); i++) {
 					int j = (i + 1) % cnt;

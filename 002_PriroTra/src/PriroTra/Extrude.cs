@@ -24,7 +24,7 @@ namespace PriroTra {
 				m.verts.Add(new TVert { x = q[0], y = q[1], z = q[2] });
 				return m.verts.Count - 1;
 			};
-			for (int i = 0; points != null && i + 1 < points.Count; i += 2) {
+			for (int i = 0; i + 1 < points.Count; i += 2) {
 				double[] p = cart(points[i]), q = cart(points[i + 1]);
 				if (dist(p, q) <= tol)
 					continue;
@@ -102,26 +102,27 @@ namespace PriroTra {
 		}
 
 		/// <summary>
-		/// A strip one face wide along the curve, one edge per span, its rim the curve moved along world Z
-		/// (X for a curve along Z) by its length over its edge count.
+		/// A strip one face wide along the curve, one edge per span, its rim the curve moved square to it by its
+		/// length over its edge count: along the normal of the plane through its span ends (upward where it
+		/// can), or for a straight line along world Z (X for a line along Z).
 		/// </summary>
 		public static Surf extrudeCurve(IntPtr curve, ref Edge[] curveEdges, ref Edge[] rimEdges) {
-			curveEdges = new Edge[0];
-			rimEdges = new Edge[0];
 			RG.Curve c = BaseUtil.readCurve(curve);
-			if (c == null || c.SpanCount < 1)
-				return new Surf();
 			int n = c.SpanCount, np = c.IsClosed ? n : n + 1;
 			List<RG.Point3d> pts = new List<RG.Point3d>();
 			for (int i = 0; i < np; i++)
 				pts.Add(i < n ? c.PointAt(c.SpanDomain(i).T0) : c.PointAt(c.SpanDomain(n - 1).T1));
 			double len = c.GetLength() / n;
 			bool alongZ = pts.TrueForAll(p => Math.Abs(p.X - pts[0].X) + Math.Abs(p.Y - pts[0].Y) <= 1e-9 * (1 + len));
-			double dx = alongZ ? len : 0, dz = alongZ ? 0 : len;
+			RG.Vector3d d = Enumerable.Range(1, np - 2).Select(i => RG.Vector3d.CrossProduct(pts[i] - pts[0], pts[i + 1] - pts[0])).OrderBy(v => -v.Length).FirstOrDefault();
+			if (!(d.Length > 1e-9 * len * len))
+				d = alongZ ? RG.Vector3d.XAxis : RG.Vector3d.ZAxis;
+			d.Unitize();
+			d = d * (d.Z < 0 ? -len : len);
 			TMesh m = new TMesh();
 			foreach (RG.Point3d p in pts) {
 				m.addVert(p.X, p.Y, p.Z);
-				m.addVert(p.X + dx, p.Y, p.Z + dz);
+				m.addVert(p.X + d.X, p.Y + d.Y, p.Z + d.Z);
 			}
 			for (int i = 0; i < n; i++) {
 				int a = 2 * i, b = 2 * ((i + 1) % np);
@@ -144,12 +145,10 @@ namespace PriroTra {
 		/// </summary>
 		public static void extrudeAlongCurve(Surf surf, List<Topo> faces, int segs, IntPtr curve) {
 			RG.Curve c = BaseUtil.readCurve(curve);
-			TMesh m = surf == null ? null : surf.tmesh;
-			if (c == null || m == null || faces == null)
-				return;
+			TMesh m = surf.tmesh;
 			HashSet<int> region = new HashSet<int>();
 			foreach (Topo t in faces)
-				if (t != null && t.parent == surf && t.type == Topo.TopoType.T_FACE && t.isValid)
+				if (t.parent == surf && t.type == Topo.TopoType.T_FACE && t.isValid)
 					region.Add(t.index);
 			if (region.Count == 0)
 				return;

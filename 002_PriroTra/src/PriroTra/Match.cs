@@ -71,13 +71,13 @@ namespace PriroTra {
 		/// refines edges whose middles miss the target. False when there is nothing to match.
 		/// </summary>
 		public static bool match(Surf surf, List<Edge> edges, List<IntPtr> curves, IntPtr brep, List<int> brepEdges, MatchOptions options) {
-			TMesh m = surf == null ? null : surf.tmesh;
-			List<RG.Curve> cs = (curves ?? new List<IntPtr>()).Select(BaseUtil.readCurve).Where(c => c != null).ToList();
+			TMesh m = surf.tmesh;
+			List<RG.Curve> cs = curves.Select(BaseUtil.readCurve).Where(c => c != null).ToList();
 			RG.Brep b = Rhino.Runtime.Interop.CreateFromNativePointer(brep) as RG.Brep;
-			if (b != null && brepEdges != null)
+			if (b != null)
 				cs.AddRange(brepEdges.Where(i => i >= 0 && i < b.Edges.Count).Select(i => (RG.Curve)b.Edges[i]));
 			List<List<RG.Point3d>> parts = cs.Where(c => c.GetLength() > 0).Select(sampleCurve).ToList();
-			if (m == null || parts.Count == 0 || edges == null || edges.Count == 0 || edges.Any(e => e == null || e.parent != surf || !e.isValid))
+			if (parts.Count == 0 || edges.Count == 0 || edges.Any(e => e.parent != surf || !e.isValid))
 				return false;
 			bool closed;
 			List<int> chain = edgeChain(m, edges.Select(e => e.index).ToList(), out closed);

@@ -7,7 +7,7 @@ using RG = Rhino.Geometry;
 namespace PriroTra {
 	/// <summary>Tubes along curves.</summary>
 	public static partial class Util {
-		static double endValue(double[] a, int i, double otherwise) { return a != null && i < a.Length ? a[i] : otherwise; }
+		static double endValue(double[] a, int i, double otherwise) { return i < a.Length ? a[i] : otherwise; }
 
 		/// <summary>
 		/// A tube of 4-vert rings along each curve (radius, turn and cut-off at each end from the lists,
@@ -15,7 +15,7 @@ namespace PriroTra {
 		/// Only the default joint set ("") exists.
 		/// </summary>
 		public static Surf pipeSurface(nint[] curves, double radius, double tol, string jointSet, int[] segs, double[] endRots, double[] endRads, double[] endPcts) {
-			if (!(radius > 0) || !string.IsNullOrEmpty(jointSet) || curves == null)
+			if (!(radius > 0) || !string.IsNullOrEmpty(jointSet))
 				return new Surf();
 			TMesh m = new TMesh();
 			List<int[][]> tubes = new List<int[][]>();
@@ -26,18 +26,21 @@ namespace PriroTra {
 				double l0 = len * endValue(endPcts, 2 * i, 0) / 100, l1 = len * (1 - endValue(endPcts, 2 * i + 1, 0) / 100);
 				if (!(l1 > l0))
 					continue;
-				int n = segs != null && i < segs.Length ? Math.Max(1, segs[i]) + 1 : Math.Max(2, c.SpanCount);
+				int n = i < segs.Length ? Math.Max(1, segs[i]) + 1 : c.SpanCount + 1;
 				double r0 = endValue(endRads, 2 * i, radius), r1 = endValue(endRads, 2 * i + 1, radius);
 				double a0 = endValue(endRots, 2 * i, 0) * Math.PI / 180, a1 = endValue(endRots, 2 * i + 1, 0) * Math.PI / 180;
 				int[][] rings = new int[n][];
-				RG.Vector3d x = RG.Vector3d.Zero;
+				RG.Vector3d x = RG.Vector3d.Zero, tp = RG.Vector3d.Zero;
 				for (int j = 0; j < n; j++) {
 					double f = (double)j / (n - 1), l = l0 + (l1 - l0) * f;
 					RG.Point3d o = c.PointAtLength(l);
 					RG.Vector3d t = dirAtLength(c, l);
-					// the frame follows the curve: each ring's x axis is the last one's made square to the tangent
+					// the frame is carried along the curve: each ring's x axis is the last one's turned as the tangent turned
 					if (j == 0)
 						x = RG.Vector3d.CrossProduct(Math.Abs(t.Z) > 0.9 ? RG.Vector3d.XAxis : RG.Vector3d.ZAxis, t);
+					else
+						x = turn(RG.Point3d.Origin + x, RG.Point3d.Origin, RG.Vector3d.CrossProduct(tp, t), Math.Atan2(RG.Vector3d.CrossProduct(tp, t).Length, tp * t)) - RG.Point3d.Origin;
+					tp = t;
 					x = x - t * (x * t);
 					x.Unitize();
 					RG.Vector3d y = RG.Vector3d.CrossProduct(t, x);
