@@ -2,8 +2,8 @@
 // from beside itself and solves a definition, a line at a time, from a file or standard input:
 //   NAME = COMPONENT PARAM=VALUE ...      preview NAME      bake NAME.OUT
 //   cast NAME.OUT mesh|brep|surface       transform NAME.OUT TRANSFORM
-// A VALUE is a number, true or false, "text", NAME.OUT, a list in [ ], or point(x,y,z),
-// vector(x,y,z), line(x1,y1,z1,x2,y2,z2), polyline(x,y,z,...), interval(a,b), plane(ox,oy,oz),
+// A VALUE is a number, true or false, "text", NAME.OUT, a list in [ ], or vector(x,y,z),
+// line(x1,y1,z1,x2,y2,z2), polyline(x,y,z,...), interval(a,b), plane(ox,oy,oz),
 // plane(ox,oy,oz,xx,xy,xz,yx,yy,yz), box(x0,y0,z0,x1,y1,z1), sphere(cx,cy,cz,r), move(x,y,z),
 // rotate(degrees,ax,ay,az) or scale(s).
 using System;
@@ -42,14 +42,6 @@ namespace GhRun
             string line;
             while ((line = input.ReadLine()) != null) { Console.Out.Write(runner.RunLine(line)); Console.Out.Flush(); }
             return 0;
-        }
-
-        /// <summary>Runs each line of a definition; returns all that they printed.</summary>
-        public string Run(string definition)
-        {
-            var o = new StringBuilder();
-            foreach (string line in definition.Split('\n')) { o.Append(RunLine(line)); }
-            return o.ToString();
         }
 
         /// <summary>Runs one line and returns what it prints; a mistake in the line prints "error: ...".</summary>
@@ -223,13 +215,12 @@ namespace GhRun
             Func<int, Point3d> pt = k => new Point3d(a[k], a[k + 1], a[k + 2]);
             Func<int, Vector3d> vec = k => new Vector3d(a[k], a[k + 1], a[k + 2]);
             int n = a.Length;
-            bool ok = f == "point" || f == "vector" || f == "move" ? n == 3 : f == "line" || f == "box" ? n == 6
+            bool ok = f == "vector" || f == "move" ? n == 3 : f == "line" || f == "box" ? n == 6
                     : f == "sphere" || f == "rotate" ? n == 4 : f == "interval" ? n == 2 : f == "scale" ? n == 1
                     : f == "plane" ? n == 3 || n == 9 : f == "polyline" ? n >= 6 && n % 3 == 0 : true;
             if (!ok) { throw new FormatException("wrong number of values for " + f); }
             switch (f)
             {
-                case "point": return pt(0);
                 case "vector": return vec(0);
                 case "line": return new Line(pt(0), pt(3));
                 case "polyline": return new PolylineCurve(Enumerable.Range(0, n / 3).Select(k => pt(3 * k)));

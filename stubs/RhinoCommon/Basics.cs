@@ -23,24 +23,20 @@ namespace Rhino.Geometry
       X = p.X * w; Y = p.Y * w; Z = p.Z * w;
     }
     public static Point3d Origin { get { return new Point3d(0, 0, 0); } }
-    public bool IsValid { get { return IsFinite(X) && IsFinite(Y) && IsFinite(Z); } }
     internal static bool IsFinite(double d) { return !double.IsNaN(d) && !double.IsInfinity(d); }
     public double DistanceTo(Point3d other) { return (this - other).Length; }
     public static Vector3d operator -(Point3d a, Point3d b) { return new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
     public static Point3d operator +(Point3d a, Point3d b) { return new Point3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
     public static Point3d operator +(Point3d a, Vector3d b) { return new Point3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
-    public static Point3d operator -(Point3d a, Vector3d b) { return new Point3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
     public static Point3d operator *(Point3d a, double s) { return new Point3d(a.X * s, a.Y * s, a.Z * s); }
     public static Point3d operator *(double s, Point3d a) { return a * s; }
     public static Point3d operator /(Point3d a, double s) { return new Point3d(a.X / s, a.Y / s, a.Z / s); }
-    public override string ToString() { return X + "," + Y + "," + Z; }
   }
 
   public struct Vector3d
   {
     public double X, Y, Z;
     public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-    public Vector3d(Point3d p) { X = p.X; Y = p.Y; Z = p.Z; }
     public static Vector3d Zero { get { return new Vector3d(0, 0, 0); } }
     public static Vector3d XAxis { get { return new Vector3d(1, 0, 0); } }
     public static Vector3d YAxis { get { return new Vector3d(0, 1, 0); } }
@@ -61,20 +57,16 @@ namespace Rhino.Geometry
     }
     public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
     public static Vector3d operator -(Vector3d a, Vector3d b) { return new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
-    public static Vector3d operator -(Vector3d a) { return new Vector3d(-a.X, -a.Y, -a.Z); }
     public static Vector3d operator *(Vector3d a, double s) { return new Vector3d(a.X * s, a.Y * s, a.Z * s); }
-    public static Vector3d operator *(double s, Vector3d a) { return a * s; }
     /// <summary>The dot product.</summary>
     public static double operator *(Vector3d a, Vector3d b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
     public static Vector3d operator /(Vector3d a, double s) { return new Vector3d(a.X / s, a.Y / s, a.Z / s); }
-    public override string ToString() { return X + "," + Y + "," + Z; }
   }
 
   public struct Point4d
   {
     public double X, Y, Z, W;
     public Point4d(double x, double y, double z, double w) { X = x; Y = y; Z = z; W = w; }
-    public override string ToString() { return X + "," + Y + "," + Z + "," + W; }
   }
 
   public struct Interval
@@ -83,28 +75,20 @@ namespace Rhino.Geometry
     public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
     public double Min { get { return Math.Min(T0, T1); } }
     public double Max { get { return Math.Max(T0, T1); } }
-    /// <summary>T1 - T0 (negative for a decreasing interval).</summary>
-    public double Length { get { return T1 - T0; } }
     /// <summary>The parameter at a normalized position: 0 gives T0, 1 gives T1.</summary>
     public double ParameterAt(double normalized) { return (1.0 - normalized) * T0 + normalized * T1; }
-    public override string ToString() { return T0 + "," + T1; }
   }
 
   public struct BoundingBox
   {
     public Point3d Min, Max;
     public BoundingBox(Point3d min, Point3d max) { Min = min; Max = max; }
-    public bool IsValid
-    {
-      get { return Min.IsValid && Max.IsValid && Min.X <= Max.X && Min.Y <= Max.Y && Min.Z <= Max.Z; }
-    }
   }
 
   public struct Line
   {
     public Point3d From, To;
     public Line(Point3d from, Point3d to) { From = from; To = to; }
-    public double Length { get { return From.DistanceTo(To); } }
     public Point3d PointAt(double t) { return From + (To - From) * t; }
   }
 
@@ -121,8 +105,6 @@ namespace Rhino.Geometry
       YAxis = Vector3d.CrossProduct(ZAxis, XAxis); YAxis.Unitize();
     }
     public static Plane WorldXY { get { return new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis); } }
-    public Vector3d Normal { get { return ZAxis; } }
-    public Point3d PointAt(double u, double v) { return Origin + XAxis * u + YAxis * v; }
     public Point3d PointAt(double u, double v, double w) { return Origin + XAxis * u + YAxis * v + ZAxis * w; }
     /// <summary>The point's coordinates along the plane's axes, measured from its origin.</summary>
     public bool RemapToPlaneSpace(Point3d ptSample, out Point3d ptPlane)
@@ -167,8 +149,6 @@ namespace Rhino.Geometry
     {
       EquitorialPlane = Plane.WorldXY; EquitorialPlane.Origin = center; Radius = radius;
     }
-    public Sphere(Plane equatorialPlane, double radius) { EquitorialPlane = equatorialPlane; Radius = radius; }
-    public Point3d Center { get { return EquitorialPlane.Origin; } }
     /// <summary>Longitude about the plane's Z from its X axis, latitude from its XY plane (radians).</summary>
     public Point3d PointAt(double longitudeRadians, double latitudeRadians)
     {
@@ -279,10 +259,6 @@ namespace Rhino.Geometry
       }
       return Linear(l, plane.Origin);
     }
-    public static Transform Scale(Point3d anchor, double scaleFactor)
-    {
-      return Linear(new double[,] { { scaleFactor, 0, 0 }, { 0, scaleFactor, 0 }, { 0, 0, scaleFactor } }, anchor);
-    }
     /// <summary>
     /// Maps coordinates (a, b, c) relative to the initial basis to (a', b', c') relative to the final
     /// one, so that a X0 + b Y0 + c Z0 = a' X1 + b' Y1 + c' Z1. A zero matrix when the final basis is
@@ -321,12 +297,6 @@ namespace Rhino.Geometry
       double[] v = new double[4];
       for (int r = 0; r < 4; r++) { v[r] = t[r, 0] * p.X + t[r, 1] * p.Y + t[r, 2] * p.Z + t[r, 3]; }
       return new Point3d(new Point4d(v[0], v[1], v[2], v[3]));
-    }
-    /// <summary>Only the 3×3 part acts on a vector.</summary>
-    public static Vector3d operator *(Transform t, Vector3d v)
-    {
-      return new Vector3d(t.M00 * v.X + t.M01 * v.Y + t.M02 * v.Z, t.M10 * v.X + t.M11 * v.Y + t.M12 * v.Z,
-                          t.M20 * v.X + t.M21 * v.Y + t.M22 * v.Z);
     }
   }
 }

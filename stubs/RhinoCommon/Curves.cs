@@ -6,10 +6,7 @@ using System.Linq;
 
 namespace Rhino.Geometry
 {
-  public abstract class GeometryBase
-  {
-    public virtual bool IsValid { get { return true; } }
-  }
+  public abstract class GeometryBase { }
 
   public abstract class SpaceMorph
   {
@@ -37,8 +34,6 @@ namespace Rhino.Geometry
       for (int i = 1; i < pts.Length; i++) { m_t[i] = byLength && len > 0.0 ? len : i; }
     }
 
-    public override bool IsValid { get { return m_pts.Length >= 2 && GetLength() > 0.0; } }
-    public Interval Domain { get { return new Interval(m_t[0], m_t[m_t.Length - 1]); } }
     public int SpanCount { get { return m_pts.Length - 1; } }
     public Interval SpanDomain(int spanIndex) { return new Interval(m_t[spanIndex], m_t[spanIndex + 1]); }
     public Point3d PointAtStart { get { return m_pts[0]; } }
@@ -57,16 +52,6 @@ namespace Rhino.Geometry
       int i = spanAt(t);
       double d = m_t[i + 1] - m_t[i];
       return new Line(m_pts[i], m_pts[i + 1]).PointAt(d == 0.0 ? 0.0 : (t - m_t[i]) / d);
-    }
-    /// <summary>The unit direction of the span at t (the next span with length where it has none).</summary>
-    public Vector3d TangentAt(double t)
-    {
-      for (int i = spanAt(t), n = 0; n < SpanCount; i = (i + 1) % SpanCount, n++)
-      {
-        Vector3d v = m_pts[i + 1] - m_pts[i];
-        if (v.Unitize()) { return v; }
-      }
-      return Vector3d.Zero;
     }
     public double GetLength()
     {
@@ -93,7 +78,6 @@ namespace Rhino.Geometry
   public class LineCurve : Curve
   {
     public LineCurve(Line line) : base(new[] { line.From, line.To }, true) { }
-    public LineCurve(Point3d from, Point3d to) : base(new[] { from, to }, true) { }
   }
 
   /// <summary>One span per segment; PointAt(i) is vertex i.</summary>

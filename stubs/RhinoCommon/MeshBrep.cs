@@ -1,8 +1,7 @@
-// A plain stand-in for RhinoCommon: Mesh, Surface (a sphere RevSurface and a bilinear
-// NurbsSurface on a grid of points) and Brep of Rhino.Geometry. A Brep is kept plain: vertex points
+// A plain stand-in for RhinoCommon: Mesh, Surface (a sphere RevSurface and a NurbsSurface on a
+// grid of points) and Brep of Rhino.Geometry. A Brep is kept plain: vertex points
 // with faces as loops of vertex indices, or one face on a Surface.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,17 +10,14 @@ namespace Rhino.Geometry
   public struct MeshFace
   {
     public int A, B, C, D;
-    public MeshFace(int a, int b, int c) { A = a; B = b; C = c; D = c; }
     public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
     public bool IsTriangle { get { return C == D; } }
-    public bool IsQuad { get { return C != D; } }
   }
 
   public class MeshVertexList
   {
     internal readonly List<Point3d> m_list = new List<Point3d>();
     public int Count { get { return m_list.Count; } }
-    public Point3d this[int index] { get { return m_list[index]; } set { m_list[index] = value; } }
     public int Add(double x, double y, double z) { return Add(new Point3d(x, y, z)); }
     public int Add(Point3d vertex) { m_list.Add(vertex); return m_list.Count - 1; }
   }
@@ -30,8 +26,6 @@ namespace Rhino.Geometry
   {
     internal readonly List<MeshFace> m_list = new List<MeshFace>();
     public int Count { get { return m_list.Count; } }
-    public MeshFace this[int index] { get { return m_list[index]; } set { m_list[index] = value; } }
-    public int AddFace(int vertex1, int vertex2, int vertex3) { return AddFace(new MeshFace(vertex1, vertex2, vertex3)); }
     public int AddFace(int vertex1, int vertex2, int vertex3, int vertex4) { return AddFace(new MeshFace(vertex1, vertex2, vertex3, vertex4)); }
     public int AddFace(MeshFace face) { m_list.Add(face); return m_list.Count - 1; }
   }
@@ -40,42 +34,29 @@ namespace Rhino.Geometry
   {
     public MeshVertexList Vertices { get; } = new MeshVertexList();
     public MeshFaceList Faces { get; } = new MeshFaceList();
-    /// <summary>At least one face, every face index naming a vertex.</summary>
-    public override bool IsValid
-    {
-      get
-      {
-        int n = Vertices.Count;
-        return Faces.Count > 0 && Faces.m_list.All(f => new[] { f.A, f.B, f.C, f.D }.All(i => i >= 0 && i < n));
-      }
-    }
   }
 
   public abstract class Surface : GeometryBase
   {
-    public abstract Interval Domain(int direction);
-    public abstract Point3d PointAt(double u, double v);
     public virtual bool TryGetSphere(out Sphere sphere) { sphere = new Sphere(); return false; }
     // The border of the surface as a brep sees it, each entry one edge.
     internal abstract List<Point3d[]> borders();
   }
 
-  /// <summary>A sphere as a surface of revolution: u the longitude [0, 2π], v the latitude [-π/2, π/2].</summary>
+  /// <summary>A sphere as a surface of revolution.</summary>
   public class RevSurface : Surface
   {
     readonly Sphere m_sphere;
     internal RevSurface(Sphere sphere) { m_sphere = sphere; }
-    public override Interval Domain(int direction) { return direction == 0 ? new Interval(0, 2 * Math.PI) : new Interval(-Math.PI / 2, Math.PI / 2); }
-    public override Point3d PointAt(double u, double v) { return m_sphere.PointAt(u, v); }
     public override bool TryGetSphere(out Sphere sphere) { sphere = m_sphere; return true; }
     // The seam from the south pole to the north pole.
     internal override List<Point3d[]> borders()
     {
-      return new List<Point3d[]> { Enumerable.Range(0, 17).Select(i => PointAt(0, Math.PI * (i / 16.0 - 0.5))).ToArray() };
+      return new List<Point3d[]> { Enumerable.Range(0, 17).Select(i => m_sphere.PointAt(0, Math.PI * (i / 16.0 - 0.5))).ToArray() };
     }
   }
 
-  /// <summary>A uCount×vCount grid of points (index u·vCount + v), bilinear over [0, uCount-1]×[0, vCount-1].</summary>
+  /// <summary>A uCount×vCount grid of points (index u·vCount + v).</summary>
   public class NurbsSurface : Surface
   {
     readonly int m_u, m_v;
@@ -87,15 +68,7 @@ namespace Rhino.Geometry
       if (uCount < 2 || vCount < 2 || points == null || points.Count != uCount * vCount) { return null; }
       return new NurbsSurface(uCount, vCount, points.ToArray());
     }
-    public override Interval Domain(int direction) { return new Interval(0, (direction == 0 ? m_u : m_v) - 1); }
     Point3d cp(int u, int v) { return m_pts[u * m_v + v]; }
-    public override Point3d PointAt(double u, double v)
-    {
-      int i = Math.Max(0, Math.Min(m_u - 2, (int)Math.Floor(u)));
-      int j = Math.Max(0, Math.Min(m_v - 2, (int)Math.Floor(v)));
-      double a = u - i, b = v - j;
-      return (1 - a) * (1 - b) * cp(i, j) + a * (1 - b) * cp(i + 1, j) + (1 - a) * b * cp(i, j + 1) + a * b * cp(i + 1, j + 1);
-    }
     // South (v = 0), east (u = max), north (v = max) and west (u = 0), around the grid.
     internal override List<Point3d[]> borders()
     {
@@ -113,13 +86,11 @@ namespace Rhino.Geometry
     internal BrepEdge(Point3d[] pts) : base(pts, true) { }
   }
 
-  public class BrepEdgeList : IEnumerable<BrepEdge>
+  public class BrepEdgeList
   {
     internal readonly List<BrepEdge> m_list = new List<BrepEdge>();
     public int Count { get { return m_list.Count; } }
     public BrepEdge this[int index] { get { return m_list[index]; } }
-    public IEnumerator<BrepEdge> GetEnumerator() { return m_list.GetEnumerator(); }
-    IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
   }
 
   public class BrepFaceList
@@ -164,7 +135,7 @@ namespace Rhino.Geometry
     bool inRange(int i) { return i >= 0 && i < m_verts.Count; }
 
     /// <summary>A surface brep, or faces that each have three or more vertices, all in range.</summary>
-    public override bool IsValid
+    public bool IsValid
     {
       get { return m_surfaces.Count > 0 || (m_loops.Count > 0 && m_loops.All(l => l.Length >= 3 && l.All(inRange))); }
     }

@@ -53,10 +53,7 @@ namespace Rhino
 
 namespace Rhino.DocObjects
 {
-  public class ObjectAttributes
-  {
-    public string Name { get; set; }
-  }
+  public class ObjectAttributes { }
 
   public class RhinoObject
   {
@@ -92,12 +89,7 @@ namespace Rhino.DocObjects
 
 namespace Rhino.Display
 {
-  public class DisplayMaterial
-  {
-    public DisplayMaterial() { Diffuse = Color.White; }
-    public DisplayMaterial(Color diffuse) { Diffuse = diffuse; }
-    public Color Diffuse { get; set; }
-  }
+  public class DisplayMaterial { }
 
   /// <summary>Draws nothing on screen: it keeps each mesh, line and dot drawn, in order.</summary>
   public class DisplayPipeline

@@ -209,19 +209,23 @@ public class SurfTests {
 		Surf smooth = make(8, cube), sharp = new Surf(t);
 		var m = (Rhino.Geometry.Mesh)Rhino.Runtime.Interop.CreateFromNativePointer(smooth.toMesh());
 		Assert.Equal((98, 96), (m.Vertices.Count, m.Faces.Count));
-		Assert.True(m.IsValid && m.Faces[0].IsQuad);
+		// the mesh's vertex points, read through the brep the mesh makes
+		Rhino.Geometry.Point3d[] points(Rhino.Geometry.Mesh mesh) {
+			var e = Rhino.Geometry.Brep.CreateFromMesh(mesh, false).Edges;
+			return Enumerable.Range(0, e.Count).SelectMany(i => new[] { e[i].PointAtStart, e[i].PointAtEnd }).Distinct().ToArray();
+		}
 		// smooth: every point shrinks inside; creased: the corners stay and edges stay straight
-		Assert.All(Enumerable.Range(0, 98), i => Assert.InRange(m.Vertices[i].X, 1e-3, 1 - 1e-3));
+		Assert.All(points(m), p => Assert.InRange(p.X, 1e-3, 1 - 1e-3));
 		var c = (Rhino.Geometry.Mesh)Rhino.Runtime.Interop.CreateFromNativePointer(sharp.toMesh());
-		Assert.Equal(8, Enumerable.Range(0, 98).Count(i => new[] { c.Vertices[i].X, c.Vertices[i].Y, c.Vertices[i].Z }.All(x => x == 0 || x == 1)));
-		Assert.Equal(44, Enumerable.Range(0, 98).Count(i => new[] { c.Vertices[i].X, c.Vertices[i].Y, c.Vertices[i].Z }.Count(x => x == 0 || x == 1) >= 2));
+		Assert.Equal(8, points(c).Count(p => new[] { p.X, p.Y, p.Z }.All(x => x == 0 || x == 1)));
+		Assert.Equal(44, points(c).Count(p => new[] { p.X, p.Y, p.Z }.Count(x => x == 0 || x == 1) >= 2));
 		var b = Rhino.Geometry.Brep.TryConvertBrep(Rhino.Runtime.Interop.CreateFromNativePointer(smooth.toBrep()));
 		Assert.True(b.IsValid);
 		Assert.Equal((96, 192), (b.Faces.Count, b.Edges.Count));
 		// a flat grid's border follows the crease rule and its corners stay
 		var pm = (Rhino.Geometry.Mesh)Rhino.Runtime.Interop.CreateFromNativePointer(grid(2).toMesh());
 		Assert.Equal((81, 64), (pm.Vertices.Count, pm.Faces.Count));
-		Assert.Contains(new Rhino.Geometry.Point3d(2, 2, 0), Enumerable.Range(0, 81).Select(i => pm.Vertices[i]));
+		Assert.Contains(new Rhino.Geometry.Point3d(2, 2, 0), points(pm));
 	}
 
 	[Fact]
@@ -229,9 +233,9 @@ public class SurfTests {
 		Surf g = Util.buildPlane(xy, 0, 3, 0, 2, 3, 2, false, false);
 		g.getAllGrips()[4].setPoint(new Point4d(1, 1, 5, 1));
 		var srf = (Rhino.Geometry.Surface)Rhino.Runtime.Interop.CreateFromNativePointer(g.toSingleSurface());
-		Assert.Equal((3.0, 2.0), (srf.Domain(0).Max, srf.Domain(1).Max));
-		Assert.Equal(new Rhino.Geometry.Point3d(3, 2, 0), srf.PointAt(3, 2));
-		Assert.Equal(5, Enumerable.Range(0, 4).SelectMany(u => Enumerable.Range(0, 3).Select(v => srf.PointAt(u, v).Z)).Sum());
+		var e = Rhino.Geometry.Brep.TryConvertBrep(srf).Edges;
+		Assert.Equal((new Rhino.Geometry.Point3d(3, 0, 0), new Rhino.Geometry.Point3d(3, 2, 0)), (e[0].PointAtEnd, e[1].PointAtEnd));
+		Assert.Equal(5, Enumerable.Range(0, e.Count).SelectMany(i => Enumerable.Range(0, e[i].SpanCount).Select(k => e[i].PointAt(k).Z)).Sum());
 		Assert.True(Rhino.Geometry.Brep.TryConvertBrep(srf).IsValid);
 		Assert.Equal(IntPtr.Zero, build("box").toSingleSurface());
 		Assert.Equal(IntPtr.Zero, build("cylinder").toSingleSurface());

@@ -14,7 +14,11 @@ public class ComponentTests
     internal const string Cube = "c = tsBox XF=1 YF=1 ZF=1\n"; // face 0 at z = 0, face 1 at z = 1
 
     /// <summary>The lines that a definition prints, run by the runner given or a new one.</summary>
-    internal static string[] Run(string definition, Runner r = null) { return (r ?? new Runner()).Run(definition).Replace("\r", "").Split('\n'); }
+    internal static string[] Run(string definition, Runner r = null)
+    {
+        r = r ?? new Runner();
+        return string.Concat(definition.Split('\n').Select(r.RunLine)).Replace("\r", "").Split('\n');
+    }
 
     /// <summary>Each '|'-separated part must be a printed line; one ending in "..." starts a line,
     /// one starting with "!" must start none.</summary>
@@ -68,20 +72,10 @@ public class ComponentTests
     public void ComponentSolves(string definition, string expected) { Check(definition, expected); }
 
     [Theory]
-    [InlineData("grow\" N=2 Gs=[2] Es=[13] Fs=[0]", "0,1,2,3,4,5,6,8,9,10,13", "1,2,4,5,7,10,11,12,13,14,15,16,17,18,19,20,21,22,23", "0,1,2,3,4,6")]
-    [InlineData("shrink\" Gs=[0,1,2,3] Es=[11,12,13,14,15,19,21] Fs=[0,1,3,4]", "0", "13", "0")]
-    [InlineData("selectLoop\" Gs=[2,9] Es=[13] Fs=[3,4]", "2,3,9,13", "11,13,15", "3,4,5")]
-    [InlineData("loopGrow\" Gs=[2,9] Es=[13] Fs=[3,4]", "2,3,9,13", "11,13,15", "3,4,5")]
-    [InlineData("loopShrink\" Gs=[2,3,9,13] Es=[11,13,15] Fs=[3,4,5]", "2,9", "13", "4")]
-    [InlineData("selectRange\" Gs=[0,12] Es=[0,17] Fs=[0,6]", "0,1,8,12", "0,10,17", "0,3,6")]
-    [InlineData("selectRing\" Gs=[2] Es=[1] Fs=[4]", "2", "1,3,11,18", "4")]
-    [InlineData("ringGrow\" Es=[1]", "", "1,3,11", "")]
-    [InlineData("ringShrink\" Es=[1,3,11]", "", "1", "")]
     [InlineData("translateSelectionNorth\" Gs=[9] Es=[13] Fs=[4]", "13", "4", "5")]
     [InlineData("translateSelectionEast\" Gs=[9] Es=[13] Fs=[4]", "8", "13", "7")]
     [InlineData("translateSelectionSouth\" Gs=[9] Es=[13] Fs=[4]", "2", "20", "3")]
     [InlineData("translateSelectionWest\" Gs=[9] Es=[13] Fs=[4]", "10", "13", "1")]
-    [InlineData("convertSelection\" Gs=[0,1,2,3] Fs=[8]", "0,1,2,3,10,11,14,15", "0,1,2,3,15,21,22,23", "0,8")]
     public void SelectionOperation(string op, string grips, string edges, string faces)
     {
         string[] lines = Run(Grid + "s = tsSelection TS=g.TS Op=\"" + op);

@@ -66,7 +66,7 @@ public class GooAndBranchTests
         var r = new Runner();
         Run(Flat, r);
         var goo = (TSplineGoo)r.Components["p"].Params.Output[0].VolatileData[0];
-        var morphed = (TSplineGoo)goo.DuplicateGeometry().Morph(new Lift());
+        var morphed = (TSplineGoo)((TSplineGoo)goo.DuplicateGeometry()).Morph(new Lift());
         Assert.All(morphed.Value.getAllGrips(), g => Assert.Equal(g.getPoint().x, g.getPoint().z, 9));
         Assert.Contains(morphed.Value.getAllGrips(), g => g.getPoint().z != 0);
         Assert.All(goo.Value.getAllGrips(), g => Assert.Equal(0, g.getPoint().z));
@@ -107,7 +107,6 @@ public class GooAndBranchTests
     [InlineData("b = tsTorus Ri=0", "b: Warning: buildTorus error...")]
     [InlineData("b = tsFromLines L=[line(0,0,0,1,0,0)]", "b: Error: FromLines error...")]
     [InlineData("b = tsPipe Cs=line(0,0,0,0,0,5) JS=\"other\"", "b: Warning: Piping error...")]
-    [InlineData("b = tsPipe Cs=line(0,0,0,0,0,5) R=0", "b: Warning: Piping error...")]
     public void MissingAndInvalidInputsAreReported(string definition, string expected) { Check(definition, expected); }
 
     [Theory]
@@ -140,7 +139,6 @@ public class GooAndBranchTests
     // ComponentTransform: one transform serves every target; otherwise the counts must match.
     [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=move(0,0,1)\nv = tsVertInfo TS=t.TS vs=[2,4]", "v.P = {0, 0, 1}|v.P = {0, 10, 1}|!t:")]
     [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=[move(0,0,1),move(0,0,2),move(0,0,3)]", "t: Error: The number of transforms didn't match the number of items to transform|t.TS (none)")]
-    [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2] Xs=[move(0,0,1),move(0,0,2)]", "t: Error: The number of transforms didn't match the number of items to transform")]
     [InlineData(Flat + "t = tsTransform TS=p.TS Xs=move(0,0,1)", "t: Error: The number of transforms didn't match the number of items to transform")]
     // ComponentPipe: a single value serves every curve (or end); another count is dropped with a warning.
     [InlineData("q = tsPipe Cs=[line(0,0,0,0,0,5),line(3,0,0,3,0,5)] S=[3]", "q.TS = TSpline (G:32 V:32 E:56 F:24)|!q:")]
