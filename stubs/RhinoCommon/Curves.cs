@@ -59,6 +59,15 @@ namespace Rhino.Geometry
       for (int i = 0; i < SpanCount; i++) { l += m_pts[i].DistanceTo(m_pts[i + 1]); }
       return l;
     }
+    /// <summary>The length of the part over the subdomain.</summary>
+    public double GetLength(Interval subdomain) { return lengthTo(subdomain.T1) - lengthTo(subdomain.T0); }
+    double lengthTo(double t)
+    {
+      int i = spanAt(t);
+      double l = m_pts[i].DistanceTo(PointAt(t));
+      for (int k = 0; k < i; k++) { l += m_pts[k].DistanceTo(m_pts[k + 1]); }
+      return l;
+    }
     /// <summary>The point at that arc length from the start, the length clamped to the curve's.</summary>
     public Point3d PointAtLength(double length)
     {

@@ -32,7 +32,10 @@ namespace PriroTra {
 				int[][] rings = new int[n][];
 				RG.Vector3d x = RG.Vector3d.Zero, tp = RG.Vector3d.Zero;
 				for (int j = 0; j < n; j++) {
-					double f = (double)j / (n - 1), l = l0 + (l1 - l0) * f;
+					// S rings evenly by length; with no S, a ring at each span end
+					double f = i < segs.Length || j == 0 ? (double)j / (n - 1)
+						: c.GetLength(new RG.Interval(c.SpanDomain(0).T0, c.SpanDomain(j - 1).T1)) / len;
+					double l = l0 + (l1 - l0) * f;
 					RG.Point3d o = c.PointAtLength(l);
 					RG.Vector3d t = dirAtLength(c, l);
 					// the frame is carried along the curve: each ring's x axis is the last one's turned as the tangent turned
