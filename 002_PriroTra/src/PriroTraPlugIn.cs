@@ -104,12 +104,16 @@ namespace tsImplementationDetails {
 			tsMatchUIResult r;
 			do
 				r = ui.doGUI();
-			while (r == tsMatchUIResult.Preview || r == tsMatchUIResult.Manual_Alignment || r == tsMatchUIResult.Property_Change);
+			while (r == tsMatchUIResult.Preview || r == tsMatchUIResult.Manual_Alignment ||
+				r == tsMatchUIResult.Property_Change);
 			bool ok = r == tsMatchUIResult.OK;
 			RhUtil.RhinoApp().Print("Match: " + (ok ? "OK" : "Cancel"));
-			RhUtil.RhinoApp().Print(string.Format("Match settings: quality G{0}, arc length {1}, tangent scale {2}, curvature weight {3}, falloff {4} ({5}, function {6}), refinement {7} (tolerance {8}, doc tolerance {9}, steps {10})",
-				ui.match_quality, ui.use_arclength, ui.tangent_scale, ui.curv_param_weight, ui.use_propagation, ui.width_of_propagation,
-				ui.propagation_fn, ui.use_refinement, ui.refinement_tolerance, ui.use_doc_tolerance, ui.num_refinement_steps));
+			RhUtil.RhinoApp().Print(string.Format("Match settings: quality G{0}, arc length {1}, tangent scale {2}, " +
+				"curvature weight {3}, falloff {4} ({5}, function {6}), refinement {7} (tolerance {8}, " +
+				"doc tolerance {9}, steps {10})",
+				ui.match_quality, ui.use_arclength, ui.tangent_scale, ui.curv_param_weight, ui.use_propagation,
+				ui.width_of_propagation, ui.propagation_fn, ui.use_refinement, ui.refinement_tolerance,
+				ui.use_doc_tolerance, ui.num_refinement_steps));
 			return ok ? IRhinoCommand.result.success : IRhinoCommand.result.cancel;
 		}
 	}

@@ -156,7 +156,8 @@ namespace tsImplementationDetails {
 			names.Clear();
 			counts.Clear();
 			foreach (MRhinoObject o in MRhinoDoc.s_activeDoc.m_objects.Where(o => o.m_selected)) {
-				string kind = MRhinoGripObject.Cast(o) != null ? "Grips" : o.m_geometry is IOnBrep ? "Breps" : "Objects";
+				string kind = MRhinoGripObject.Cast(o) != null ? "Grips"
+					: o.m_geometry is IOnBrep ? "Breps" : "Objects";
 				if (micro)
 					kind = kind.Substring(0, 1);
 				int i = names.IndexOf(kind);

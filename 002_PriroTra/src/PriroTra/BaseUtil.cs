@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using ts4;
 
 namespace PriroTra {
-	/// <summary>Extruding faces and thickening a surface, and what the curve operations share.</summary>
+	/// <summary>
+	/// Extruding faces and thickening a surface, and what the curve operations share.
+	/// </summary>
 	public static class BaseUtil {
 		public enum ThickenEdgeType { CreasedThickenEdgeType, UncreasedThickenEdgeType }
 
@@ -79,10 +81,16 @@ namespace PriroTra {
 				}
 		}
 
-		/// <summary>Thickens along each vert's normal (the sum of its faces' normals) by offset.</summary>
-		public static void thickenSurface(Surf surf, double offset, ThickenEdgeType type) { thicken(surf, null, offset, type); }
+		/// <summary>
+		/// Thickens along each vert's normal (the sum of its faces' normals) by offset.
+		/// </summary>
+		public static void thickenSurface(Surf surf, double offset, ThickenEdgeType type) {
+			thicken(surf, null, offset, type);
+		}
 
-		/// <summary>Thickens by one vector for every grip.</summary>
+		/// <summary>
+		/// Thickens by one vector for every grip.
+		/// </summary>
 		public static void thickenSurface(Surf surf, Point4d vector, ThickenEdgeType type) {
 			thicken(surf, new[] { vector.x, vector.y, vector.z }, 0, type);
 		}
@@ -109,7 +117,8 @@ namespace PriroTra {
 				if (m.isVert(v) && m.vertFaces(v).Count > 0) {
 					TVert t = m.verts[v];
 					double[] d = moves[v];
-					m.verts.Add(new TVert { x = t.x + t.w * d[0], y = t.y + t.w * d[1], z = t.z + t.w * d[2], w = t.w });
+					m.verts.Add(new TVert { x = t.x + t.w * d[0], y = t.y + t.w * d[1], z = t.z + t.w * d[2],
+						w = t.w });
 					twin[v] = m.verts.Count - 1;
 				}
 			}
@@ -137,11 +146,14 @@ namespace PriroTra {
 			foreach (int[] ab in border) {
 				m.addFace(new[] { ab[1], ab[0], twin[ab[0]], twin[ab[1]] });
 				if (type == ThickenEdgeType.CreasedThickenEdgeType)
-					m.edges[m.findEdge(ab[0], ab[1])].crease = m.edges[m.findEdge(twin[ab[0]], twin[ab[1]])].crease = true;
+					m.edges[m.findEdge(ab[0], ab[1])].crease =
+						m.edges[m.findEdge(twin[ab[0]], twin[ab[1]])].crease = true;
 			}
 		}
 
-		/// <summary>The curve behind a pointer from Rhino.Runtime.Interop, or null.</summary>
+		/// <summary>
+		/// The curve behind a pointer from Rhino.Runtime.Interop, or null.
+		/// </summary>
 		internal static Rhino.Geometry.Curve readCurve(IntPtr p) {
 			return Rhino.Runtime.Interop.CreateFromNativePointer(p) as Rhino.Geometry.Curve;
 		}

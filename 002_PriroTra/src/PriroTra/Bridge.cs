@@ -5,16 +5,21 @@ using ts4;
 using RG = Rhino.Geometry;
 
 namespace PriroTra {
-	/// <summary>Bridging two sides of edges or faces, and the helpers that match and pipe share with it.</summary>
+	/// <summary>
+	/// Bridging two sides of edges or faces, and the helpers that match and pipe share with it.
+	/// </summary>
 	public static partial class Util {
-		public enum BridgeResult { success, failInsufficientInput, failMultipleTypes, failMismatchingSurfs, failOrientation, failIntegrateResult }
+		public enum BridgeResult { success, failInsufficientInput, failMultipleTypes, failMismatchingSurfs,
+			failOrientation, failIntegrateResult }
 
 		internal static RG.Point3d vpt(TMesh m, int v) {
 			double[] p = m.point(v);
 			return new RG.Point3d(p[0], p[1], p[2]);
 		}
 
-		/// <summary>Moves a vert's grip to p, keeping its weight.</summary>
+		/// <summary>
+		/// Moves a vert's grip to p, keeping its weight.
+		/// </summary>
 		internal static void vset(TMesh m, int v, RG.Point3d p) {
 			TVert t = m.verts[v];
 			t.x = p.X * t.w;
@@ -32,7 +37,10 @@ namespace PriroTra {
 			return n == 0 ? s : s / n;
 		}
 
-		/// <summary>p turned by angle (radians, right-handed) about the line through o along axis; p itself when the axis has no length.</summary>
+		/// <summary>
+		/// p turned by angle (radians, right-handed) about the line through o along axis; p itself when the
+		/// axis has no length.
+		/// </summary>
 		internal static RG.Point3d turn(RG.Point3d p, RG.Point3d o, RG.Vector3d axis, double angle) {
 			if (!axis.Unitize())
 				return p;
@@ -40,7 +48,9 @@ namespace PriroTra {
 			return o + along + across * Math.Cos(angle) + RG.Vector3d.CrossProduct(axis, across) * Math.Sin(angle);
 		}
 
-		/// <summary>The curve's unit direction at that length from its start (at a corner, the mean of both sides).</summary>
+		/// <summary>
+		/// The curve's unit direction at that length from its start (at a corner, the mean of both sides).
+		/// </summary>
 		internal static RG.Vector3d dirAtLength(RG.Curve c, double l) {
 			double len = c.GetLength(), h = len * 1e-6;
 			RG.Vector3d d = c.PointAtLength(Math.Min(l + h, len)) - c.PointAtLength(Math.Max(l - h, 0));
@@ -90,7 +100,9 @@ namespace PriroTra {
 			return order.Count == nb.Count ? order : null;
 		}
 
-		/// <summary>Appends a copy of src to dst, gaps and all; returns the offsets of its vert, edge and face indices.</summary>
+		/// <summary>
+		/// Appends a copy of src to dst, gaps and all; returns the offsets of its vert, edge and face indices.
+		/// </summary>
 		internal static int[] appendMesh(TMesh dst, TMesh src) {
 			int[] off = { dst.verts.Count, dst.edges.Count, dst.faces.Count };
 			TMesh c = src.clone();
@@ -113,7 +125,8 @@ namespace PriroTra {
 		/// Joins side 1 (t1 of s1) to side 2 (t2 of s2) by segs rows of quads; a side of faces is the border
 		/// those faces leave when deleted. On success s1 holds the result; otherwise it is left as it was.
 		/// </summary>
-		public static BridgeResult bridge(Surf s1, List<Topo> t1, Surf s2, List<Topo> t2, IntPtr curve, double curveRot, int segs, double rotations, bool flip, Vert align1, Vert align2) {
+		public static BridgeResult bridge(Surf s1, List<Topo> t1, Surf s2, List<Topo> t2, IntPtr curve, double curveRot,
+			int segs, double rotations, bool flip, Vert align1, Vert align2) {
 			if (t1 == null || t2 == null || t1.Count == 0 || t2.Count == 0)
 				return BridgeResult.failInsufficientInput;
 			foreach (List<Topo> t in new[] { t1, t2 }) {
@@ -121,7 +134,8 @@ namespace PriroTra {
 				if (types.Count > 1 || types.Any(x => x != Topo.TopoType.T_EDGE && x != Topo.TopoType.T_FACE))
 					return BridgeResult.failMultipleTypes;
 			}
-			if (t1.Any(x => x == null || x.parent != s1 || !x.isValid) || t2.Any(x => x == null || x.parent != s2 || !x.isValid))
+			if (t1.Any(x => x == null || x.parent != s1 || !x.isValid) ||
+				t2.Any(x => x == null || x.parent != s2 || !x.isValid))
 				return BridgeResult.failMismatchingSurfs;
 			TMesh m = s1.tmesh, w = m.clone();
 			int[] off = s2 == s1 ? new int[3] : appendMesh(w, s2.tmesh);
@@ -137,7 +151,9 @@ namespace PriroTra {
 						return BridgeResult.failOrientation;
 				} else {
 					HashSet<int> fs = new HashSet<int>(t.Select(x => x.index + k * off[2]));
-					es = fs.SelectMany(f => w.faceEdges(f)).Where(e => w.edgeFaces(e).Any(f => !fs.Contains(f))).ToList();
+					es = fs.SelectMany(f => w.faceEdges(f))
+						.Where(e => w.edgeFaces(e).Any(f => !fs.Contains(f)))
+						.ToList();
 					gone.AddRange(fs);
 				}
 				side[k] = edgeChain(w, es, out closed[k]);
@@ -147,12 +163,14 @@ namespace PriroTra {
 			List<int> p = side[0], q = side[1];
 			if (closed[0] != closed[1] || p.Count != q.Count)
 				return BridgeResult.failOrientation;
-			bool aligned = closed[0] && align1 != null && align2 != null && align1.parent == s1 && align2.parent == s2 && p.Contains(align1.index) && q.Contains(align2.index + off[0]);
+			bool aligned = closed[0] && align1 != null && align2 != null && align1.parent == s1 &&
+				align2.parent == s2 && p.Contains(align1.index) && q.Contains(align2.index + off[0]);
 			if (aligned) {
 				p = BaseSurf.rotate(p, align1.index);
 				q = BaseSurf.rotate(q, align2.index + off[0]);
 			}
-			Func<List<int>, List<int>> back = l => closed[0] ? new[] { l[0] }.Concat(l.Skip(1).Reverse()).ToList() : Enumerable.Reverse(l).ToList();
+			Func<List<int>, List<int>> back = l => closed[0] ? new[] { l[0] }.Concat(l.Skip(1).Reverse()).ToList()
+				: Enumerable.Reverse(l).ToList();
 			// side 2 runs the same way round as side 1, from its vert nearest side 1's first (or from the align
 			// vert): as at pipe's joints, of its ways round from each start, the one least far from side 1 in all
 			IEnumerable<List<int>> ways = new[] { q, back(q) };
@@ -187,14 +205,18 @@ namespace PriroTra {
 				rows[r] = pts.Select(x => w.addVert(x.X, x.Y, x.Z)).ToArray();
 			}
 			// the quads are wound like the faces beside both sides; where those disagree, they face out as pipe's do
-			Func<int, int, int> runs = (a, b) => w.edgeFaces(w.findEdge(a, b)).Sum(f => { List<int> l = w.faces[f].loop; return l[(l.IndexOf(a) + 1) % l.Count] == b ? 1 : -1; });
+			Func<int, int, int> runs = (a, b) => w.edgeFaces(w.findEdge(a, b)).Sum(f => {
+				List<int> l = w.faces[f].loop;
+				return l[(l.IndexOf(a) + 1) % l.Count] == b ? 1 : -1;
+			});
 			int vote = runs(p[0], p[1]) + runs(q[1], q[0]);
 			RG.Vector3d nrm = RG.Vector3d.CrossProduct(vpt(w, p[1]) - vpt(w, p[0]), vpt(w, rows[1][0]) - vpt(w, p[0]));
 			bool rev = vote > 0 || vote == 0 && nrm * ((vpt(w, p[0]) + vpt(w, p[1])) * 0.5 - c1) < 0;
 			for (int r = 0; r < segs; r++)
 				for (int i = 0; i < (closed[0] ? cnt : cnt - 1); i++) {
 					int j = (i + 1) % cnt;
-					int[] quad = rev ? new[] { rows[r][j], rows[r][i], rows[r + 1][i], rows[r + 1][j] } : new[] { rows[r][i], rows[r][j], rows[r + 1][j], rows[r + 1][i] };
+					int[] quad = rev ? new[] { rows[r][j], rows[r][i], rows[r + 1][i], rows[r + 1][j] }
+						: new[] { rows[r][i], rows[r][j], rows[r + 1][j], rows[r + 1][i] };
 					List<int> loop = quadLoop(quad);
 					if (loop.Count > 2)
 						w.addFace(loop);

@@ -5,7 +5,9 @@ using ts4;
 using RG = Rhino.Geometry;
 
 namespace PriroTra {
-	/// <summary>Surfaces from lines and curves, and extruding faces along a curve.</summary>
+	/// <summary>
+	/// Surfaces from lines and curves, and extruding faces along a curve.
+	/// </summary>
 	public static partial class Util {
 		/// <summary>
 		/// Points 2i and 2i+1 end line i; ends within tol are one vert. The faces are the chordless cycles
@@ -14,8 +16,10 @@ namespace PriroTra {
 		public static Surf buildFromLines(List<Point4d> points, int maxValence, double tol) {
 			TMesh m = new TMesh();
 			List<HashSet<int>> adj = new List<HashSet<int>>();
-			Func<Point4d, double[]> cart = p => p.w == 0 || p.w == 1 ? new[] { p.x, p.y, p.z } : new[] { p.x / p.w, p.y / p.w, p.z / p.w };
-			Func<double[], double[], double> dist = (a, b) => Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) + (a[1] - b[1]) * (a[1] - b[1]) + (a[2] - b[2]) * (a[2] - b[2]));
+			Func<Point4d, double[]> cart = p => p.w == 0 || p.w == 1 ? new[] { p.x, p.y, p.z }
+				: new[] { p.x / p.w, p.y / p.w, p.z / p.w };
+			Func<double[], double[], double> dist = (a, b) => Math.Sqrt((a[0] - b[0]) * (a[0] - b[0]) +
+				(a[1] - b[1]) * (a[1] - b[1]) + (a[2] - b[2]) * (a[2] - b[2]));
 			Func<double[], int> snap = q => {
 				for (int v = 0; v < m.verts.Count; v++)
 					if (dist(m.point(v), q) <= tol)
@@ -80,7 +84,9 @@ namespace PriroTra {
 			return new Surf(m);
 		}
 
-		/// <summary>Adds each chordless cycle through path[0] whose other verts are higher, once per direction pair.</summary>
+		/// <summary>
+		/// Adds each chordless cycle through path[0] whose other verts are higher, once per direction pair.
+		/// </summary>
 		static void chordlessCycles(List<HashSet<int>> adj, List<int> path, int max, List<List<int>> found) {
 			int s = path[0];
 			foreach (int nb in adj[path[path.Count - 1]]) {
@@ -114,7 +120,10 @@ namespace PriroTra {
 				pts.Add(i < n ? c.PointAt(c.SpanDomain(i).T0) : c.PointAt(c.SpanDomain(n - 1).T1));
 			double len = c.GetLength() / n;
 			bool alongZ = pts.TrueForAll(p => Math.Abs(p.X - pts[0].X) + Math.Abs(p.Y - pts[0].Y) <= 1e-9 * (1 + len));
-			RG.Vector3d d = Enumerable.Range(1, np - 2).Select(i => RG.Vector3d.CrossProduct(pts[i] - pts[0], pts[i + 1] - pts[0])).OrderBy(v => -v.Length).FirstOrDefault();
+			RG.Vector3d d = Enumerable.Range(1, np - 2)
+				.Select(i => RG.Vector3d.CrossProduct(pts[i] - pts[0], pts[i + 1] - pts[0]))
+				.OrderBy(v => -v.Length)
+				.FirstOrDefault();
 			if (!(d.Length > 1e-9 * len * len))
 				d = alongZ ? RG.Vector3d.XAxis : RG.Vector3d.ZAxis;
 			d.Unitize();

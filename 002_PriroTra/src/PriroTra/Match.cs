@@ -5,9 +5,13 @@ using ts4;
 using RG = Rhino.Geometry;
 
 namespace PriroTra {
-	/// <summary>Matching a chain of edges to curves and brep edges.</summary>
+	/// <summary>
+	/// Matching a chain of edges to curves and brep edges.
+	/// </summary>
 	public static partial class Util {
-		/// <summary>How match fits the edges; the fields start at the component's defaults.</summary>
+		/// <summary>
+		/// How match fits the edges; the fields start at the component's defaults.
+		/// </summary>
 		public class MatchOptions {
 			public int desired_match_continuity = 1;
 			public bool use_refinement = false;
@@ -17,7 +21,9 @@ namespace PriroTra {
 			public bool flip_source_target_alignment = false;
 		}
 
-		/// <summary>The curve as a polyline: each span at 16 steps.</summary>
+		/// <summary>
+		/// The curve as a polyline: each span at 16 steps.
+		/// </summary>
 		static List<RG.Point3d> sampleCurve(RG.Curve c) {
 			List<RG.Point3d> r = new List<RG.Point3d> { c.PointAtStart };
 			for (int i = 0; i < c.SpanCount; i++)
@@ -26,7 +32,9 @@ namespace PriroTra {
 			return r;
 		}
 
-		/// <summary>The point at that fraction of the polyline's length.</summary>
+		/// <summary>
+		/// The point at that fraction of the polyline's length.
+		/// </summary>
 		static RG.Point3d pathAt(List<RG.Point3d> path, double f) {
 			double left = f * Enumerable.Range(1, path.Count - 1).Sum(i => path[i - 1].DistanceTo(path[i]));
 			for (int i = 1; i < path.Count; i++) {
@@ -48,7 +56,9 @@ namespace PriroTra {
 			return best;
 		}
 
-		/// <summary>Splits edge a-b at its middle; the faces beside it gain the new vert, which is returned.</summary>
+		/// <summary>
+		/// Splits edge a-b at its middle; the faces beside it gain the new vert, which is returned.
+		/// </summary>
 		static int splitEdge(TMesh m, int a, int b) {
 			int e = m.findEdge(a, b);
 			TEdge t = m.edges[e];
@@ -70,7 +80,8 @@ namespace PriroTra {
 		/// each vert at its fraction of the chain's length, with one or two rows in for continuity 1 or 2;
 		/// refines edges whose middles miss the target. False when there is nothing to match.
 		/// </summary>
-		public static bool match(Surf surf, List<Edge> edges, List<IntPtr> curves, IntPtr brep, List<int> brepEdges, MatchOptions options) {
+		public static bool match(Surf surf, List<Edge> edges, List<IntPtr> curves, IntPtr brep, List<int> brepEdges,
+			MatchOptions options) {
 			TMesh m = surf.tmesh;
 			List<RG.Curve> cs = curves.Select(BaseUtil.readCurve).Where(c => c != null).ToList();
 			RG.Brep b = Rhino.Runtime.Interop.CreateFromNativePointer(brep) as RG.Brep;
@@ -90,7 +101,8 @@ namespace PriroTra {
 			for (int k = 0; k < parts.Count; k++) {
 				List<RG.Point3d> a = parts[k];
 				if (k > 0 ? path.Last().DistanceTo(a.Last()) < path.Last().DistanceTo(a[0])
-					: parts.Count > 1 && Math.Min(a[0].DistanceTo(parts[1][0]), a[0].DistanceTo(parts[1].Last())) < Math.Min(a.Last().DistanceTo(parts[1][0]), a.Last().DistanceTo(parts[1].Last())))
+					: parts.Count > 1 && Math.Min(a[0].DistanceTo(parts[1][0]), a[0].DistanceTo(parts[1].Last())) <
+						Math.Min(a.Last().DistanceTo(parts[1][0]), a.Last().DistanceTo(parts[1].Last())))
 					a.Reverse();
 				path.AddRange(a);
 			}
@@ -109,7 +121,8 @@ namespace PriroTra {
 				foreach (int c in chain.Distinct())
 					foreach (int e in m.vertEdges(c)) {
 						int v = m.otherVert(e, c);
-						if (!taken.Contains(v) && m.edgeFaces(e).Any(f => m.faceEdges(f).Any(ce => chainEdges.Contains(ce) && (m.edges[ce].v0 == c || m.edges[ce].v1 == c)))) {
+						if (!taken.Contains(v) && m.edgeFaces(e).Any(f => m.faceEdges(f).Any(ce =>
+							chainEdges.Contains(ce) && (m.edges[ce].v0 == c || m.edges[ce].v1 == c)))) {
 							taken.Add(v);
 							rows.Add(new[] { v, c, e });
 						}
@@ -132,7 +145,8 @@ namespace PriroTra {
 			for (int pass = 0; options.use_refinement && pass < options.num_refinement_steps; pass++) {
 				bool split = false;
 				for (int i = 0; i + 1 < chain.Count; i++)
-					if (pathDistance(path, (vpt(m, chain[i]) + vpt(m, chain[i + 1])) * 0.5) > options.refinement_tolerance) {
+					if (pathDistance(path, (vpt(m, chain[i]) + vpt(m, chain[i + 1])) * 0.5) >
+						options.refinement_tolerance) {
 						double f = (fr[i] + fr[i + 1]) / 2;
 						int v = splitEdge(m, chain[i], chain[i + 1]);
 						vset(m, v, pathAt(path, flip ? 1 - f : f));

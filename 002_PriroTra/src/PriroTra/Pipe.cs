@@ -5,7 +5,9 @@ using ts4;
 using RG = Rhino.Geometry;
 
 namespace PriroTra {
-	/// <summary>Tubes along curves.</summary>
+	/// <summary>
+	/// Tubes along curves.
+	/// </summary>
 	public static partial class Util {
 		static double endValue(double[] a, int i, double otherwise) { return i < a.Length ? a[i] : otherwise; }
 
@@ -14,7 +16,8 @@ namespace PriroTra {
 		/// changing evenly); the tubes of two curves whose ends meet within tol are welded ring to ring.
 		/// Only the default joint set ("") exists.
 		/// </summary>
-		public static Surf pipeSurface(nint[] curves, double radius, double tol, string jointSet, int[] segs, double[] endRots, double[] endRads, double[] endPcts) {
+		public static Surf pipeSurface(nint[] curves, double radius, double tol, string jointSet, int[] segs,
+			double[] endRots, double[] endRads, double[] endPcts) {
 			if (!(radius > 0) || !string.IsNullOrEmpty(jointSet))
 				return new Surf();
 			TMesh m = new TMesh();
@@ -23,12 +26,14 @@ namespace PriroTra {
 			for (int i = 0; i < curves.Length; i++) {
 				RG.Curve c = BaseUtil.readCurve(curves[i]);
 				double len = c == null ? 0 : c.GetLength();
-				double l0 = len * endValue(endPcts, 2 * i, 0) / 100, l1 = len * (1 - endValue(endPcts, 2 * i + 1, 0) / 100);
+				double l0 = len * endValue(endPcts, 2 * i, 0) / 100,
+					l1 = len * (1 - endValue(endPcts, 2 * i + 1, 0) / 100);
 				if (!(l1 > l0))
 					continue;
 				int n = i < segs.Length ? Math.Max(1, segs[i]) + 1 : c.SpanCount + 1;
 				double r0 = endValue(endRads, 2 * i, radius), r1 = endValue(endRads, 2 * i + 1, radius);
-				double a0 = endValue(endRots, 2 * i, 0) * Math.PI / 180, a1 = endValue(endRots, 2 * i + 1, 0) * Math.PI / 180;
+				double a0 = endValue(endRots, 2 * i, 0) * Math.PI / 180,
+					a1 = endValue(endRots, 2 * i + 1, 0) * Math.PI / 180;
 				int[][] rings = new int[n][];
 				RG.Vector3d x = RG.Vector3d.Zero, tp = RG.Vector3d.Zero;
 				for (int j = 0; j < n; j++) {
@@ -38,11 +43,13 @@ namespace PriroTra {
 					double l = l0 + (l1 - l0) * f;
 					RG.Point3d o = c.PointAtLength(l);
 					RG.Vector3d t = dirAtLength(c, l);
-					// the frame is carried along the curve: each ring's x axis is the last one's turned as the tangent turned
+					// the frame is carried along the curve: each ring's x axis is the last one's turned as the
+					// tangent turned
 					if (j == 0)
 						x = RG.Vector3d.CrossProduct(Math.Abs(t.Z) > 0.9 ? RG.Vector3d.XAxis : RG.Vector3d.ZAxis, t);
 					else
-						x = turn(RG.Point3d.Origin + x, RG.Point3d.Origin, RG.Vector3d.CrossProduct(tp, t), Math.Atan2(RG.Vector3d.CrossProduct(tp, t).Length, tp * t)) - RG.Point3d.Origin;
+						x = turn(RG.Point3d.Origin + x, RG.Point3d.Origin, RG.Vector3d.CrossProduct(tp, t),
+							Math.Atan2(RG.Vector3d.CrossProduct(tp, t).Length, tp * t)) - RG.Point3d.Origin;
 					tp = t;
 					x = x - t * (x * t);
 					x.Unitize();
@@ -61,7 +68,9 @@ namespace PriroTra {
 			if (tubes.Count == 0)
 				return new Surf();
 			int[] to = Enumerable.Range(0, m.verts.Count).ToArray();
-			Func<int, List<int>> near = i => Enumerable.Range(0, ends.Count).Where(j => ends[i].p.DistanceTo(ends[j].p) <= tol).ToList();
+			Func<int, List<int>> near = i => Enumerable.Range(0, ends.Count)
+				.Where(j => ends[i].p.DistanceTo(ends[j].p) <= tol)
+				.ToList();
 			for (int i = 0; i < ends.Count; i++) {
 				List<int> ni = near(i);
 				int j = ni.Count == 2 ? ni[ni[0] == i ? 1 : 0] : -1;
@@ -71,7 +80,10 @@ namespace PriroTra {
 				int[] ra = ends[i].atEnd ? ta[ta.Length - 1] : ta[0], rb = ends[j].atEnd ? tb[tb.Length - 1] : tb[0];
 				// a tube that ends at the joint runs on into one that starts there with its rings turning the same way
 				int d = ends[i].atEnd != ends[j].atEnd ? 1 : 3;
-				int best = Enumerable.Range(0, 4).OrderBy(s => Enumerable.Range(0, 4).Sum(k => vpt(m, ra[k]).DistanceTo(vpt(m, rb[(s + d * k) % 4])))).First();
+				int best = Enumerable.Range(0, 4)
+					.OrderBy(s => Enumerable.Range(0, 4)
+						.Sum(k => vpt(m, ra[k]).DistanceTo(vpt(m, rb[(s + d * k) % 4]))))
+					.First();
 				for (int k = 0; k < 4; k++) {
 					int bv = rb[(best + d * k) % 4];
 					vset(m, ra[k], (vpt(m, ra[k]) + vpt(m, bv)) * 0.5);
@@ -82,7 +94,8 @@ namespace PriroTra {
 			foreach (int[][] rings in tubes)
 				for (int j = 0; j + 1 < rings.Length; j++)
 					for (int k = 0; k < 4; k++)
-						m.addFace(new[] { rings[j][k], rings[j][(k + 1) % 4], rings[j + 1][(k + 1) % 4], rings[j + 1][k] }.Select(v => to[v]).ToList());
+						m.addFace(new[] { rings[j][k], rings[j][(k + 1) % 4], rings[j + 1][(k + 1) % 4],
+							rings[j + 1][k] }.Select(v => to[v]).ToList());
 			return new Surf(m);
 		}
 	}

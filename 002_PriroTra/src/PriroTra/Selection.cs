@@ -21,8 +21,12 @@ namespace PriroTra {
 		}
 
 		static IEnumerable<int> gripNb(TMesh m, int v) { return m.vertEdges(v).Select(e => m.otherVert(e, v)); }
-		static IEnumerable<int> edgeNb(TMesh m, int e) { return m.vertEdges(m.edges[e].v0).Concat(m.vertEdges(m.edges[e].v1)).Where(x => x != e); }
-		static IEnumerable<int> faceNb(TMesh m, int f) { return m.faceEdges(f).Where(e => e >= 0).SelectMany(e => m.edgeFaces(e)).Where(g => g != f); }
+		static IEnumerable<int> edgeNb(TMesh m, int e) {
+			return m.vertEdges(m.edges[e].v0).Concat(m.vertEdges(m.edges[e].v1)).Where(x => x != e);
+		}
+		static IEnumerable<int> faceNb(TMesh m, int f) {
+			return m.faceEdges(f).Where(e => e >= 0).SelectMany(e => m.edgeFaces(e)).Where(g => g != f);
+		}
 
 		/// <summary>
 		/// The edge after e through v along its loop: at an interior vert of valence 4 the edge that
@@ -32,11 +36,14 @@ namespace PriroTra {
 		static int loopNext(TMesh m, int e, int v) {
 			List<int> es = m.vertEdges(v);
 			bool border = es.Any(x => m.edgeFaces(x).Count == 1);
-			List<int> r = es.Where(x => x != e && (border ? m.edgeFaces(x).Count == 1 : !m.edgeFaces(x).Intersect(m.edgeFaces(e)).Any())).ToList();
+			List<int> r = es.Where(x => x != e && (border ? m.edgeFaces(x).Count == 1
+				: !m.edgeFaces(x).Intersect(m.edgeFaces(e)).Any())).ToList();
 			return r.Count == 1 && es.Count == (border ? 3 : 4) ? r[0] : -1;
 		}
 
-		/// <summary>The edge opposite e in the quad f, or -1 when f is no quad.</summary>
+		/// <summary>
+		/// The edge opposite e in the quad f, or -1 when f is no quad.
+		/// </summary>
 		static int opposite(TMesh m, int f, int e) {
 			List<int> fe = m.faceEdges(f);
 			int i = fe.IndexOf(e);
@@ -58,9 +65,11 @@ namespace PriroTra {
 		static readonly Kind<Edge> sLoops = new Kind<Edge> {
 			make = (s, i) => new Edge(s, i),
 			nb = edgeNb,
-			dirs = (m, e, set) => new[] { loopNext(m, e, m.edges[e].v0), loopNext(m, e, m.edges[e].v1) }.Where(x => x >= 0),
+			dirs = (m, e, set) => new[] { loopNext(m, e, m.edges[e].v0), loopNext(m, e, m.edges[e].v1) }
+				.Where(x => x >= 0),
 			next = (m, a, b) => {
-				int v = m.edges[b].v0 == m.edges[a].v0 || m.edges[b].v0 == m.edges[a].v1 ? m.edges[b].v1 : m.edges[b].v0;
+				int v = m.edges[b].v0 == m.edges[a].v0 || m.edges[b].v0 == m.edges[a].v1 ? m.edges[b].v1
+					: m.edges[b].v0;
 				return loopNext(m, b, v);
 			}
 		};
@@ -69,7 +78,11 @@ namespace PriroTra {
 			make = sLoops.make,
 			nb = edgeNb,
 			dirs = (m, e, set) => m.edgeFaces(e).Select(f => opposite(m, f, e)).Where(x => x >= 0),
-			next = (m, a, b) => m.edgeFaces(b).Where(f => !m.faceEdges(f).Contains(a)).Select(f => opposite(m, f, b)).DefaultIfEmpty(-1).First()
+			next = (m, a, b) => m.edgeFaces(b)
+				.Where(f => !m.faceEdges(f).Contains(a))
+				.Select(f => opposite(m, f, b))
+				.DefaultIfEmpty(-1)
+				.First()
 		};
 
 		static readonly Kind<Face> sFaces = new Kind<Face> {
@@ -83,13 +96,23 @@ namespace PriroTra {
 			}
 		};
 
-		/// <summary>Each item once, valid ones only, by surface then index.</summary>
+		/// <summary>
+		/// Each item once, valid ones only, by surface then index.
+		/// </summary>
 		static List<T> tidy<T>(IEnumerable<T> items) where T : Topo {
-			return items.Where(t => t.isValid).GroupBy(t => (t.parent, t.index)).Select(g => g.First()).OrderBy(t => t.parent).ThenBy(t => t.index).ToList();
+			return items.Where(t => t.isValid)
+				.GroupBy(t => (t.parent, t.index))
+				.Select(g => g.First())
+				.OrderBy(t => t.parent)
+				.ThenBy(t => t.index)
+				.ToList();
 		}
 
-		/// <summary>Runs op on the valid items of each surface (in list order, and as a set).</summary>
-		static List<T> run<T>(List<T> items, Kind<T> k, Func<BaseSurf, List<int>, HashSet<int>, IEnumerable<int>> op) where T : Topo {
+		/// <summary>
+		/// Runs op on the valid items of each surface (in list order, and as a set).
+		/// </summary>
+		static List<T> run<T>(List<T> items, Kind<T> k,
+			Func<BaseSurf, List<int>, HashSet<int>, IEnumerable<int>> op) where T : Topo {
 			List<T> r = new List<T>();
 			foreach (IGrouping<BaseSurf, T> g in items.Where(t => t.isValid).GroupBy(t => t.parent)) {
 				List<int> sel = g.Select(t => t.index).ToList();
@@ -106,7 +129,9 @@ namespace PriroTra {
 			return run(items, k, (s, sel, set) => sel.Where(i => k.nb(s.tmesh, i).All(set.Contains)));
 		}
 
-		/// <summary>From each item, each way it is given, on until the walk stops or comes back.</summary>
+		/// <summary>
+		/// From each item, each way it is given, on until the walk stops or comes back.
+		/// </summary>
 		static List<T> walkK<T>(List<T> items, Kind<T> k) where T : Topo {
 			return run(items, k, (s, sel, set) => {
 				TMesh m = s.tmesh;
@@ -125,17 +150,27 @@ namespace PriroTra {
 			});
 		}
 
-		/// <summary>Each walk one step longer at both ends.</summary>
+		/// <summary>
+		/// Each walk one step longer at both ends.
+		/// </summary>
 		static List<T> stepGrowK<T>(List<T> items, Kind<T> k) where T : Topo {
-			return run(items, k, (s, sel, set) => sel.Concat(sel.SelectMany(a => k.dirs(s.tmesh, a, set).SelectMany(b => new[] { b, k.next(s.tmesh, b, a) }))));
+			return run(items, k, (s, sel, set) => sel.Concat(sel.SelectMany(a => k.dirs(s.tmesh, a, set)
+				.SelectMany(b => new[] { b, k.next(s.tmesh, b, a) }))));
 		}
 
-		/// <summary>The items with only one neighbour in the selection along the walk go.</summary>
+		/// <summary>
+		/// The items with only one neighbour in the selection along the walk go.
+		/// </summary>
 		static List<T> stepShrinkK<T>(List<T> items, Kind<T> k) where T : Topo {
-			return run(items, k, (s, sel, set) => sel.Where(a => k.dirs(s.tmesh, a, set).Where(set.Contains).Distinct().Count() != 1));
+			return run(items, k, (s, sel, set) => sel.Where(a => k.dirs(s.tmesh, a, set)
+				.Where(set.Contains)
+				.Distinct()
+				.Count() != 1));
 		}
 
-		/// <summary>The items, with the shortest path of neighbours from the first to the last.</summary>
+		/// <summary>
+		/// The items, with the shortest path of neighbours from the first to the last.
+		/// </summary>
 		static List<T> rangeK<T>(List<T> items, Kind<T> k) where T : Topo {
 			return run(items, k, (s, sel, set) => {
 				Dictionary<int, int> from = new Dictionary<int, int> { { sel[0], -1 } };
@@ -159,7 +194,8 @@ namespace PriroTra {
 		/// Each item moves to the neighbour lying furthest the way given in its frame (0 +V, 1 +U,
 		/// 2 −V, 3 −U), when one lies that way at all.
 		/// </summary>
-		static List<T> translateK<T>(int direction, List<T> items, Kind<T> k, Func<TMesh, int, IEnumerable<int>> nb) where T : Topo {
+		static List<T> translateK<T>(int direction, List<T> items, Kind<T> k,
+			Func<TMesh, int, IEnumerable<int>> nb) where T : Topo {
 			return run(items, k, (s, sel, set) => {
 				UVNFrame[] fr = ((Surf)s).getUVNFrames(sel.Select(i => (Topo)k.make(s, i)).ToArray());
 				return sel.Select((i, j) => {
@@ -168,7 +204,8 @@ namespace PriroTra {
 					int to = i;
 					foreach (int n in nb(s.tmesh, i)) {
 						Point4d c = k.make(s, n).centre();
-						double dx = c.x - p.x, dy = c.y - p.y, dz = c.z - p.z, d = sign * (dx * a.x + dy * a.y + dz * a.z);
+						double dx = c.x - p.x, dy = c.y - p.y, dz = c.z - p.z,
+							d = sign * (dx * a.x + dy * a.y + dz * a.z);
 						if (d > best && d > 1e-9 * Math.Sqrt(dx * dx + dy * dy + dz * dz)) {
 							best = d;
 							to = n;
@@ -179,9 +216,15 @@ namespace PriroTra {
 			});
 		}
 
-		/// <summary>The edges across an edge's faces that share no vert with it.</summary>
+		/// <summary>
+		/// The edges across an edge's faces that share no vert with it.
+		/// </summary>
 		static IEnumerable<int> acrossNb(TMesh m, int e) {
-			return m.edgeFaces(e).SelectMany(f => m.faceEdges(f)).Where(x => x >= 0 && !new[] { m.edges[x].v0, m.edges[x].v1 }.Intersect(new[] { m.edges[e].v0, m.edges[e].v1 }).Any());
+			return m.edgeFaces(e)
+				.SelectMany(f => m.faceEdges(f))
+				.Where(x => x >= 0 && !new[] { m.edges[x].v0, m.edges[x].v1 }
+					.Intersect(new[] { m.edges[e].v0, m.edges[e].v1 })
+					.Any());
 		}
 
 		static HashSet<(BaseSurf, int)> keys<T>(List<T> items) where T : Topo {
@@ -216,28 +259,49 @@ namespace PriroTra {
 		public static List<Edge> ringGrow(List<Edge> items) { return stepGrowK(items, sRings); }
 		public static List<Edge> ringShrink(List<Edge> items) { return stepShrinkK(items, sRings); }
 
-		public static List<Grip> translateSelection(int direction, List<Grip> items) { return translateK(direction, items, sGrips, gripNb); }
-		public static List<Edge> translateSelection(int direction, List<Edge> items) { return translateK(direction, items, sLoops, acrossNb); }
-		public static List<Face> translateSelection(int direction, List<Face> items) { return translateK(direction, items, sFaces, faceNb); }
-
-		/// <summary>The grips, with those of the edges' and the faces' verts.</summary>
-		public static List<Grip> convertSelectionToGrips(List<Grip> grips, List<Edge> edges, List<Face> faces) {
-			return tidy(grips.Concat(edges.Concat<Topo>(faces).Where(t => t.isValid).SelectMany(t => t.vertIndices().Select(v => new Grip(t.parent, v)))));
+		public static List<Grip> translateSelection(int direction, List<Grip> items) {
+			return translateK(direction, items, sGrips, gripNb);
+		}
+		public static List<Edge> translateSelection(int direction, List<Edge> items) {
+			return translateK(direction, items, sLoops, acrossNb);
+		}
+		public static List<Face> translateSelection(int direction, List<Face> items) {
+			return translateK(direction, items, sFaces, faceNb);
 		}
 
-		/// <summary>The edges, with those whose two verts' grips are given and those of the faces.</summary>
+		/// <summary>
+		/// The grips, with those of the edges' and the faces' verts.
+		/// </summary>
+		public static List<Grip> convertSelectionToGrips(List<Grip> grips, List<Edge> edges, List<Face> faces) {
+			return tidy(grips.Concat(edges.Concat<Topo>(faces)
+				.Where(t => t.isValid)
+				.SelectMany(t => t.vertIndices().Select(v => new Grip(t.parent, v)))));
+		}
+
+		/// <summary>
+		/// The edges, with those whose two verts' grips are given and those of the faces.
+		/// </summary>
 		public static List<Edge> convertSelectionToEdges(List<Grip> grips, List<Edge> edges, List<Face> faces) {
 			HashSet<(BaseSurf, int)> g = keys(grips);
-			IEnumerable<Edge> between = grips.Where(t => t.isValid).SelectMany(t => t.mesh.vertEdges(t.index).Where(e => g.Contains((t.parent, t.mesh.otherVert(e, t.index)))).Select(e => new Edge(t.parent, e)));
-			IEnumerable<Edge> ofFaces = faces.Where(t => t.isValid).SelectMany(t => t.mesh.faceEdges(t.index).Select(e => new Edge(t.parent, e)));
+			IEnumerable<Edge> between = grips.Where(t => t.isValid)
+				.SelectMany(t => t.mesh.vertEdges(t.index)
+					.Where(e => g.Contains((t.parent, t.mesh.otherVert(e, t.index))))
+					.Select(e => new Edge(t.parent, e)));
+			IEnumerable<Edge> ofFaces = faces.Where(t => t.isValid)
+				.SelectMany(t => t.mesh.faceEdges(t.index).Select(e => new Edge(t.parent, e)));
 			return tidy(edges.Concat(between).Concat(ofFaces));
 		}
 
-		/// <summary>The faces, with those whose edges are all given and those whose verts' grips are.</summary>
+		/// <summary>
+		/// The faces, with those whose edges are all given and those whose verts' grips are.
+		/// </summary>
 		public static List<Face> convertSelectionToFaces(List<Grip> grips, List<Edge> edges, List<Face> faces) {
 			HashSet<(BaseSurf, int)> g = keys(grips), e = keys(edges);
-			IEnumerable<Face> near = grips.Concat<Topo>(edges).Where(t => t.isValid).SelectMany(t => t.faceIndices().Select(f => new Face(t.parent, f)));
-			return tidy(faces.Concat(near.Where(f => f.vertIndices().All(v => g.Contains((f.parent, v))) || f.mesh.faceEdges(f.index).All(x => e.Contains((f.parent, x))))));
+			IEnumerable<Face> near = grips.Concat<Topo>(edges)
+				.Where(t => t.isValid)
+				.SelectMany(t => t.faceIndices().Select(f => new Face(t.parent, f)));
+			return tidy(faces.Concat(near.Where(f => f.vertIndices().All(v => g.Contains((f.parent, v))) ||
+				f.mesh.faceEdges(f.index).All(x => e.Contains((f.parent, x))))));
 		}
 	}
 }

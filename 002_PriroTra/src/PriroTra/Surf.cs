@@ -5,12 +5,16 @@ using ts4;
 namespace PriroTra {
 	public abstract partial class BaseSurf : IComparable<BaseSurf> {
 		static int sNextId = 0;
-		readonly int m_id = System.Threading.Interlocked.Increment(ref sNextId);
+		readonly int mId = System.Threading.Interlocked.Increment(ref sNextId);
 
-		/// <summary>Surfaces are ordered by when they were made.</summary>
-		public int CompareTo(BaseSurf other) { return other == null ? 1 : m_id.CompareTo(other.m_id); }
+		/// <summary>
+		/// Surfaces are ordered by when they were made.
+		/// </summary>
+		public int CompareTo(BaseSurf other) { return other == null ? 1 : mId.CompareTo(other.mId); }
 
-		/// <summary>The T-mesh the native surface leads to, or null when there is none.</summary>
+		/// <summary>
+		/// The T-mesh the native surface leads to, or null when there is none.
+		/// </summary>
 		internal unsafe TMesh tmesh {
 			get {
 				PriroTraurface* s = getNativeSurface();
@@ -69,7 +73,9 @@ namespace PriroTra {
 			return r;
 		}
 
-		/// <summary>Drops repeated neighbours and spurs (a, b, a) from a loop.</summary>
+		/// <summary>
+		/// Drops repeated neighbours and spurs (a, b, a) from a loop.
+		/// </summary>
 		static List<int> cleanLoop(List<int> loop) {
 			for (bool again = true; again && loop.Count > 0;) {
 				again = false;
@@ -87,7 +93,10 @@ namespace PriroTra {
 			return loop;
 		}
 
-		/// <summary>b's edges and faces pass to a; what collapses goes. False unless a and b are two valid verts of this surface.</summary>
+		/// <summary>
+		/// b's edges and faces pass to a; what collapses goes. False unless a and b are two valid verts of this
+		/// surface.
+		/// </summary>
 		public bool weldVerts(Vert a, Vert b, bool b0, bool b1) {
 			if (!mine(a) || !mine(b) || a.index == b.index)
 				return false;
@@ -123,7 +132,9 @@ namespace PriroTra {
 			return true;
 		}
 
-		/// <summary>Welds every pair of border verts closer than tol.</summary>
+		/// <summary>
+		/// Welds every pair of border verts closer than tol.
+		/// </summary>
 		public void weldAllVerts(double tol, bool b0, bool b1) {
 			TMesh m = tmesh;
 			if (m == null)
@@ -148,52 +159,73 @@ namespace PriroTra {
 	/// Catmull-Clark steps where a mesh or brep is asked for.
 	/// </summary>
 	public unsafe partial class Surf : BaseSurf {
-		PriroTraurface* m_surf = null;
-		TopologyManip* m_op = null;
+		PriroTraurface* mSurf = null;
+		TopologyManip* mOp = null;
 
-		/// <summary>An invalid surface: it holds no native surface.</summary>
+		/// <summary>
+		/// An invalid surface: it holds no native surface.
+		/// </summary>
 		public Surf() { }
 
 		public Surf(TMesh mesh) {
-			m_surf = TSpline.create(mesh);
-			m_op = TSpline.createOp(m_surf);
+			mSurf = TSpline.create(mesh);
+			mOp = TSpline.createOp(mSurf);
 		}
 
 		~Surf() {
-			if (m_surf != null)
-				TSpline.free(m_surf, m_op);
+			if (mSurf != null)
+				TSpline.free(mSurf, mOp);
 		}
 
-		public override bool isValid { get { return m_surf != null && tmesh.faceCount > 0; } }
+		public override bool isValid { get { return mSurf != null && tmesh.faceCount > 0; } }
 
-		public override Surf duplicate() { return m_surf == null ? new Surf() : new Surf(tmesh.clone()); }
-		public override TopologyManip* getOp() { return m_op; }
-		public override PriroTraurface* getNativeSurface() { return m_surf; }
-		public override PriroTraurface* getMutableNativeSurface() { return m_surf; }
+		public override Surf duplicate() { return mSurf == null ? new Surf() : new Surf(tmesh.clone()); }
+		public override TopologyManip* getOp() { return mOp; }
+		public override PriroTraurface* getNativeSurface() { return mSurf; }
+		public override PriroTraurface* getMutableNativeSurface() { return mSurf; }
 
-		/// <summary>Starts at 1 and grows with each change of topology; 0 with no native surface.</summary>
-		public int getTopologyVersion() { return m_op == null ? 0 : TSpline.TopologyManip_getVersion(getOp()); }
+		/// <summary>
+		/// Starts at 1 and grows with each change of topology; 0 with no native surface.
+		/// </summary>
+		public int getTopologyVersion() { return mOp == null ? 0 : TSpline.TopologyManip_getVersion(getOp()); }
 
 		public int getGripCount() { return getVertCount(); }
 
 		T[] all<T>(int count, Func<int, bool> has, Func<int, T> make) {
 			List<T> r = new List<T>();
-			if (m_surf != null)
+			if (mSurf != null)
 				for (int i = 0; i < count; i++)
 					if (has(i))
 						r.Add(make(i));
 			return r.ToArray();
 		}
 
-		public Grip[] getAllGrips() { TMesh m = tmesh; return all(m == null ? 0 : m.verts.Count, i => m.isVert(i), i => new Grip(this, i)); }
-		public Vert[] getAllVerts() { TMesh m = tmesh; return all(m == null ? 0 : m.verts.Count, i => m.isVert(i), i => new Vert(this, i)); }
-		public Edge[] getAllEdges() { TMesh m = tmesh; return all(m == null ? 0 : m.edges.Count, i => m.isEdge(i), i => new Edge(this, i)); }
-		public Face[] getAllFaces() { TMesh m = tmesh; return all(m == null ? 0 : m.faces.Count, i => m.isFace(i), i => new Face(this, i)); }
-		public Link[] getAllLinks() { TMesh m = tmesh; return all(m == null ? 0 : 2 * m.edges.Count, i => m.isEdge(i / 2), i => new Link(this, i)); }
+		public Grip[] getAllGrips() {
+			TMesh m = tmesh;
+			return all(m == null ? 0 : m.verts.Count, i => m.isVert(i), i => new Grip(this, i));
+		}
+		public Vert[] getAllVerts() {
+			TMesh m = tmesh;
+			return all(m == null ? 0 : m.verts.Count, i => m.isVert(i), i => new Vert(this, i));
+		}
+		public Edge[] getAllEdges() {
+			TMesh m = tmesh;
+			return all(m == null ? 0 : m.edges.Count, i => m.isEdge(i), i => new Edge(this, i));
+		}
+		public Face[] getAllFaces() {
+			TMesh m = tmesh;
+			return all(m == null ? 0 : m.faces.Count, i => m.isFace(i), i => new Face(this, i));
+		}
+		public Link[] getAllLinks() {
+			TMesh m = tmesh;
+			return all(m == null ? 0 : 2 * m.edges.Count, i => m.isEdge(i / 2), i => new Link(this, i));
+		}
 
 		public void compressIndices() { tmesh.compress(); }
 
-		/// <summary>Applies the 4×4 (column vectors) to every grip's weighted point.</summary>
+		/// <summary>
+		/// Applies the 4×4 (column vectors) to every grip's weighted point.
+		/// </summary>
 		public void transform(Xform xf) {
 			foreach (TVert v in tmesh.verts)
 				if (v != null) {
@@ -210,14 +242,17 @@ namespace PriroTra {
 
 		public BBox boundingBox { get { return getBoundingBox(null); } }
 
-		/// <summary>Bounds the grips, transformed first when an Xform is given.</summary>
+		/// <summary>
+		/// Bounds the grips, transformed first when an Xform is given.
+		/// </summary>
 		public BBox getBoundingBox(Xform xf) {
 			Surf s = this;
 			if (xf != null) {
 				s = duplicate();
 				s.transform(xf);
 			}
-			double[] lo = { double.MaxValue, double.MaxValue, double.MaxValue }, hi = { double.MinValue, double.MinValue, double.MinValue };
+			double[] lo = { double.MaxValue, double.MaxValue, double.MaxValue },
+				hi = { double.MinValue, double.MinValue, double.MinValue };
 			TMesh m = s.tmesh;
 			for (int v = 0; m != null && v < m.verts.Count; v++)
 				if (m.isVert(v)) {
@@ -232,7 +267,9 @@ namespace PriroTra {
 			return new BBox(new Point4d(lo[0], lo[1], lo[2], 1), new Point4d(hi[0], hi[1], hi[2], 1));
 		}
 
-		/// <summary>The face whose point is nearest.</summary>
+		/// <summary>
+		/// The face whose point is nearest.
+		/// </summary>
 		public Face getClosestFace(Point4d pt) {
 			Face best = null;
 			double bestd = double.MaxValue;
@@ -272,7 +309,8 @@ namespace PriroTra {
 			for (int f = 0; f < m.faces.Count; f++)
 				p[nv + ne + f] = avg(m.faces[f].loop.ConvertAll(v => m.point(v)));
 			for (int e = 0; e < ne; e++)
-				p[nv + e] = sharp(e) ? mid(e) : avg(new[] { m.point(m.edges[e].v0), m.point(m.edges[e].v1), p[nv + ne + m.edgeFaces(e)[0]], p[nv + ne + m.edgeFaces(e)[1]] });
+				p[nv + e] = sharp(e) ? mid(e) : avg(new[] { m.point(m.edges[e].v0), m.point(m.edges[e].v1),
+					p[nv + ne + m.edgeFaces(e)[0]], p[nv + ne + m.edgeFaces(e)[1]] });
 			for (int v = 0; v < nv; v++) {
 				List<int> es = m.vertEdges(v), cs = es.FindAll(e => sharp(e));
 				double[] P = m.point(v), q;
@@ -281,9 +319,11 @@ namespace PriroTra {
 					q = P;
 				else if (cs.Count == 2) {
 					double[] a = m.point(m.otherVert(cs[0], v)), b = m.point(m.otherVert(cs[1], v));
-					q = new double[] { (6 * P[0] + a[0] + b[0]) / 8, (6 * P[1] + a[1] + b[1]) / 8, (6 * P[2] + a[2] + b[2]) / 8 };
+					q = new double[] { (6 * P[0] + a[0] + b[0]) / 8, (6 * P[1] + a[1] + b[1]) / 8,
+						(6 * P[2] + a[2] + b[2]) / 8 };
 				} else {
-					double[] Q = avg(m.vertFaces(v).ConvertAll(f => p[nv + ne + f])), R = avg(es.ConvertAll(e => mid(e)));
+					double[] Q = avg(m.vertFaces(v).ConvertAll(f => p[nv + ne + f])),
+						R = avg(es.ConvertAll(e => mid(e)));
 					q = new double[3];
 					for (int i = 0; i < 3; i++)
 						q[i] = (Q[i] + 2 * R[i] + (n - 3) * P[i]) / n;
@@ -305,7 +345,9 @@ namespace PriroTra {
 			return r;
 		}
 
-		/// <summary>The control mesh after two Catmull–Clark steps, or null for an invalid surface.</summary>
+		/// <summary>
+		/// The control mesh after two Catmull–Clark steps, or null for an invalid surface.
+		/// </summary>
 		Rhino.Geometry.Mesh smoothMesh() {
 			if (!isValid)
 				return null;
@@ -320,7 +362,9 @@ namespace PriroTra {
 
 		public IntPtr toMesh() { return Rhino.Runtime.Interop.NativeGeometryConstPointer(smoothMesh()); }
 
-		/// <summary>A brep of the smooth mesh's faces, or null for an invalid surface.</summary>
+		/// <summary>
+		/// A brep of the smooth mesh's faces, or null for an invalid surface.
+		/// </summary>
 		Rhino.Geometry.Brep smoothBrep() {
 			Rhino.Geometry.Mesh mesh = smoothMesh();
 			return mesh == null ? null : Rhino.Geometry.Brep.CreateFromMesh(mesh, false);
@@ -374,7 +418,8 @@ namespace PriroTra {
 				var p = at[loop[s]];
 				var r = at[loop[(s + 1) % 4]];
 				int di = r.i - p.i, dj = r.j - p.j;
-				if (Math.Abs(di) + Math.Abs(dj) != 1 || !put(loop[(s + 2) % 4], (r.i - dj, r.j + di)) || !put(loop[(s + 3) % 4], (p.i - dj, p.j + di)))
+				if (Math.Abs(di) + Math.Abs(dj) != 1 || !put(loop[(s + 2) % 4], (r.i - dj, r.j + di)) ||
+					!put(loop[(s + 3) % 4], (p.i - dj, p.j + di)))
 					return IntPtr.Zero;
 				foreach (int e in m.faceEdges(queue[q]))
 					foreach (int f in m.edgeFaces(e))
@@ -395,10 +440,13 @@ namespace PriroTra {
 				double[] p = m.point(kv.Value);
 				pts[kv.Key.i * (nv + 1) + kv.Key.j] = new Rhino.Geometry.Point3d(p[0], p[1], p[2]);
 			}
-			return Rhino.Runtime.Interop.NativeGeometryConstPointer(Rhino.Geometry.NurbsSurface.Create(nu + 1, nv + 1, pts));
+			return Rhino.Runtime.Interop.NativeGeometryConstPointer(
+				Rhino.Geometry.NurbsSurface.Create(nu + 1, nv + 1, pts));
 		}
 
-		/// <summary>The brep added to the active document: its id, or Guid.Empty with no document.</summary>
+		/// <summary>
+		/// The brep added to the active document: its id, or Guid.Empty with no document.
+		/// </summary>
 		public Guid addToActiveDocument() {
 			Rhino.RhinoDoc doc = Rhino.RhinoDoc.ActiveDoc;
 			Rhino.Geometry.Brep brep = doc == null ? null : smoothBrep();
@@ -406,13 +454,17 @@ namespace PriroTra {
 		}
 
 		static double[] sub(double[] a, double[] b) { return new double[] { a[0] - b[0], a[1] - b[1], a[2] - b[2] }; }
-		static double[] cross(double[] a, double[] b) { return new double[] { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] }; }
+		static double[] cross(double[] a, double[] b) {
+			return new double[] { a[1] * b[2] - a[2] * b[1], a[2] * b[0] - a[0] * b[2], a[0] * b[1] - a[1] * b[0] };
+		}
 		static double[] unit(double[] a) {
 			double l = Math.Sqrt(a[0] * a[0] + a[1] * a[1] + a[2] * a[2]);
 			return l == 0 ? new double[3] : new double[] { a[0] / l, a[1] / l, a[2] / l };
 		}
 
-		/// <summary>A face's unit normal by Newell's method.</summary>
+		/// <summary>
+		/// A face's unit normal by Newell's method.
+		/// </summary>
 		internal double[] faceNormal(int f) {
 			TMesh m = tmesh;
 			List<int> loop = m.faces[f].loop;
@@ -450,7 +502,8 @@ namespace PriroTra {
 					u = sub(m.point(m.edges[topo.index].v1), m.point(m.edges[topo.index].v0));
 				else {
 					List<int> es = m.vertEdges(topo.index);
-					u = es.Count == 0 ? new double[3] : sub(m.point(m.otherVert(es[0], topo.index)), m.point(topo.index));
+					u = es.Count == 0 ? new double[3]
+						: sub(m.point(m.otherVert(es[0], topo.index)), m.point(topo.index));
 				}
 				double d = u[0] * n[0] + u[1] * n[1] + u[2] * n[2];
 				u = unit(new double[] { u[0] - d * n[0], u[1] - d * n[1], u[2] - d * n[2] });

@@ -35,7 +35,9 @@ namespace PriroTra {
 			}
 		}
 
-		/// <summary>The verts of this topo: a grip's or vert's own, an edge's two, a face's loop.</summary>
+		/// <summary>
+		/// The verts of this topo: a grip's or vert's own, an edge's two, a face's loop.
+		/// </summary>
 		internal List<int> vertIndices() {
 			TMesh m = mesh;
 			switch (type) {
@@ -45,7 +47,9 @@ namespace PriroTra {
 			}
 		}
 
-		/// <summary>The faces on this topo (a face: itself).</summary>
+		/// <summary>
+		/// The faces on this topo (a face: itself).
+		/// </summary>
 		internal List<int> faceIndices() {
 			TMesh m = mesh;
 			switch (type) {
@@ -61,7 +65,9 @@ namespace PriroTra {
 			return vertIndices().ConvertAll(v => new Grip(parent, v)).ToArray();
 		}
 
-		/// <summary>The average of this topo's verts, with w = 1.</summary>
+		/// <summary>
+		/// The average of this topo's verts, with w = 1.
+		/// </summary>
 		internal Point4d centre() {
 			List<int> vs = vertIndices();
 			double[] c = new double[3];
@@ -77,7 +83,9 @@ namespace PriroTra {
 	public class Grip : Topo {
 		public Grip(BaseSurf parent, int index) : base(parent, index, TopoType.T_GRIP) { }
 
-		/// <summary>The weighted control point (x·w, y·w, z·w, w).</summary>
+		/// <summary>
+		/// The weighted control point (x·w, y·w, z·w, w).
+		/// </summary>
 		public Point4d getPoint() {
 			TVert v = mesh.verts[index];
 			return new Point4d(v.x, v.y, v.z, v.w);
@@ -112,7 +120,9 @@ namespace PriroTra {
 			}
 		}
 
-		/// <summary>Not a corner of one of its faces.</summary>
+		/// <summary>
+		/// Not a corner of one of its faces.
+		/// </summary>
 		public bool isTPoint {
 			get {
 				foreach (int f in mesh.vertFaces(index))
@@ -130,7 +140,9 @@ namespace PriroTra {
 			}
 		}
 
-		/// <summary>Its edges are manifold and its faces form one fan about it.</summary>
+		/// <summary>
+		/// Its edges are manifold and its faces form one fan about it.
+		/// </summary>
 		public bool isManifold {
 			get {
 				foreach (int e in mesh.vertEdges(index))
@@ -157,8 +169,12 @@ namespace PriroTra {
 		public bool isManifold { get { return mesh.edgeFaces(index).Count <= 2; } }
 		public bool isOnBorder { get { return mesh.edgeFaces(index).Count == 1; } }
 
-		/// <summary>true: the start vert; false: the end vert.</summary>
-		public Vert getVert(bool start) { return new Vert(parent, start ? mesh.edges[index].v0 : mesh.edges[index].v1); }
+		/// <summary>
+		/// true: the start vert; false: the end vert.
+		/// </summary>
+		public Vert getVert(bool start) {
+			return new Vert(parent, start ? mesh.edges[index].v0 : mesh.edges[index].v1);
+		}
 
 		public Point4d getEdgePoint() { return centre(); }
 	}
@@ -170,7 +186,9 @@ namespace PriroTra {
 
 		public Point4d getFacePoint() { return centre(); }
 
-		/// <summary>The loop turns at v: its two edges there are not collinear.</summary>
+		/// <summary>
+		/// The loop turns at v: its two edges there are not collinear.
+		/// </summary>
 		internal bool isCorner(int v) {
 			List<int> loop = mesh.faces[index].loop;
 			int i = loop.IndexOf(v), n = loop.Count;
@@ -178,7 +196,8 @@ namespace PriroTra {
 			double[] u = { p[0] - a[0], p[1] - a[1], p[2] - a[2] }, w = { b[0] - p[0], b[1] - p[1], b[2] - p[2] };
 			double cx = u[1] * w[2] - u[2] * w[1], cy = u[2] * w[0] - u[0] * w[2], cz = u[0] * w[1] - u[1] * w[0];
 			double dot = u[0] * w[0] + u[1] * w[1] + u[2] * w[2];
-			double lu = Math.Sqrt(u[0] * u[0] + u[1] * u[1] + u[2] * u[2]), lw = Math.Sqrt(w[0] * w[0] + w[1] * w[1] + w[2] * w[2]);
+			double lu = Math.Sqrt(u[0] * u[0] + u[1] * u[1] + u[2] * u[2]),
+				lw = Math.Sqrt(w[0] * w[0] + w[1] * w[1] + w[2] * w[2]);
 			return Math.Sqrt(cx * cx + cy * cy + cz * cz) > 1e-9 * lu * lw || dot < 0;
 		}
 
@@ -191,7 +210,9 @@ namespace PriroTra {
 		}
 	}
 
-	/// <summary>One end of an edge: link 2e starts edge e, link 2e + 1 ends it.</summary>
+	/// <summary>
+	/// One end of an edge: link 2e starts edge e, link 2e + 1 ends it.
+	/// </summary>
 	public class Link {
 		public int index;
 		public Edge edge;
@@ -216,7 +237,9 @@ namespace PriroTra {
 		}
 	}
 
-	/// <summary>The grips, edges and faces of one surface in a selection.</summary>
+	/// <summary>
+	/// The grips, edges and faces of one surface in a selection.
+	/// </summary>
 	public class BaseSurfSelection {
 		public BaseSurf surf;
 		public List<Grip> grips = new List<Grip>();

@@ -6,7 +6,9 @@ using PriroTra;
 
 namespace ts4 {
 	public class TVert {
-		/// <summary>The vert's grip: its weighted control point (x·w, y·w, z·w, w).</summary>
+		/// <summary>
+		/// The vert's grip: its weighted control point (x·w, y·w, z·w, w).
+		/// </summary>
 		public double x, y, z, w = 1.0;
 	}
 
@@ -29,52 +31,56 @@ namespace ts4 {
 		public List<TFace> faces = new List<TFace>();
 		public int version = 1;
 
-		Dictionary<long, int> m_edgeMap;
-		List<int>[] m_vertEdges, m_vertFaces, m_edgeFaces;
+		Dictionary<long, int> mEdgeMap;
+		List<int>[] mVertEdges, mVertFaces, mEdgeFaces;
 
-		/// <summary>One number per pair of verts, spread well for hashing.</summary>
+		/// <summary>
+		/// One number per pair of verts, spread well for hashing.
+		/// </summary>
 		internal static long key(int a, int b) {
 			long lo = System.Math.Min(a, b), hi = System.Math.Max(a, b);
 			return hi * (hi + 1) / 2 + lo;
 		}
 
-		/// <summary>Marks a change of topology.</summary>
+		/// <summary>
+		/// Marks a change of topology.
+		/// </summary>
 		public void changed() {
 			version++;
-			m_edgeMap = null;
-			m_vertEdges = null;
+			mEdgeMap = null;
+			mVertEdges = null;
 		}
 
 		void build() {
-			if (m_vertEdges != null && m_edgeMap != null)
+			if (mVertEdges != null && mEdgeMap != null)
 				return;
-			m_edgeMap = new Dictionary<long, int>();
+			mEdgeMap = new Dictionary<long, int>();
 			for (int e = 0; e < edges.Count; e++)
 				if (edges[e] != null)
-					m_edgeMap[key(edges[e].v0, edges[e].v1)] = e;
-			m_vertEdges = new List<int>[verts.Count];
-			m_vertFaces = new List<int>[verts.Count];
-			m_edgeFaces = new List<int>[edges.Count];
+					mEdgeMap[key(edges[e].v0, edges[e].v1)] = e;
+			mVertEdges = new List<int>[verts.Count];
+			mVertFaces = new List<int>[verts.Count];
+			mEdgeFaces = new List<int>[edges.Count];
 			for (int v = 0; v < verts.Count; v++) {
-				m_vertEdges[v] = new List<int>();
-				m_vertFaces[v] = new List<int>();
+				mVertEdges[v] = new List<int>();
+				mVertFaces[v] = new List<int>();
 			}
 			for (int e = 0; e < edges.Count; e++) {
-				m_edgeFaces[e] = new List<int>();
+				mEdgeFaces[e] = new List<int>();
 				if (edges[e] == null)
 					continue;
-				m_vertEdges[edges[e].v0].Add(e);
-				m_vertEdges[edges[e].v1].Add(e);
+				mVertEdges[edges[e].v0].Add(e);
+				mVertEdges[edges[e].v1].Add(e);
 			}
 			for (int f = 0; f < faces.Count; f++) {
 				if (faces[f] == null)
 					continue;
 				foreach (int v in faces[f].loop)
-					if (!m_vertFaces[v].Contains(f))
-						m_vertFaces[v].Add(f);
+					if (!mVertFaces[v].Contains(f))
+						mVertFaces[v].Add(f);
 				foreach (int e in faceEdges(f))
-					if (e >= 0 && !m_edgeFaces[e].Contains(f))
-						m_edgeFaces[e].Add(f);
+					if (e >= 0 && !mEdgeFaces[e].Contains(f))
+						mEdgeFaces[e].Add(f);
 			}
 		}
 
@@ -96,41 +102,49 @@ namespace ts4 {
 		public int addVert(double x, double y, double z) {
 			verts.Add(new TVert { x = x, y = y, z = z });
 			version++;
-			m_vertEdges = null;
+			mVertEdges = null;
 			return verts.Count - 1;
 		}
 
-		/// <summary>The edge between a and b, or -1.</summary>
+		/// <summary>
+		/// The edge between a and b, or -1.
+		/// </summary>
 		public int findEdge(int a, int b) {
-			if (m_edgeMap == null)
+			if (mEdgeMap == null)
 				build();
 			int e;
-			return m_edgeMap.TryGetValue(key(a, b), out e) ? e : -1;
+			return mEdgeMap.TryGetValue(key(a, b), out e) ? e : -1;
 		}
 
-		/// <summary>The edge between a and b, made when there is none.</summary>
+		/// <summary>
+		/// The edge between a and b, made when there is none.
+		/// </summary>
 		public int addEdge(int a, int b) {
 			int e = findEdge(a, b);
 			if (e >= 0)
 				return e;
 			edges.Add(new TEdge { v0 = a, v1 = b });
 			version++;
-			m_vertEdges = null;
-			m_edgeMap[key(a, b)] = edges.Count - 1;
+			mVertEdges = null;
+			mEdgeMap[key(a, b)] = edges.Count - 1;
 			return edges.Count - 1;
 		}
 
-		/// <summary>A face on the loop of verts given, with an edge between each two in turn.</summary>
+		/// <summary>
+		/// A face on the loop of verts given, with an edge between each two in turn.
+		/// </summary>
 		public int addFace(IList<int> loop) {
 			for (int i = 0; i < loop.Count; i++)
 				addEdge(loop[i], loop[(i + 1) % loop.Count]);
 			faces.Add(new TFace { loop = new List<int>(loop) });
 			version++;
-			m_vertEdges = null;
+			mVertEdges = null;
 			return faces.Count - 1;
 		}
 
-		/// <summary>The edges of a face in loop order: edge i runs from loop[i] to loop[i+1].</summary>
+		/// <summary>
+		/// The edges of a face in loop order: edge i runs from loop[i] to loop[i+1].
+		/// </summary>
 		public List<int> faceEdges(int f) {
 			List<int> r = new List<int>();
 			List<int> loop = faces[f].loop;
@@ -139,9 +153,18 @@ namespace ts4 {
 			return r;
 		}
 
-		public List<int> edgeFaces(int e) { build(); return m_edgeFaces[e]; }
-		public List<int> vertEdges(int v) { build(); return m_vertEdges[v]; }
-		public List<int> vertFaces(int v) { build(); return m_vertFaces[v]; }
+		public List<int> edgeFaces(int e) {
+			build();
+			return mEdgeFaces[e];
+		}
+		public List<int> vertEdges(int v) {
+			build();
+			return mVertEdges[v];
+		}
+		public List<int> vertFaces(int v) {
+			build();
+			return mVertFaces[v];
+		}
 
 		public int otherVert(int e, int v) { return edges[e].v0 == v ? edges[e].v1 : edges[e].v0; }
 
@@ -150,7 +173,9 @@ namespace ts4 {
 			return new double[] { t.x / t.w, t.y / t.w, t.z / t.w };
 		}
 
-		/// <summary>Edges left with no face and verts left with no edge go.</summary>
+		/// <summary>
+		/// Edges left with no face and verts left with no edge go.
+		/// </summary>
 		public void dropLoose() {
 			changed();
 			for (int e = 0; e < edges.Count; e++)
@@ -163,7 +188,9 @@ namespace ts4 {
 			changed();
 		}
 
-		/// <summary>Closes the gaps in each index space, keeping the order.</summary>
+		/// <summary>
+		/// Closes the gaps in each index space, keeping the order.
+		/// </summary>
 		public void compress() {
 			int[] vmap = new int[verts.Count];
 			List<TVert> nv = new List<TVert>();
@@ -185,7 +212,9 @@ namespace ts4 {
 			changed();
 		}
 
-		/// <summary>An independent copy with the same indices.</summary>
+		/// <summary>
+		/// An independent copy with the same indices.
+		/// </summary>
 		public TMesh clone() {
 			TMesh m = new TMesh();
 			foreach (TVert v in verts)

@@ -5,12 +5,16 @@ using System;
 using System.Runtime.InteropServices;
 
 namespace ts4 {
-	/// <summary>The native surface: a handle to its T-mesh.</summary>
+	/// <summary>
+	/// The native surface: a handle to its T-mesh.
+	/// </summary>
 	public struct PriroTraurface {
 		public IntPtr mesh;
 	}
 
-	/// <summary>The native surface's topology operator: leads to the same T-mesh and its version.</summary>
+	/// <summary>
+	/// The native surface's topology operator: leads to the same T-mesh and its version.
+	/// </summary>
 	public struct TopologyManip {
 		public IntPtr mesh;
 	}
@@ -40,6 +44,8 @@ namespace ts4 {
 		public static uint TSpline_getEdgeCount(PriroTraurface* s) { return (uint)mesh(s).edgeCount; }
 		public static uint TSpline_getFaceCount(PriroTraurface* s) { return (uint)mesh(s).faceCount; }
 		public static uint TSpline_getLinkCount(PriroTraurface* s) { return (uint)(2 * mesh(s).edgeCount); }
-		public static int TopologyManip_getVersion(TopologyManip* op) { return ((TMesh)GCHandle.FromIntPtr(op->mesh).Target).version; }
+		public static int TopologyManip_getVersion(TopologyManip* op) {
+			return ((TMesh)GCHandle.FromIntPtr(op->mesh).Target).version;
+		}
 	}
 }
