@@ -17,7 +17,11 @@ public class GlueTests
     public ItsMatchUI getMatchUI() { return null; }
   }
 
-  public GlueTests() { Start.Reset(); MRhinoDoc.s_activeDoc = new MRhinoDoc(); }
+  public GlueTests()
+  {
+    Start.Reset();
+    MRhinoDoc.s_activeDoc = new MRhinoDoc();
+  }
 
   [Theory]
   [InlineData(true)]

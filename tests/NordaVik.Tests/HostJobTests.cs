@@ -13,7 +13,9 @@ using TSConnect;
 using tsImplementationDetails;
 using Xunit;
 
-/// <summary>Starts the host runner afresh, as a user starts it, with the plug-ins beside it.</summary>
+/// <summary>
+/// Starts the host runner afresh, as a user starts it, with the plug-ins beside it.
+/// </summary>
 static class Start
 {
   public static void Reset()
@@ -22,10 +24,12 @@ static class Start
     Connect.s_Squid = null;
     // The core's glue as a new process has it: no resolver, no octopus.
     foreach (string f in new[] { "mp", "qx" })
-      typeof(PriroTraPlugIn).Assembly.GetType("Module1").GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+      typeof(PriroTraPlugIn).Assembly.GetType("Module1").GetField(f, BindingFlags.NonPublic | BindingFlags.Static)
+        .SetValue(null, false);
     TSUIOctopus.sSelectionSetsUpdatedFuncs = null;
     TSUIOctopus.sHUDStatusUpdatedFuncs = null;
-    ((IList)typeof(MRhinoEventWatcher).GetField("s_watchers", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+    ((IList)typeof(MRhinoEventWatcher).GetField("s_watchers", BindingFlags.NonPublic | BindingFlags.Static)
+      .GetValue(null)).Clear();
     HUDOptionItem.resetToDefaults();
     HUDOptionItem.saveOptions();
     HostForm.App.m_command_history.Clear();
@@ -47,15 +51,24 @@ static class Start
   {
     return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
   }
-  /// <summary>A user's click on a button or check, shown or not.</summary>
+  /// <summary>
+  /// A user's click on a button or check, shown or not.
+  /// </summary>
   public static void Click(Control c)
   {
-    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
+    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance)
+      .Invoke(c, new object[] { EventArgs.Empty });
   }
   public static void Click(string hudName) { Click(Hud.Controls.Find(hudName, true)[0]); }
-  public static string Last(int back = 0) { var h = HostForm.App.m_command_history; return h[h.Count - 1 - back]; }
+  public static string Last(int back = 0)
+  {
+    var h = HostForm.App.m_command_history;
+    return h[h.Count - 1 - back];
+  }
 
-  /// <summary>Runs the actions in turn, each on the next form that shows and passes which.</summary>
+  /// <summary>
+  /// Runs the actions in turn, each on the next form that shows and passes which.
+  /// </summary>
   public static Timer OnForms(Func<Form, bool> which, params Action<Form>[] acts)
   {
     var q = new Queue<Action<Form>>(acts);
@@ -84,7 +97,11 @@ public class HostJobTests : IDisposable
     Start.Reset();
     host = Start.Host();
   }
-  public void Dispose() { host.Dispose(); File.Delete(profile); }
+  public void Dispose()
+  {
+    host.Dispose();
+    File.Delete(profile);
+  }
 
   [Fact]
   public void HudButtonsChangeTheOctopusAndShowItsState()
@@ -93,7 +110,8 @@ public class HostJobTests : IDisposable
     var hud = Start.Hud;
     Start.Click("translate_check"); // off: turns it on with translate
     Assert.True(oc.HUDEnabled && oc.HUDStyle == HUDStyles.HUD_Translate);
-    Assert.True(Start.Find<CheckBox>(hud, "enabled_check").Checked && Start.Find<CheckBox>(hud, "translate_check").Checked);
+    Assert.True(Start.Find<CheckBox>(hud, "enabled_check").Checked &&
+      Start.Find<CheckBox>(hud, "translate_check").Checked);
     Start.Click("rotate_check");
     Start.Click("trs_combo");
     Assert.Equal(HUDStyles.HUD_Scale, oc.HUDStyle);
@@ -105,7 +123,8 @@ public class HostJobTests : IDisposable
     Assert.True(Start.Find<CheckBox>(hud, "surf_check").Checked);
     Start.Click("dragmode_combo");
     Assert.Equal(HUDDragModes.HUD_DragCPlane, oc.HUDDragMode);
-    foreach (string c in new[] { "paint_check", "softmanip_check", "retopo_check", "hotkeys_check", "speedopt_button" }) Start.Click(c);
+    foreach (string c in new[] { "paint_check", "softmanip_check", "retopo_check", "hotkeys_check", "speedopt_button" })
+      Start.Click(c);
     Assert.True(oc.HUDPaintEnabled && oc.HUDSoftManipEnabled && oc.HUDRetopoSnapEnabled && oc.HUDHotkeysEnabled);
     Assert.Equal(HUDSpeedSettings.HUD_FastClicking, oc.HUDSpeedSetting);
     Assert.True(Start.Find<CheckBox>(hud, "retopo_check").Checked);
@@ -169,7 +188,8 @@ public class HostJobTests : IDisposable
     host.Pick(2, true);
     Assert.Equal(string.Format("Volume: {0}", 8.0), Start.Find<Label>(Start.Hud, "volume_text").Text);
     Assert.Equal("    Breps:   1\r\n    Grips:   2\r\n", Start.Find<Label>(Start.Hud, "selinfo_text").Text);
-    Assert.Equal(new[] { "B 1", "G 2" }, Start.Find<Control>(Start.Hud, "selmicro_Flow").Controls.Cast<Control>().Select(c => c.Text));
+    Assert.Equal(new[] { "B 1", "G 2" },
+      Start.Find<Control>(Start.Hud, "selmicro_Flow").Controls.Cast<Control>().Select(c => c.Text));
     host.Pick(9, true);  // the 1x2x3 box
     Assert.Equal(string.Format("Volume: {0}", 14.0), Start.Find<Label>(Start.Hud, "volume_text").Text);
     host.Pick(18, false); // the 3x3x1 box alone
@@ -215,7 +235,9 @@ public class HostJobTests : IDisposable
     var panel = NordaVikPlugin.thePlugin.m_selset_control;
     var name = Start.Field<TextBox>(panel, "name_text");
     var list = Start.Field<ListBox>(panel, "sets_list");
-    Control[] b = Start.Field<FlowLayoutPanel>(panel, "button_Flow").Controls.Cast<Control>().ToArray(); // save add load delete rename
+    Control[] b = Start.Field<FlowLayoutPanel>(panel, "button_Flow").Controls
+      .Cast<Control>()
+      .ToArray(); // save add load delete rename
     var doc = HostForm.Doc.m_objects;
     host.Pick(0, false);
     host.Pick(1, true);
@@ -259,7 +281,10 @@ public class HostJobTests : IDisposable
         Start.Find<CheckBox>(f, "opt_show_text_viewport_HUD").Checked = true;
         press(f, "ok");
       },
-      f => { Start.Find<CheckedListBox>(f, "checkedListBox1").SetItemChecked((int)HUDOptions.Options, false); press(f, "cancel"); },
+      f => {
+        Start.Find<CheckedListBox>(f, "checkedListBox1").SetItemChecked((int)HUDOptions.Options, false);
+        press(f, "cancel");
+      },
       f => { defaultsShown = Start.Find<Button>(f, "defaults").Visible; press(f, "defaults"); press(f, "ok"); })) {
       Start.Click("settings_button"); // runs "-_OptionsPage _NordaVik"
       Assert.False(Start.Find<Control>(Start.Hud, "setpivot_button").Visible);
@@ -287,7 +312,8 @@ public class HostJobTests : IDisposable
     Action<Form, string> press = (f, n) => Start.Find<Button>(f, n).PerformClick();
     string shown = "";
     Action<Form> see = f =>
-      shown += Start.Find<RadioButton>(f, "G2_radio").Enabled + " " + Start.Find<TextBox>(f, "tangent_scale_textbox").Text + "; ";
+      shown += Start.Find<RadioButton>(f, "G2_radio").Enabled + " " +
+        Start.Find<TextBox>(f, "tangent_scale_textbox").Text + "; ";
     using (Start.OnForms(match,
       f => { see(f); Start.Find<TextBox>(f, "tangent_scale_textbox").Text = "1.5"; press(f, "preview_button"); },
       f => { Start.Find<CheckBox>(f, "arclength_check").Checked = true; press(f, "manual_alignment_button"); },

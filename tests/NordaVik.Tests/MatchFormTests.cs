@@ -8,7 +8,9 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>An octopus whose PumpMessages runs the test's user action on the open match form.</summary>
+/// <summary>
+/// An octopus whose PumpMessages runs the test's user action on the open match form.
+/// </summary>
 class PumpOctopus : IUIOctopus
 {
   public Action<tsMatchForm> user;

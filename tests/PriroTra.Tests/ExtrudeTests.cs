@@ -20,7 +20,9 @@ public class ExtrudeTests {
 	}
 	static List<P4> lines(params double[][] ends) { return ends.Select(e => new P4(e[0], e[1], e[2], 1)).ToList(); }
 	static double[] pt(P4 p) { return new[] { p.x / p.w, p.y / p.w, p.z / p.w }; }
-	static void near(double[] want, P4 p) { Assert.True(want.Zip(pt(p), (a, b) => Math.Abs(a - b)).Max() < 1e-9, string.Join(",", pt(p))); }
+	static void near(double[] want, P4 p) {
+		Assert.True(want.Zip(pt(p), (a, b) => Math.Abs(a - b)).Max() < 1e-9, string.Join(",", pt(p)));
+	}
 	// every edge on one or two faces (two when closed), each used once per direction
 	static void manifold(Surf s, bool closed) {
 		TMesh m = mesh(s);
@@ -33,7 +35,9 @@ public class ExtrudeTests {
 				Assert.InRange(m.edgeFaces(e).Count, closed ? 2 : 1, 2);
 	}
 	static Face[] pick(Surf s, params double[] xy) {
-		return Enumerable.Range(0, xy.Length / 2).Select(i => s.getClosestFace(new P4(xy[2 * i], xy[2 * i + 1], 0, 1))).ToArray();
+		return Enumerable.Range(0, xy.Length / 2)
+			.Select(i => s.getClosestFace(new P4(xy[2 * i], xy[2 * i + 1], 0, 1)))
+			.ToArray();
 	}
 
 	[Fact]
@@ -55,13 +59,15 @@ public class ExtrudeTests {
 		List<double[]> g = new List<double[]>();
 		for (int a = 0; a <= 2; a++)
 			for (int b = 0; b < 2; b++)
-				g.AddRange(new[] { new double[] { b, a, 0 }, new double[] { b + 1, a, 0 }, new double[] { a, b, 0 }, new double[] { a, b + 1, 0 } });
+				g.AddRange(new[] { new double[] { b, a, 0 }, new double[] { b + 1, a, 0 },
+					new double[] { a, b, 0 }, new double[] { a, b + 1, 0 } });
 		Surf s = Util.buildFromLines(lines(g.ToArray()), 5, 1e-4);
 		Assert.Equal(4, s.getFaceCount());
 		manifold(s, false);
 		Assert.False(Util.buildFromLines(lines(g.ToArray()), 3, 1e-4).isValid);
 		// a square with a diagonal: the square has a chord, so two triangles
-		Surf t = Util.buildFromLines(lines(new[] { 0.0, 0, 0 }, new[] { 1.0, 0, 0 }, new[] { 1.0, 0, 0 }, new[] { 1.0, 1, 0 }, new[] { 1.0, 1, 0 }, new[] { 0.0, 1, 0 },
+		Surf t = Util.buildFromLines(lines(new[] { 0.0, 0, 0 }, new[] { 1.0, 0, 0 }, new[] { 1.0, 0, 0 },
+			new[] { 1.0, 1, 0 }, new[] { 1.0, 1, 0 }, new[] { 0.0, 1, 0 },
 			new[] { 0.0, 1, 0 }, new[] { 0.0, 0, 0 }, new[] { 0.0, 0, 0 }, new[] { 1.0, 1, 0 }), 4, 1e-4);
 		Assert.Equal(new[] { 3, 3 }, mesh(t).faces.Select(f => f.loop.Count));
 		manifold(t, false);
@@ -95,7 +101,8 @@ public class ExtrudeTests {
 	public void extrudeAlongCurveSteps() {
 		Surf s = grid(2);
 		Face f = pick(s, 0.5, 0.5)[0];
-		Util.extrudeAlongCurve(s, new List<Topo> { new Topo(s, f.index, Topo.TopoType.T_FACE) }, 2, curve(0.5, 0.5, 0, 0.5, 0.5, 1, 1.5, 0.5, 1));
+		Util.extrudeAlongCurve(s, new List<Topo> { new Topo(s, f.index, Topo.TopoType.T_FACE) }, 2,
+			curve(0.5, 0.5, 0, 0.5, 0.5, 1, 1.5, 0.5, 1));
 		Assert.Equal(new[] { 17, 12 }, new[] { s.getVertCount(), s.getFaceCount() });
 		near(new[] { 1.5, 0.5, 1 }, f.getFacePoint());
 		Assert.Equal(8, mesh(s).verts.Count(v => v != null && Math.Abs(v.z - 1) < 1e-9));
@@ -124,7 +131,8 @@ public class ExtrudeTests {
 	[InlineData(false)]
 	public void thickenOpenByNormal(bool creased) {
 		Surf s = grid(2);
-		BaseUtil.thickenSurface(s, 0.5, creased ? BaseUtil.ThickenEdgeType.CreasedThickenEdgeType : BaseUtil.ThickenEdgeType.UncreasedThickenEdgeType);
+		BaseUtil.thickenSurface(s, 0.5, creased ? BaseUtil.ThickenEdgeType.CreasedThickenEdgeType :
+			BaseUtil.ThickenEdgeType.UncreasedThickenEdgeType);
 		Assert.Equal(new[] { 18, 16 }, new[] { s.getVertCount(), s.getFaceCount() });
 		manifold(s, true);
 		Assert.Equal(0.5, s.boundingBox.max.z - s.boundingBox.min.z, 9);

@@ -18,7 +18,8 @@ public class SelectionTests {
 		int cols = wrap ? nx : nx + 1;
 		for (int j = 0; j <= ny; j++)
 			for (int i = 0; i < cols; i++)
-				m.addVert(wrap ? Math.Cos(i * 2 * Math.PI / nx) : i, wrap ? Math.Sin(i * 2 * Math.PI / nx) : j, wrap ? j : 0);
+				m.addVert(wrap ? Math.Cos(i * 2 * Math.PI / nx) : i, wrap ? Math.Sin(i * 2 * Math.PI / nx) : j,
+					wrap ? j : 0);
 		for (int j = 0; j < ny; j++)
 			for (int i = 0; i < nx; i++) {
 				int a = j * cols + i, b = j * cols + (i + 1) % cols, c = b + cols, d = a + cols;
@@ -31,12 +32,18 @@ public class SelectionTests {
 		s = new Surf(m);
 	}
 
-	/// <summary>The 4 × 3 grid with quad 2 split: v8 an interior star (valence 5), v2 a border star (valence 4).</summary>
+	/// <summary>
+	/// The 4 × 3 grid with quad 2 split: v8 an interior star (valence 5), v2 a border star (valence 4).
+	/// </summary>
 	void star() { grid(4, 3, false, 2); }
 
 	List<Grip> G(params int[] v) { return v.Select(i => new Grip(s, i)).ToList(); }
 	List<Face> F(params int[] f) { return f.Select(i => new Face(s, i)).ToList(); }
-	List<Edge> E(params int[] vv) { return Enumerable.Range(0, vv.Length / 2).Select(k => new Edge(s, m.findEdge(vv[2 * k], vv[2 * k + 1]))).ToList(); }
+	List<Edge> E(params int[] vv) {
+		return Enumerable.Range(0, vv.Length / 2)
+			.Select(k => new Edge(s, m.findEdge(vv[2 * k], vv[2 * k + 1])))
+			.ToList();
+	}
 
 	static void eq<T>(List<T> expected, List<T> actual) where T : Topo {
 		Assert.Equal(expected.Select(t => t.index).OrderBy(i => i), actual.Select(t => t.index));
@@ -128,7 +135,8 @@ public class SelectionTests {
 	[Fact]
 	public void translateMovesInEachItemsFrame() {
 		grid(4, 4);
-		Assert.Equal(new[] { 9, 6, 1, 4 }, Enumerable.Range(0, 4).Select(d => Selection.translateSelection(d, F(5))[0].index));
+		Assert.Equal(new[] { 9, 6, 1, 4 },
+			Enumerable.Range(0, 4).Select(d => Selection.translateSelection(d, F(5))[0].index));
 		eq(F(0), Selection.translateSelection(2, F(0)));
 		// v6's frame: U along its first edge (to v1, −y), so north is +x.
 		eq(G(7), Selection.translateSelection(0, G(6)));

@@ -14,7 +14,8 @@ public class SurfTests {
 		switch (k) {
 			case "plane": return Util.buildPlane(tilt, -1, 3, 0, 2, 2, 3, false, false);
 			case "box": return Util.buildBox(tilt, o, new Point4d(1, 2, 3, 1), 2, 2, 2, false, false, false);
-			case "cylinder": return Util.buildCylinder(tilt, new Point4d(0, 0, 1, 1), 2, 3, 8, 4, false, false, false, false, 1, false);
+			case "cylinder": return Util.buildCylinder(tilt, new Point4d(0, 0, 1, 1), 2, 3, 8, 4,
+				false, false, false, false, 1, false);
 			case "cone": return Util.buildCone(tilt, o, 2, 3, 8, 4, false, false, false, 1, false);
 			case "sphere": return Util.buildSphere(tilt, o, 2, 8, 4, false, false, false, false, 1, false);
 			case "torus": return Util.buildTorus(tilt, o, 1, 3, 4, 8, false, false, false, false, 1, false);
@@ -33,8 +34,12 @@ public class SurfTests {
 		return m;
 	}
 	static Surf make(int nv, params int[][] faces) { return new Surf(mesh(nv, faces)); }
-	static Point4d pt(Topo t) { return t is Edge e ? e.getEdgePoint() : t is Face f ? f.getFacePoint() : new Grip(t.parent, t.index).getPoint(); }
-	static T at<T>(T[] ts, double x, double y) where T : Topo { return ts.Single(t => Math.Abs(pt(t).x - x) + Math.Abs(pt(t).y - y) < 1e-9); }
+	static Point4d pt(Topo t) {
+		return t is Edge e ? e.getEdgePoint() : t is Face f ? f.getFacePoint() : new Grip(t.parent, t.index).getPoint();
+	}
+	static T at<T>(T[] ts, double x, double y) where T : Topo {
+		return ts.Single(t => Math.Abs(pt(t).x - x) + Math.Abs(pt(t).y - y) < 1e-9);
+	}
 	static void near(double[] want, Point4d p) { Assert.Equal(want, new[] { p.x, p.y, p.z }, new Tol()); }
 	class Tol : System.Collections.Generic.IEqualityComparer<double> {
 		public bool Equals(double a, double b) { return Math.Abs(a - b) < 1e-9; }
@@ -49,10 +54,12 @@ public class SurfTests {
 	[InlineData("sphere", 26, 56, 32, -1, 0, 1, 3, 4, 5)]
 	[InlineData("torus", 32, 64, 32, 0, -2, -1, 2, 6, 7)]
 	[InlineData("quadball", 98, 192, 96, -1, 0, 1, 3, 4, 5)]
-	public void builders(string k, int v, int e, int f, double x0, double y0, double z0, double x1, double y1, double z1) {
+	public void builders(string k, int v, int e, int f, double x0, double y0, double z0,
+		double x1, double y1, double z1) {
 		Surf s = build(k);
 		Assert.True(s.isValid);
-		Assert.Equal((v, e, f, v, 2 * e, 1), (s.getVertCount(), s.getEdgeCount(), s.getFaceCount(), s.getGripCount(), s.getLinkCount(), s.getAllGrips()[0].getPoint().w));
+		Assert.Equal((v, e, f, v, 2 * e, 1), (s.getVertCount(), s.getEdgeCount(), s.getFaceCount(), s.getGripCount(),
+			s.getLinkCount(), s.getAllGrips()[0].getPoint().w));
 		near(new[] { x0, y0, z0 }, s.boundingBox.min);
 		near(new[] { x1, y1, z1 }, s.boundingBox.max);
 		// faces face outwards: the normal leads away from the middle (for the torus, of its tube)
@@ -70,7 +77,8 @@ public class SurfTests {
 	public void invalidInputs() {
 		Surf s = Util.buildPlane(xy, 0, 1, 0, 1, 0, 1, false, false);
 		Assert.False(s.isValid);
-		Assert.Equal((0, 0, 0, 0), (s.getVertCount(), s.getFaceCount(), s.getAllFaces().Length, s.getAllVerts().Length));
+		Assert.Equal((0, 0, 0, 0),
+			(s.getVertCount(), s.getFaceCount(), s.getAllFaces().Length, s.getAllVerts().Length));
 		Assert.Equal((IntPtr.Zero, IntPtr.Zero, IntPtr.Zero), (s.toMesh(), s.toBrep(), s.toSingleSurface()));
 		Assert.Equal(0, new Surf().getTopologyVersion());
 		Surf none = new Surf();
@@ -81,7 +89,8 @@ public class SurfTests {
 	public void borderManifoldStarSides() {
 		Surf g = grid(2);
 		Assert.Equal(8, g.getAllEdges().Count(e => e.isOnBorder));
-		Assert.True(g.getAllVerts().All(v => v.isManifold && !v.isStar && !v.isTPoint) && g.getAllFaces().All(f => f.getSideCount() == 4));
+		Assert.True(g.getAllVerts().All(v => v.isManifold && !v.isStar && !v.isTPoint) &&
+			g.getAllFaces().All(f => f.getSideCount() == 4));
 		Surf fin = make(5, new[] { 0, 1, 2 }, new[] { 1, 0, 3 }, new[] { 0, 1, 4 });
 		Assert.Equal(new[] { false, true, true, true, true, true, true }, fin.getAllEdges().Select(e => e.isManifold));
 		Assert.False(fin.getAllVerts()[0].isManifold);
@@ -148,7 +157,8 @@ public class SurfTests {
 		Assert.Single(s.getAllEdges(), e => !e.isOnBorder);
 		Surf q = grid(1);
 		Assert.True(q.weldVerts(q.getAllVerts()[0], q.getAllVerts()[1]));
-		Assert.Equal((3, 3, 1, 3), (q.getVertCount(), q.getEdgeCount(), q.getFaceCount(), q.getAllFaces()[0].getSideCount()));
+		Assert.Equal((3, 3, 1, 3),
+			(q.getVertCount(), q.getEdgeCount(), q.getFaceCount(), q.getAllFaces()[0].getSideCount()));
 	}
 
 	[Fact]
@@ -176,7 +186,8 @@ public class SurfTests {
 	[Fact]
 	public void duplicateAndTransform() {
 		Surf s = grid(2), d = s.duplicate();
-		Xform xf = new Xform { mXform = new double[,] { { 1, 0, 0, 1 }, { 0, 1, 0, 2 }, { 0, 0, 1, 3 }, { 0, 0, 0, 1 } } };
+		Xform xf = new Xform { mXform = new double[,] {
+			{ 1, 0, 0, 1 }, { 0, 1, 0, 2 }, { 0, 0, 1, 3 }, { 0, 0, 0, 1 } } };
 		d.getAllGrips()[0].setPoint(new Point4d(2, 4, 0, 2));
 		d.transform(xf);
 		d.deleteFace(d.getAllFaces()[1]);
@@ -193,7 +204,8 @@ public class SurfTests {
 
 	[Fact]
 	public void meshAndBrep() {
-		int[][] cube = { new[] { 0, 2, 3, 1 }, new[] { 4, 5, 7, 6 }, new[] { 0, 1, 5, 4 }, new[] { 2, 6, 7, 3 }, new[] { 0, 4, 6, 2 }, new[] { 1, 3, 7, 5 } };
+		int[][] cube = { new[] { 0, 2, 3, 1 }, new[] { 4, 5, 7, 6 }, new[] { 0, 1, 5, 4 },
+			new[] { 2, 6, 7, 3 }, new[] { 0, 4, 6, 2 }, new[] { 1, 3, 7, 5 } };
 		TMesh t = mesh(8, cube);
 		t.edges.ForEach(e => e.crease = true);
 		Surf smooth = make(8, cube), sharp = new Surf(t);
@@ -202,7 +214,10 @@ public class SurfTests {
 		// the mesh's vertex points, read through the brep the mesh makes
 		Rhino.Geometry.Point3d[] points(Rhino.Geometry.Mesh mesh) {
 			var e = Rhino.Geometry.Brep.CreateFromMesh(mesh, false).Edges;
-			return Enumerable.Range(0, e.Count).SelectMany(i => new[] { e[i].PointAtStart, e[i].PointAtEnd }).Distinct().ToArray();
+			return Enumerable.Range(0, e.Count)
+				.SelectMany(i => new[] { e[i].PointAtStart, e[i].PointAtEnd })
+				.Distinct()
+				.ToArray();
 		}
 		// smooth: every point shrinks inside; creased: the corners stay and edges stay straight
 		Assert.All(points(m), p => Assert.InRange(p.X, 1e-3, 1 - 1e-3));

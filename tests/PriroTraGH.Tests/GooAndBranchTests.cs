@@ -21,7 +21,8 @@ public class GooAndBranchTests
     public void PreviewDrawsTheCageAndSmoothMeshAndTheIndexDots()
     {
         var r = new Runner();
-        string[] l = Run(Flat + "d = tsDrawIndexes TS=p.TS g=true v=false e=false f=false l=true\npreview p\npreview d", r);
+        string[] l = Run(Flat + "d = tsDrawIndexes TS=p.TS g=true v=false e=false f=false l=true\n" +
+                         "preview p\npreview d", r);
         Assert.Contains("preview p: 12 lines, 1 meshes, 0 dots", l);
         Assert.Contains("  Mesh (V:81 F:64)", l);
         Assert.Contains("preview d: 0 lines, 0 meshes, 33 dots", l);
@@ -48,15 +49,18 @@ public class GooAndBranchTests
     public void CastsGiveMeshBrepAndSurfaceOnlyForAGrid()
     {
         Check(Flat + Cube + "cast p.TS mesh\ncast p.TS brep\ncast p.TS surface\ncast c.TS surface\ncast c.TS brep",
-              "cast p.TS mesh: Mesh (V:81 F:64)|cast p.TS brep: Brep (F:64 E:144)|cast p.TS surface: Surface Brep (F:1 E:4)" +
+              "cast p.TS mesh: Mesh (V:81 F:64)|cast p.TS brep: Brep (F:64 E:144)" +
+              "|cast p.TS surface: Surface Brep (F:1 E:4)" +
               "|cast c.TS surface: nothing|cast c.TS brep: Brep (F:96 E:192)");
     }
 
     [Fact]
     public void TransformMovesACopyAndLeavesTheSourceAlone()
     {
-        Check("p = tsPlane X=interval(0,4) Y=interval(0,2)\ntransform p.TS rotate(90,0,0,1)\ntransform p.TS move(1,2,3)\ntransform p.TS scale(1)",
-              "transform p.TS: TSpline (G:9 V:9 E:12 F:4) box {-2, 0, 0} - {0, 4, 0}|transform p.TS: TSpline (G:9 V:9 E:12 F:4) box {1, 2, 3} - {5, 4, 3}" +
+        Check("p = tsPlane X=interval(0,4) Y=interval(0,2)\ntransform p.TS rotate(90,0,0,1)\n" +
+              "transform p.TS move(1,2,3)\ntransform p.TS scale(1)",
+              "transform p.TS: TSpline (G:9 V:9 E:12 F:4) box {-2, 0, 0} - {0, 4, 0}" +
+              "|transform p.TS: TSpline (G:9 V:9 E:12 F:4) box {1, 2, 3} - {5, 4, 3}" +
               "|transform p.TS: TSpline (G:9 V:9 E:12 F:4) box {0, 0, 0} - {4, 2, 0}");
     }
 
@@ -95,7 +99,8 @@ public class GooAndBranchTests
     [InlineData(Flat + "c = tsSelection TS=p.TS Fs=[1]", "c: Error: Input operation not valid|c.Fs = 1")]
     [InlineData(Flat + "c = tsTransform TS=p.TS vs=[2]", "c: Error: Unable to get transforms")]
     [InlineData(Cube + "b = tsBridge TS0=c.TS", "b: Error: Insufficient input")]
-    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] e0=[0] f1=[1]", "b: Error: Should have either edges or faces for each side of the bridge, not both for a single side")]
+    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] e0=[0] f1=[1]",
+                "b: Error: Should have either edges or faces for each side of the bridge, not both for a single side")]
     [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] e1=[5]", "b: Error: Orientation information is unusable")]
     [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[0]", "b: Error: Error during bridge build|b.TS (none)")]
     [InlineData("b = tsBox XF=0", "b: Error: buildBox error...")]
@@ -137,31 +142,50 @@ public class GooAndBranchTests
 
     [Theory]
     // ComponentTransform: one transform serves every target; otherwise the counts must match.
-    [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=move(0,0,1)\nv = tsVertInfo TS=t.TS vs=[2,4]", "v.P = {0, 0, 1}|v.P = {0, 10, 1}|!t:")]
-    [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=[move(0,0,1),move(0,0,2),move(0,0,3)]", "t: Error: The number of transforms didn't match the number of items to transform|t.TS (none)")]
-    [InlineData(Flat + "t = tsTransform TS=p.TS Xs=move(0,0,1)", "t: Error: The number of transforms didn't match the number of items to transform")]
+    [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=move(0,0,1)\nv = tsVertInfo TS=t.TS vs=[2,4]",
+                "v.P = {0, 0, 1}|v.P = {0, 10, 1}|!t:")]
+    [InlineData(Flat + "t = tsTransform TS=p.TS vs=[2,4] Xs=[move(0,0,1),move(0,0,2),move(0,0,3)]",
+                "t: Error: The number of transforms didn't match the number of items to transform|t.TS (none)")]
+    [InlineData(Flat + "t = tsTransform TS=p.TS Xs=move(0,0,1)",
+                "t: Error: The number of transforms didn't match the number of items to transform")]
     // ComponentPipe: a single value serves every curve (or end); another count is dropped with a warning.
-    [InlineData("q = tsPipe Cs=[line(0,0,0,0,0,5),line(3,0,0,3,0,5)] S=[3]", "q.TS = TSpline (G:32 V:32 E:56 F:24)|!q:")]
-    [InlineData("q = tsPipe Cs=[line(0,0,0,0,0,5),line(3,0,0,3,0,5)] S=[3,4,5] Rd=[1,2,3]", "q.TS = TSpline (G:16 V:16 E:24 F:8)" +
-                "|q: Warning: Ignoring curve segments due to size mismatch (2 curves, 3 curve segments, 2 or 1 expected)" +
+    [InlineData("q = tsPipe Cs=[line(0,0,0,0,0,5),line(3,0,0,3,0,5)] S=[3]",
+                "q.TS = TSpline (G:32 V:32 E:56 F:24)|!q:")]
+    [InlineData("q = tsPipe Cs=[line(0,0,0,0,0,5),line(3,0,0,3,0,5)] S=[3,4,5] Rd=[1,2,3]",
+                "q.TS = TSpline (G:16 V:16 E:24 F:8)" +
+                "|q: Warning: Ignoring curve segments due to size mismatch " +
+                "(2 curves, 3 curve segments, 2 or 1 expected)" +
                 "|q: Warning: Ignoring end radii due to size mismatch (2 curves, 3 end radii, 4 or 1 expected)")]
-    [InlineData("q = tsPipe Cs=line(0,0,0,0,0,5) Rd=2\ntransform q.TS scale(1)", "transform q.TS: TSpline (G:8 V:8 E:12 F:4) box {-2, -2, 0} - {2, 2, 5}")]
+    [InlineData("q = tsPipe Cs=line(0,0,0,0,0,5) Rd=2\ntransform q.TS scale(1)",
+                "transform q.TS: TSpline (G:8 V:8 E:12 F:4) box {-2, -2, 0} - {2, 2, 5}")]
     // ComponentBridge: one alignment vert (or one that is no vert) is dropped with a warning.
-    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[1] av0=0", "b: Warning: Only one alignment vertex specified, ignoring.  You need two verts to be useful|b.TS = TSpline (G:16 V:16 E:32 F:16)")]
-    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[1] av0=0 av1=99", "b: Warning: Only one alignment vertex specified...")]
+    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[1] av0=0",
+                "b: Warning: Only one alignment vertex specified, ignoring.  You need two verts to be useful" +
+                "|b.TS = TSpline (G:16 V:16 E:32 F:16)")]
+    [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[1] av0=0 av1=99",
+                "b: Warning: Only one alignment vertex specified...")]
     [InlineData(Cube + "b = tsBridge TS0=c.TS f0=[0] f1=[1] av0=0 av1=4", "b.TS = TSpline (G:16 V:16 E:32 F:16)|!b:")]
-    // ComponentBridge: a second surface joins a copy of the first and stays as it was; the same one twice is one surface.
-    [InlineData(Cube + "d = tsBox XF=1 YF=1 ZF=1 B=box(3,0,0,4,1,1)\nb = tsBridge TS0=c.TS TS1=d.TS f0=[5] f1=[4]\nk = tsConvert G=d.TS", "b.TS = TSpline (G:24 V:24 E:44 F:22)|k.TS = TSpline (G:8 V:8 E:12 F:6)")]
-    [InlineData(Cube + "b = tsBridge TS0=c.TS TS1=c.TS f0=[0] f1=[1]\nk = tsConvert G=c.TS", "b.TS = TSpline (G:16 V:16 E:32 F:16)|k.TS = TSpline (G:8 V:8 E:12 F:6)")]
+    // ComponentBridge: a second surface joins a copy of the first and stays as it was;
+    // the same one twice is one surface.
+    [InlineData(Cube + "d = tsBox XF=1 YF=1 ZF=1 B=box(3,0,0,4,1,1)\nb = tsBridge TS0=c.TS TS1=d.TS f0=[5] f1=[4]\n" +
+                "k = tsConvert G=d.TS",
+                "b.TS = TSpline (G:24 V:24 E:44 F:22)|k.TS = TSpline (G:8 V:8 E:12 F:6)")]
+    [InlineData(Cube + "b = tsBridge TS0=c.TS TS1=c.TS f0=[0] f1=[1]\nk = tsConvert G=c.TS",
+                "b.TS = TSpline (G:16 V:16 E:32 F:16)|k.TS = TSpline (G:8 V:8 E:12 F:6)")]
     // ComponentExtrudeAlongCurve: the last segment count serves the curves after it.
-    [InlineData(Flat + "x = tsExtrudeAlongCurve TS=p.TS C=[line(-5,-5,0,-5,-5,2),line(5,5,0,5,5,2)] segs=2", "x.TS = TSpline (G:25 V:25 E:44 F:20)|!x:")]
+    [InlineData(Flat + "x = tsExtrudeAlongCurve TS=p.TS C=[line(-5,-5,0,-5,-5,2),line(5,5,0,5,5,2)] segs=2",
+                "x.TS = TSpline (G:25 V:25 E:44 F:20)|!x:")]
     public void ComponentRules(string definition, string expected) { Check(definition, expected); }
 
     [Fact]
     public void AnUnknownOperationIsReportedOnceAndPassesTheSelectionThrough()
     {
         string[] l = Run(Grid + "s = tsSelection TS=g.TS Op=\"nope\" N=3 Fs=[4] Es=[1]");
-        Assert.Equal(new[] { "s: Error: Input operation not valid", "s: Error: Please try one of the valid functions: grow, shrink, selectLoop, loopGrow, loopShrink, selectRange, selectRing, ringGrow, ringShrink, translateSelectionNorth, translateSelectionSouth, translateSelectionEast, translateSelectionWest, convertSelection" },
+        Assert.Equal(new[] { "s: Error: Input operation not valid",
+                             "s: Error: Please try one of the valid functions: grow, shrink, selectLoop, loopGrow, " +
+                             "loopShrink, selectRange, selectRing, ringGrow, ringShrink, translateSelectionNorth, " +
+                             "translateSelectionSouth, translateSelectionEast, translateSelectionWest, " +
+                             "convertSelection" },
                      l.Where(x => x.StartsWith("s: ")));
         Assert.Equal("1|4", Items(l, "s.Es") + "|" + Items(l, "s.Fs"));
     }
