@@ -24,9 +24,11 @@ namespace GhRun
 {
     public class Runner
     {
-        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+        static readonly CultureInfo s_inv = CultureInfo.InvariantCulture;
         static List<Type> s_types;
-        /// <summary>The components solved so far, by the name the definition gave them.</summary>
+        /// <summary>
+        /// The components solved so far, by the name the definition gave them.
+        /// </summary>
         public readonly Dictionary<string, GH_Component> Components = new Dictionary<string, GH_Component>();
 
         public Runner()
@@ -44,7 +46,9 @@ namespace GhRun
             return 0;
         }
 
-        /// <summary>Runs one line and returns what it prints; a mistake in the line prints "error: ...".</summary>
+        /// <summary>
+        /// Runs one line and returns what it prints; a mistake in the line prints "error: ...".
+        /// </summary>
         public string RunLine(string line)
         {
             var o = new StringBuilder();
@@ -64,13 +68,17 @@ namespace GhRun
             return o.ToString();
         }
 
-        /// <summary>A new component of PriroTraGH by name or nickname.</summary>
+        /// <summary>
+        /// A new component of PriroTraGH by name or nickname.
+        /// </summary>
         public static GH_Component Create(string name)
         {
             if (s_types == null)
             {
                 Assembly a = Assembly.Load("PriroTraGH");
-                s_types = a.GetTypes().Where(ty => typeof(GH_Component).IsAssignableFrom(ty) && !ty.IsAbstract).ToList();
+                s_types = a.GetTypes()
+                    .Where(ty => typeof(GH_Component).IsAssignableFrom(ty) && !ty.IsAbstract)
+                    .ToList();
             }
             foreach (Type ty in s_types)
             {
@@ -117,7 +125,8 @@ namespace GhRun
                     d.DrawViewportWires(new GH_PreviewWireArgs(dp, Color.Black, 1));
                 }
             }
-            o.AppendLine("preview " + name + ": " + dp.DrawnLines.Count + " lines, " + dp.DrawnMeshes.Count + " meshes, " + dp.DrawnDots.Count + " dots");
+            o.AppendLine("preview " + name + ": " + dp.DrawnLines.Count + " lines, " +
+                dp.DrawnMeshes.Count + " meshes, " + dp.DrawnDots.Count + " dots");
             if (c.IsPreviewCapable) { o.AppendLine("  clipping box " + Format(c.ClippingBox)); }
             foreach (Mesh m in dp.DrawnMeshes) { o.AppendLine("  " + Format(m)); }
             foreach (TextDot d in dp.DrawnDots) { o.AppendLine("  dot " + d.Text + " at " + Format(d.Point)); }
@@ -131,12 +140,17 @@ namespace GhRun
                 var b = v as IGH_BakeAwareData;
                 Guid id;
                 if (b == null) { o.AppendLine("bake " + reference + ": not bakeable: " + Format(v)); }
-                else if (b.BakeGeometry(doc, new Rhino.DocObjects.ObjectAttributes(), out id)) { o.AppendLine("bake " + reference + ": " + id + " (objects: " + doc.Objects.Count + ")"); }
+                else if (b.BakeGeometry(doc, new Rhino.DocObjects.ObjectAttributes(), out id))
+                {
+                    o.AppendLine("bake " + reference + ": " + id + " (objects: " + doc.Objects.Count + ")");
+                }
                 else { o.AppendLine("bake " + reference + ": failed (objects: " + doc.Objects.Count + ")"); }
             }
         }
 
-        /// <summary>Casts each item as a Mesh, Brep or Surface input would: to its goo type.</summary>
+        /// <summary>
+        /// Casts each item as a Mesh, Brep or Surface input would: to its goo type.
+        /// </summary>
         void cast(string reference, string kind, StringBuilder o)
         {
             foreach (object v in output(reference).VolatileData)
@@ -148,13 +162,18 @@ namespace GhRun
                 GH_Surface s = null;
                 if (kind == "mesh") { if (goo != null && goo.CastTo(ref m)) { got = m.Value; } }
                 else if (kind == "brep") { if (goo != null && goo.CastTo(ref b)) { got = b.Value; } }
-                else if (kind == "surface") { if (goo != null && goo.CastTo(ref s)) { got = "Surface " + Format(s.Value); } }
+                else if (kind == "surface")
+                {
+                    if (goo != null && goo.CastTo(ref s)) { got = "Surface " + Format(s.Value); }
+                }
                 else { throw new ArgumentException("cast to mesh, brep or surface, not " + kind); }
                 o.AppendLine("cast " + reference + " " + kind + ": " + (got == null ? "nothing" : Format(got)));
             }
         }
 
-        /// <summary>Transforms a copy of each goo, as the host's transform components do.</summary>
+        /// <summary>
+        /// Transforms a copy of each goo, as the host's transform components do.
+        /// </summary>
         void transform(string reference, string xform, StringBuilder o)
         {
             List<object> x = values(xform);
@@ -171,7 +190,10 @@ namespace GhRun
         GH_Component component(string name)
         {
             GH_Component c;
-            if (!Components.TryGetValue(name, out c)) { throw new ArgumentException("no component " + name + " defined"); }
+            if (!Components.TryGetValue(name, out c))
+            {
+                throw new ArgumentException("no component " + name + " defined");
+            }
             return c;
         }
 
@@ -197,14 +219,19 @@ namespace GhRun
                 foreach (string e in split(s.Substring(1, s.Length - 2), ',')) { l.AddRange(values(e)); }
                 return l;
             }
-            if (s.Length >= 2 && s.StartsWith("\"") && s.EndsWith("\"")) { return new List<object> { s.Substring(1, s.Length - 2) }; }
+            if (s.Length >= 2 && s.StartsWith("\"") && s.EndsWith("\""))
+            {
+                return new List<object> { s.Substring(1, s.Length - 2) };
+            }
             if (s == "true" || s == "false") { return new List<object> { s == "true" }; }
-            if (int.TryParse(s, NumberStyles.Integer, Inv, out i)) { return new List<object> { i }; }
-            if (double.TryParse(s, NumberStyles.Float, Inv, out d)) { return new List<object> { d }; }
+            if (int.TryParse(s, NumberStyles.Integer, s_inv, out i)) { return new List<object> { i }; }
+            if (double.TryParse(s, NumberStyles.Float, s_inv, out d)) { return new List<object> { d }; }
             int p = s.IndexOf('(');
             if (p > 0 && s.EndsWith(")"))
             {
-                double[] a = split(s.Substring(p + 1, s.Length - p - 2), ',').Select(x => double.Parse(x, NumberStyles.Float, Inv)).ToArray();
+                double[] a = split(s.Substring(p + 1, s.Length - p - 2), ',')
+                    .Select(x => double.Parse(x, NumberStyles.Float, s_inv))
+                    .ToArray();
                 return new List<object> { make(s.Substring(0, p), a) };
             }
             return new List<object>(output(s).VolatileData);
@@ -225,8 +252,11 @@ namespace GhRun
                 case "line": return new Line(pt(0), pt(3));
                 case "polyline": return new PolylineCurve(Enumerable.Range(0, n / 3).Select(k => pt(3 * k)));
                 case "interval": return new Interval(a[0], a[1]);
-                case "plane": return n == 3 ? new Plane(pt(0), Vector3d.XAxis, Vector3d.YAxis) : new Plane(pt(0), vec(3), vec(6));
-                case "box": return new Box(Plane.WorldXY, new Interval(a[0], a[3]), new Interval(a[1], a[4]), new Interval(a[2], a[5]));
+                case "plane":
+                    return n == 3 ? new Plane(pt(0), Vector3d.XAxis, Vector3d.YAxis) : new Plane(pt(0), vec(3), vec(6));
+                case "box":
+                    return new Box(Plane.WorldXY, new Interval(a[0], a[3]), new Interval(a[1], a[4]),
+                        new Interval(a[2], a[5]));
                 case "sphere": return new Sphere(pt(0), a[3]).ToRevSurface();
                 case "move": return Transform.Translation(a[0], a[1], a[2]);
                 case "rotate": return Transform.Rotation(RhinoMath.ToRadians(a[0]), vec(1), Point3d.Origin);
@@ -235,7 +265,9 @@ namespace GhRun
             throw new FormatException("unknown value " + f + "(...)");
         }
 
-        /// <summary>Splits at the separator (' ' meaning any white space) outside quotes and brackets.</summary>
+        /// <summary>
+        /// Splits at the separator (' ' meaning any white space) outside quotes and brackets.
+        /// </summary>
         static List<string> split(string s, char sep)
         {
             var r = new List<string>();
@@ -262,10 +294,12 @@ namespace GhRun
         static string num(double d)
         {
             d = Math.Round(d, 6);
-            return (d == 0 ? 0 : d).ToString(Inv);
+            return (d == 0 ? 0 : d).ToString(s_inv);
         }
 
-        /// <summary>An item as printed: numbers rounded to 6 places, points and vectors as {x, y, z}.</summary>
+        /// <summary>
+        /// An item as printed: numbers rounded to 6 places, points and vectors as {x, y, z}.
+        /// </summary>
         public static string Format(object v)
         {
             if (v is double) { return num((double)v); }
@@ -276,7 +310,7 @@ namespace GhRun
             if (v is BoundingBox) { var b = (BoundingBox)v; return Format(b.Min) + " - " + Format(b.Max); }
             if (v is Mesh) { var m = (Mesh)v; return "Mesh (V:" + m.Vertices.Count + " F:" + m.Faces.Count + ")"; }
             if (v is Brep) { var b = (Brep)v; return "Brep (F:" + b.Faces.Count + " E:" + b.Edges.Count + ")"; }
-            return Convert.ToString(v, Inv);
+            return Convert.ToString(v, s_inv);
         }
     }
 }

@@ -37,6 +37,8 @@ namespace Grasshopper.Kernel.Types
 
     public class GH_Brep { public Brep Value { get; set; } }
 
-    /// <summary>A surface held as a one-face brep.</summary>
+    /// <summary>
+    /// A surface held as a one-face brep.
+    /// </summary>
     public class GH_Surface { public Brep Value { get; set; } }
 }

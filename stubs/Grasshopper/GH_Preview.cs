@@ -26,7 +26,12 @@ namespace Grasshopper.Kernel
 
     public class GH_PreviewWireArgs
     {
-        public GH_PreviewWireArgs(DisplayPipeline pipeline, Color color, int thickness) { Pipeline = pipeline; Color = color; Thickness = thickness; }
+        public GH_PreviewWireArgs(DisplayPipeline pipeline, Color color, int thickness)
+        {
+            Pipeline = pipeline;
+            Color = color;
+            Thickness = thickness;
+        }
         public DisplayPipeline Pipeline { get; private set; }
         public Color Color { get; private set; }
         public int Thickness { get; private set; }
@@ -34,7 +39,11 @@ namespace Grasshopper.Kernel
 
     public class GH_PreviewMeshArgs
     {
-        public GH_PreviewMeshArgs(DisplayPipeline pipeline, DisplayMaterial material) { Pipeline = pipeline; Material = material; }
+        public GH_PreviewMeshArgs(DisplayPipeline pipeline, DisplayMaterial material)
+        {
+            Pipeline = pipeline;
+            Material = material;
+        }
         public DisplayPipeline Pipeline { get; private set; }
         public DisplayMaterial Material { get; private set; }
     }

@@ -15,8 +15,15 @@ namespace Rhino.Geometry
   public struct Point3d
   {
     public double X, Y, Z;
-    public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-    /// <summary>Divides x, y, z by w (a w of 0 or 1 leaves them as they are).</summary>
+    public Point3d(double x, double y, double z)
+    {
+      X = x;
+      Y = y;
+      Z = z;
+    }
+    /// <summary>
+    /// Divides x, y, z by w (a w of 0 or 1 leaves them as they are).
+    /// </summary>
     public Point3d(Point4d p)
     {
       double w = (p.W != 0.0 && p.W != 1.0) ? 1.0 / p.W : 1.0;
@@ -36,14 +43,21 @@ namespace Rhino.Geometry
   public struct Vector3d
   {
     public double X, Y, Z;
-    public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+    public Vector3d(double x, double y, double z)
+    {
+      X = x;
+      Y = y;
+      Z = z;
+    }
     public static Vector3d Zero { get { return new Vector3d(0, 0, 0); } }
     public static Vector3d XAxis { get { return new Vector3d(1, 0, 0); } }
     public static Vector3d YAxis { get { return new Vector3d(0, 1, 0); } }
     public static Vector3d ZAxis { get { return new Vector3d(0, 0, 1); } }
     public double Length { get { return Math.Sqrt(X * X + Y * Y + Z * Z); } }
     public bool IsValid { get { return Point3d.IsFinite(X) && Point3d.IsFinite(Y) && Point3d.IsFinite(Z); } }
-    /// <summary>Makes the vector unit length; false (and unchanged) for a zero vector.</summary>
+    /// <summary>
+    /// Makes the vector unit length; false (and unchanged) for a zero vector.
+    /// </summary>
     public bool Unitize()
     {
       double l = Length;
@@ -58,7 +72,9 @@ namespace Rhino.Geometry
     public static Vector3d operator +(Vector3d a, Vector3d b) { return new Vector3d(a.X + b.X, a.Y + b.Y, a.Z + b.Z); }
     public static Vector3d operator -(Vector3d a, Vector3d b) { return new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
     public static Vector3d operator *(Vector3d a, double s) { return new Vector3d(a.X * s, a.Y * s, a.Z * s); }
-    /// <summary>The dot product.</summary>
+    /// <summary>
+    /// The dot product.
+    /// </summary>
     public static double operator *(Vector3d a, Vector3d b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
     public static Vector3d operator /(Vector3d a, double s) { return new Vector3d(a.X / s, a.Y / s, a.Z / s); }
   }
@@ -66,29 +82,49 @@ namespace Rhino.Geometry
   public struct Point4d
   {
     public double X, Y, Z, W;
-    public Point4d(double x, double y, double z, double w) { X = x; Y = y; Z = z; W = w; }
+    public Point4d(double x, double y, double z, double w)
+    {
+      X = x;
+      Y = y;
+      Z = z;
+      W = w;
+    }
   }
 
   public struct Interval
   {
     public double T0, T1;
-    public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
+    public Interval(double t0, double t1)
+    {
+      T0 = t0;
+      T1 = t1;
+    }
     public double Min { get { return Math.Min(T0, T1); } }
     public double Max { get { return Math.Max(T0, T1); } }
-    /// <summary>The parameter at a normalized position: 0 gives T0, 1 gives T1.</summary>
+    /// <summary>
+    /// The parameter at a normalized position: 0 gives T0, 1 gives T1.
+    /// </summary>
     public double ParameterAt(double normalized) { return (1.0 - normalized) * T0 + normalized * T1; }
   }
 
   public struct BoundingBox
   {
     public Point3d Min, Max;
-    public BoundingBox(Point3d min, Point3d max) { Min = min; Max = max; }
+    public BoundingBox(Point3d min, Point3d max)
+    {
+      Min = min;
+      Max = max;
+    }
   }
 
   public struct Line
   {
     public Point3d From, To;
-    public Line(Point3d from, Point3d to) { From = from; To = to; }
+    public Line(Point3d from, Point3d to)
+    {
+      From = from;
+      To = to;
+    }
     public Point3d PointAt(double t) { return From + (To - From) * t; }
   }
 
@@ -96,7 +132,9 @@ namespace Rhino.Geometry
   {
     public Point3d Origin;
     public Vector3d XAxis, YAxis, ZAxis;
-    /// <summary>X along xDirection, Z = X × yDirection, Y = Z × X, all unit length.</summary>
+    /// <summary>
+    /// X along xDirection, Z = X × yDirection, Y = Z × X, all unit length.
+    /// </summary>
     public Plane(Point3d origin, Vector3d xDirection, Vector3d yDirection)
     {
       Origin = origin;
@@ -106,7 +144,9 @@ namespace Rhino.Geometry
     }
     public static Plane WorldXY { get { return new Plane(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis); } }
     public Point3d PointAt(double u, double v, double w) { return Origin + XAxis * u + YAxis * v + ZAxis * w; }
-    /// <summary>The point's coordinates along the plane's axes, measured from its origin.</summary>
+    /// <summary>
+    /// The point's coordinates along the plane's axes, measured from its origin.
+    /// </summary>
     public bool RemapToPlaneSpace(Point3d ptSample, out Point3d ptPlane)
     {
       Vector3d d = ptSample - Origin;
@@ -123,12 +163,16 @@ namespace Rhino.Geometry
     {
       Plane = basePlane; X = xSize; Y = ySize; Z = zSize;
     }
-    /// <summary>Normalized parameters: 0 is the start of each interval, 1 its end.</summary>
+    /// <summary>
+    /// Normalized parameters: 0 is the start of each interval, 1 its end.
+    /// </summary>
     public Point3d PointAt(double x, double y, double z)
     {
       return Plane.PointAt(X.ParameterAt(x), Y.ParameterAt(y), Z.ParameterAt(z));
     }
-    /// <summary>Four corners at Z's start counter-clockwise from (X0, Y0), then the four above them.</summary>
+    /// <summary>
+    /// Four corners at Z's start counter-clockwise from (X0, Y0), then the four above them.
+    /// </summary>
     public Point3d[] GetCorners()
     {
       Point3d[] c = new Point3d[8];
@@ -149,7 +193,9 @@ namespace Rhino.Geometry
     {
       EquitorialPlane = Plane.WorldXY; EquitorialPlane.Origin = center; Radius = radius;
     }
-    /// <summary>Longitude about the plane's Z from its X axis, latitude from its XY plane (radians).</summary>
+    /// <summary>
+    /// Longitude about the plane's Z from its X axis, latitude from its XY plane (radians).
+    /// </summary>
     public Point3d PointAt(double longitudeRadians, double latitudeRadians)
     {
       double c = Math.Cos(latitudeRadians);
@@ -159,7 +205,9 @@ namespace Rhino.Geometry
     public RevSurface ToRevSurface() { return Radius > 0.0 ? new RevSurface(this) : null; }
   }
 
-  /// <summary>A 4×4 matrix M[row, column] acting on column vectors.</summary>
+  /// <summary>
+  /// A 4×4 matrix M[row, column] acting on column vectors.
+  /// </summary>
   public struct Transform
   {
     public double M00, M01, M02, M03, M10, M11, M12, M13, M20, M21, M22, M23, M30, M31, M32, M33;
@@ -234,7 +282,9 @@ namespace Rhino.Geometry
       }
       return t;
     }
-    /// <summary>Right-handed rotation by angleRadians about the axis through rotationCenter.</summary>
+    /// <summary>
+    /// Right-handed rotation by angleRadians about the axis through rotationCenter.
+    /// </summary>
     public static Transform Rotation(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter)
     {
       Vector3d a = rotationAxis;
@@ -246,7 +296,9 @@ namespace Rhino.Geometry
         { t * a.X * a.Z - s * a.Y, t * a.Y * a.Z + s * a.X, t * a.Z * a.Z + c } };
       return Linear(l, rotationCenter);
     }
-    /// <summary>Scales by x, y, z along the plane's axes, about its origin.</summary>
+    /// <summary>
+    /// Scales by x, y, z along the plane's axes, about its origin.
+    /// </summary>
     public static Transform Scale(Plane plane, double xScaleFactor, double yScaleFactor, double zScaleFactor)
     {
       Vector3d[] ax = { plane.XAxis, plane.YAxis, plane.ZAxis };
@@ -271,7 +323,8 @@ namespace Rhino.Geometry
       double det = x * Vector3d.CrossProduct(y, z);
       if (det == 0.0 || double.IsNaN(det)) { return new Transform(); }
       // The rows of the inverse of [x y z] are (y × z, z × x, x × y) / det.
-      Vector3d[] inv = { Vector3d.CrossProduct(y, z) / det, Vector3d.CrossProduct(z, x) / det, Vector3d.CrossProduct(x, y) / det };
+      Vector3d[] inv = { Vector3d.CrossProduct(y, z) / det, Vector3d.CrossProduct(z, x) / det,
+        Vector3d.CrossProduct(x, y) / det };
       Vector3d[] b0 = { initialBasisX, initialBasisY, initialBasisZ };
       Transform t = Identity;
       for (int r = 0; r < 3; r++) { for (int k = 0; k < 3; k++) { t[r, k] = inv[r] * b0[k]; } }
@@ -291,7 +344,9 @@ namespace Rhino.Geometry
       }
       return t;
     }
-    /// <summary>The point as (x, y, z, 1); the result is divided by its w unless that is 0 or 1.</summary>
+    /// <summary>
+    /// The point as (x, y, z, 1); the result is divided by its w unless that is 0 or 1.
+    /// </summary>
     public static Point3d operator *(Transform t, Point3d p)
     {
       double[] v = new double[4];

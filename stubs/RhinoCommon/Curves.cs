@@ -15,12 +15,18 @@ namespace Rhino.Geometry
 
   public class TextDot : GeometryBase
   {
-    public TextDot(string text, Point3d location) { Text = text; Point = location; }
+    public TextDot(string text, Point3d location)
+    {
+      Text = text;
+      Point = location;
+    }
     public string Text { get; set; }
     public Point3d Point { get; set; }
   }
 
-  /// <summary>Points joined by straight spans; span i runs over [t[i], t[i+1]].</summary>
+  /// <summary>
+  /// Points joined by straight spans; span i runs over [t[i], t[i+1]].
+  /// </summary>
   public abstract class Curve : GeometryBase
   {
     internal readonly Point3d[] m_pts;
@@ -38,7 +44,9 @@ namespace Rhino.Geometry
     public Interval SpanDomain(int spanIndex) { return new Interval(m_t[spanIndex], m_t[spanIndex + 1]); }
     public Point3d PointAtStart { get { return m_pts[0]; } }
     public Point3d PointAtEnd { get { return m_pts[m_pts.Length - 1]; } }
-    /// <summary>At least three spans whose end meets their start.</summary>
+    /// <summary>
+    /// At least three spans whose end meets their start.
+    /// </summary>
     public bool IsClosed { get { return SpanCount >= 3 && PointAtStart.DistanceTo(PointAtEnd) <= 1e-12; } }
 
     int spanAt(double t)
@@ -59,7 +67,9 @@ namespace Rhino.Geometry
       for (int i = 0; i < SpanCount; i++) { l += m_pts[i].DistanceTo(m_pts[i + 1]); }
       return l;
     }
-    /// <summary>The length of the part over the subdomain.</summary>
+    /// <summary>
+    /// The length of the part over the subdomain.
+    /// </summary>
     public double GetLength(Interval subdomain) { return lengthTo(subdomain.T1) - lengthTo(subdomain.T0); }
     double lengthTo(double t)
     {
@@ -68,7 +78,9 @@ namespace Rhino.Geometry
       for (int k = 0; k < i; k++) { l += m_pts[k].DistanceTo(m_pts[k + 1]); }
       return l;
     }
-    /// <summary>The point at that arc length from the start, the length clamped to the curve's.</summary>
+    /// <summary>
+    /// The point at that arc length from the start, the length clamped to the curve's.
+    /// </summary>
     public Point3d PointAtLength(double length)
     {
       double left = Math.Max(0.0, length);
@@ -83,13 +95,17 @@ namespace Rhino.Geometry
     public Point3d PointAtNormalizedLength(double length) { return PointAtLength(length * GetLength()); }
   }
 
-  /// <summary>One span from the line's From to its To, over [0, length].</summary>
+  /// <summary>
+  /// One span from the line's From to its To, over [0, length].
+  /// </summary>
   public class LineCurve : Curve
   {
     public LineCurve(Line line) : base(new[] { line.From, line.To }, true) { }
   }
 
-  /// <summary>One span per segment; PointAt(i) is vertex i.</summary>
+  /// <summary>
+  /// One span per segment; PointAt(i) is vertex i.
+  /// </summary>
   public class PolylineCurve : Curve
   {
     public PolylineCurve(IEnumerable<Point3d> points) : base(points.ToArray(), false) { }

@@ -10,7 +10,13 @@ namespace Rhino.Geometry
   public struct MeshFace
   {
     public int A, B, C, D;
-    public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
+    public MeshFace(int a, int b, int c, int d)
+    {
+      A = a;
+      B = b;
+      C = c;
+      D = d;
+    }
     public bool IsTriangle { get { return C == D; } }
   }
 
@@ -19,15 +25,26 @@ namespace Rhino.Geometry
     internal readonly List<Point3d> m_list = new List<Point3d>();
     public int Count { get { return m_list.Count; } }
     public int Add(double x, double y, double z) { return Add(new Point3d(x, y, z)); }
-    public int Add(Point3d vertex) { m_list.Add(vertex); return m_list.Count - 1; }
+    public int Add(Point3d vertex)
+    {
+      m_list.Add(vertex);
+      return m_list.Count - 1;
+    }
   }
 
   public class MeshFaceList
   {
     internal readonly List<MeshFace> m_list = new List<MeshFace>();
     public int Count { get { return m_list.Count; } }
-    public int AddFace(int vertex1, int vertex2, int vertex3, int vertex4) { return AddFace(new MeshFace(vertex1, vertex2, vertex3, vertex4)); }
-    public int AddFace(MeshFace face) { m_list.Add(face); return m_list.Count - 1; }
+    public int AddFace(int vertex1, int vertex2, int vertex3, int vertex4)
+    {
+      return AddFace(new MeshFace(vertex1, vertex2, vertex3, vertex4));
+    }
+    public int AddFace(MeshFace face)
+    {
+      m_list.Add(face);
+      return m_list.Count - 1;
+    }
   }
 
   public class Mesh : GeometryBase
@@ -38,31 +55,55 @@ namespace Rhino.Geometry
 
   public abstract class Surface : GeometryBase
   {
-    public virtual bool TryGetSphere(out Sphere sphere) { sphere = new Sphere(); return false; }
+    public virtual bool TryGetSphere(out Sphere sphere)
+    {
+      sphere = new Sphere();
+      return false;
+    }
     // The border of the surface as a brep sees it, each entry one edge.
     internal abstract List<Point3d[]> borders();
   }
 
-  /// <summary>A sphere as a surface of revolution.</summary>
+  /// <summary>
+  /// A sphere as a surface of revolution.
+  /// </summary>
   public class RevSurface : Surface
   {
     readonly Sphere m_sphere;
     internal RevSurface(Sphere sphere) { m_sphere = sphere; }
-    public override bool TryGetSphere(out Sphere sphere) { sphere = m_sphere; return true; }
+    public override bool TryGetSphere(out Sphere sphere)
+    {
+      sphere = m_sphere;
+      return true;
+    }
     // The seam from the south pole to the north pole.
     internal override List<Point3d[]> borders()
     {
-      return new List<Point3d[]> { Enumerable.Range(0, 17).Select(i => m_sphere.PointAt(0, Math.PI * (i / 16.0 - 0.5))).ToArray() };
+      return new List<Point3d[]>
+      {
+        Enumerable.Range(0, 17)
+          .Select(i => m_sphere.PointAt(0, Math.PI * (i / 16.0 - 0.5)))
+          .ToArray()
+      };
     }
   }
 
-  /// <summary>A uCount×vCount grid of points (index u·vCount + v).</summary>
+  /// <summary>
+  /// A uCount×vCount grid of points (index u·vCount + v).
+  /// </summary>
   public class NurbsSurface : Surface
   {
     readonly int m_u, m_v;
     readonly Point3d[] m_pts;
-    NurbsSurface(int u, int v, Point3d[] pts) { m_u = u; m_v = v; m_pts = pts; }
-    /// <summary>Null unless both counts are at least 2 and there are uCount·vCount points.</summary>
+    NurbsSurface(int u, int v, Point3d[] pts)
+    {
+      m_u = u;
+      m_v = v;
+      m_pts = pts;
+    }
+    /// <summary>
+    /// Null unless both counts are at least 2 and there are uCount·vCount points.
+    /// </summary>
     public static NurbsSurface Create(int uCount, int vCount, IList<Point3d> points)
     {
       if (uCount < 2 || vCount < 2 || points == null || points.Count != uCount * vCount) { return null; }
@@ -80,7 +121,9 @@ namespace Rhino.Geometry
     }
   }
 
-  /// <summary>A brep edge: a line between two brep vertices, or a surface's border polyline.</summary>
+  /// <summary>
+  /// A brep edge: a line between two brep vertices, or a surface's border polyline.
+  /// </summary>
   public class BrepEdge : Curve
   {
     internal BrepEdge(Point3d[] pts) : base(pts, true) { }
@@ -106,7 +149,9 @@ namespace Rhino.Geometry
     readonly List<Surface> m_surfaces = new List<Surface>();
     public BrepEdgeList Edges { get; } = new BrepEdgeList();
     public BrepFaceList Faces { get; } = new BrepFaceList();
-    /// <summary>The surface of a brep made from one (empty for a polygon brep).</summary>
+    /// <summary>
+    /// The surface of a brep made from one (empty for a polygon brep).
+    /// </summary>
     public IReadOnlyList<Surface> Surfaces { get { return m_surfaces; } }
 
     Brep(IEnumerable<Point3d> verts, IEnumerable<int[]> loops)
@@ -121,7 +166,10 @@ namespace Rhino.Geometry
         for (int k = 0; k < loop.Length; k++)
         {
           int a = loop[k], b = loop[(k + 1) % loop.Length];
-          if (a == b || !inRange(a) || !inRange(b) || !seen.Add((long)Math.Min(a, b) << 32 | (uint)Math.Max(a, b))) { continue; }
+          if (a == b || !inRange(a) || !inRange(b) || !seen.Add((long)Math.Min(a, b) << 32 | (uint)Math.Max(a, b)))
+          {
+            continue;
+          }
           Edges.m_list.Add(new BrepEdge(new[] { m_verts[a], m_verts[b] }));
         }
       }
@@ -134,27 +182,36 @@ namespace Rhino.Geometry
     }
     bool inRange(int i) { return i >= 0 && i < m_verts.Count; }
 
-    /// <summary>A surface brep, or faces that each have three or more vertices, all in range.</summary>
+    /// <summary>
+    /// A surface brep, or faces that each have three or more vertices, all in range.
+    /// </summary>
     public bool IsValid
     {
       get { return m_surfaces.Count > 0 || (m_loops.Count > 0 && m_loops.All(l => l.Length >= 3 && l.All(inRange))); }
     }
 
-    /// <summary>One face per mesh face (a triangle or a quad) on the mesh's vertices.</summary>
+    /// <summary>
+    /// One face per mesh face (a triangle or a quad) on the mesh's vertices.
+    /// </summary>
     public static Brep CreateFromMesh(Mesh mesh, bool trimmedTriangles)
     {
       if (mesh == null) { return null; }
       return new Brep(mesh.Vertices.m_list,
-                      mesh.Faces.m_list.Select(f => f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D }));
+                      mesh.Faces.m_list
+                        .Select(f => f.IsTriangle ? new[] { f.A, f.B, f.C } : new[] { f.A, f.B, f.C, f.D }));
     }
-    /// <summary>Six faces on the box's eight corners, turned outwards for a box of increasing intervals.</summary>
+    /// <summary>
+    /// Six faces on the box's eight corners, turned outwards for a box of increasing intervals.
+    /// </summary>
     public static Brep CreateFromBox(Box box)
     {
       return new Brep(box.GetCorners(), new[] {
         new[] { 0, 3, 2, 1 }, new[] { 4, 5, 6, 7 }, new[] { 0, 1, 5, 4 },
         new[] { 1, 2, 6, 5 }, new[] { 2, 3, 7, 6 }, new[] { 3, 0, 4, 7 } });
     }
-    /// <summary>A brep itself, a surface as a one-face brep, anything else null.</summary>
+    /// <summary>
+    /// A brep itself, a surface as a one-face brep, anything else null.
+    /// </summary>
     public static Brep TryConvertBrep(GeometryBase geometry)
     {
       if (geometry is Brep b) { return b; }

@@ -13,7 +13,9 @@ namespace Rhino.Runtime
     static readonly Dictionary<GeometryBase, IntPtr> s_handles = new Dictionary<GeometryBase, IntPtr>();
     static readonly Dictionary<IntPtr, GeometryBase> s_geometry = new Dictionary<IntPtr, GeometryBase>();
 
-    /// <summary>The object's handle, the same each time for the same object; IntPtr.Zero for null.</summary>
+    /// <summary>
+    /// The object's handle, the same each time for the same object; IntPtr.Zero for null.
+    /// </summary>
     public static IntPtr NativeGeometryConstPointer(GeometryBase geometry)
     {
       if (geometry == null) { return IntPtr.Zero; }
@@ -29,7 +31,9 @@ namespace Rhino.Runtime
         return h;
       }
     }
-    /// <summary>The object behind a handle; null for zero or an unknown handle.</summary>
+    /// <summary>
+    /// The object behind a handle; null for zero or an unknown handle.
+    /// </summary>
     public static GeometryBase CreateFromNativePointer(IntPtr pGeometry)
     {
       lock (s_handles)
@@ -45,7 +49,9 @@ namespace Rhino
 {
   public class RhinoDoc
   {
-    /// <summary>Null until the host sets one.</summary>
+    /// <summary>
+    /// Null until the host sets one.
+    /// </summary>
     public static RhinoDoc ActiveDoc { get; set; }
     public DocObjects.ObjectTable Objects { get; } = new DocObjects.ObjectTable();
   }
@@ -57,7 +63,12 @@ namespace Rhino.DocObjects
 
   public class RhinoObject
   {
-    internal RhinoObject(Guid id, GeometryBase geometry) { Id = id; Geometry = geometry; Attributes = new ObjectAttributes(); }
+    internal RhinoObject(Guid id, GeometryBase geometry)
+    {
+      Id = id;
+      Geometry = geometry;
+      Attributes = new ObjectAttributes();
+    }
     public Guid Id { get; }
     public GeometryBase Geometry { get; }
     public ObjectAttributes Attributes { get; internal set; }
@@ -67,7 +78,9 @@ namespace Rhino.DocObjects
   {
     readonly List<RhinoObject> m_objects = new List<RhinoObject>();
     public int Count { get { return m_objects.Count; } }
-    /// <summary>A new object's id; Guid.Empty for no geometry.</summary>
+    /// <summary>
+    /// A new object's id; Guid.Empty for no geometry.
+    /// </summary>
     public Guid Add(GeometryBase geometry)
     {
       if (geometry == null) { return Guid.Empty; }
@@ -76,7 +89,9 @@ namespace Rhino.DocObjects
       return o.Id;
     }
     public RhinoObject Find(Guid id) { return m_objects.Find(o => o.Id == id); }
-    /// <summary>False when no object has that id or there are no attributes.</summary>
+    /// <summary>
+    /// False when no object has that id or there are no attributes.
+    /// </summary>
     public bool ModifyAttributes(Guid objectId, ObjectAttributes newAttributes, bool quiet)
     {
       RhinoObject o = Find(objectId);
@@ -91,7 +106,9 @@ namespace Rhino.Display
 {
   public class DisplayMaterial { }
 
-  /// <summary>Draws nothing on screen: it keeps each mesh, line and dot drawn, in order.</summary>
+  /// <summary>
+  /// Draws nothing on screen: it keeps each mesh, line and dot drawn, in order.
+  /// </summary>
   public class DisplayPipeline
   {
     public List<Mesh> DrawnMeshes { get; } = new List<Mesh>();
@@ -99,6 +116,9 @@ namespace Rhino.Display
     public List<TextDot> DrawnDots { get; } = new List<TextDot>();
     public void DrawMeshShaded(Mesh mesh, DisplayMaterial material) { DrawnMeshes.Add(mesh); }
     public void DrawLine(Point3d from, Point3d to, Color color, int thickness) { DrawnLines.Add(new Line(from, to)); }
-    public void DrawDot(Point3d worldPosition, string text, Color dotColor, Color textColor) { DrawnDots.Add(new TextDot(text, worldPosition)); }
+    public void DrawDot(Point3d worldPosition, string text, Color dotColor, Color textColor)
+    {
+      DrawnDots.Add(new TextDot(text, worldPosition));
+    }
   }
 }

@@ -30,11 +30,15 @@ namespace RMA.Rhino
     protected string m_prompt = "";
     public void SetCommandPrompt(string prompt) { m_prompt = prompt; }
 
-    /// <summary>Null on cancel, "" on Enter.</summary>
+    /// <summary>
+    /// Null on cancel, "" on Enter.
+    /// </summary>
     protected string Answer(string prompt) { return RhUtil.RhinoApp().GetAnswer(prompt); }
   }
 
-  /// <summary>Enter cancels, as there is no default; text that is no number is asked again.</summary>
+  /// <summary>
+  /// Enter cancels, as there is no default; text that is no number is asked again.
+  /// </summary>
   public class MRhinoGetNumber : MRhinoGet
   {
     double m_number;
@@ -46,13 +50,16 @@ namespace RMA.Rhino
       {
         string s = Answer(m_prompt);
         if (string.IsNullOrEmpty(s)) return IRhinoGet.result.cancel;
-        if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out m_number)) return IRhinoGet.result.number;
+        if (double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out m_number))
+          return IRhinoGet.result.number;
         RhUtil.RhinoApp().Print("Number needed.");
       }
     }
   }
 
-  /// <summary>Takes "x,y,z" (or "x,y" on z 0).</summary>
+  /// <summary>
+  /// Takes "x,y,z" (or "x,y" on z 0).
+  /// </summary>
   public class MRhinoGetPoint : MRhinoGet
   {
     On3dPoint m_point;
@@ -79,13 +86,19 @@ namespace RMA.Rhino
     }
   }
 
-  /// <summary>Enter gives nothing; an option's name (any case) gives option, its index in Option().</summary>
+  /// <summary>
+  /// Enter gives nothing; an option's name (any case) gives option, its index in Option().
+  /// </summary>
   public class MRhinoGetOption : MRhinoGet
   {
     List<string> m_options = new List<string>();
     int m_option = -1;
 
-    public int AddCommandOption(string englishName) { m_options.Add(englishName); return m_options.Count - 1; }
+    public int AddCommandOption(string englishName)
+    {
+      m_options.Add(englishName);
+      return m_options.Count - 1;
+    }
     public int Option() { return m_option; }
 
     public IRhinoGet.result GetOption()
@@ -113,7 +126,9 @@ namespace RMA.Rhino
     public void Register() { if (!s_watchers.Contains(this)) s_watchers.Add(this); }
     public void Enable(bool enable) { m_enabled = enable; }
 
-    /// <summary>Objects of doc were selected or unselected.</summary>
+    /// <summary>
+    /// Objects of doc were selected or unselected.
+    /// </summary>
     public virtual void OnSelectionChanged(MRhinoDoc doc) { }
 
     internal static void SelectionChanged(MRhinoDoc doc)

@@ -1,13 +1,15 @@
 // Stand-in for the Rhino 4 .NET SDK: the document and its objects, grips, the object iterator,
 // object references, and the application object with its script runner and command history.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using RMA.OpenNURBS;
 
 namespace RMA.Rhino
 {
-  /// <summary>The objects of one model; s_activeDoc is the one the iterator and Guid lookups use.</summary>
+  /// <summary>
+  /// The objects of one model; s_activeDoc is the one the iterator and Guid lookups use.
+  /// </summary>
   public class MRhinoDoc
   {
     public static MRhinoDoc s_activeDoc = new MRhinoDoc();
@@ -34,21 +36,27 @@ namespace RMA.Rhino
   public class MRhinoObject
   {
     public On3dmObjectAttributes m_attributes = new On3dmObjectAttributes();
-    /// <summary>The object's geometry, an OnBrep for a solid or surface.</summary>
+    /// <summary>
+    /// The object's geometry, an OnBrep for a solid or surface.
+    /// </summary>
     public object m_geometry;
     public bool m_selected;
 
     public On3dmObjectAttributes Attributes() { return m_attributes; }
   }
 
-  /// <summary>A control point shown for editing another object, its owner.</summary>
+  /// <summary>
+  /// A control point shown for editing another object, its owner.
+  /// </summary>
   public class MRhinoGripObject : MRhinoObject
   {
     public MRhinoObject m_owner;
 
     public MRhinoGripObject(MRhinoObject owner) { m_owner = owner; }
 
-    /// <summary>Null when the object is no grip.</summary>
+    /// <summary>
+    /// Null when the object is no grip.
+    /// </summary>
     public static MRhinoGripObject Cast(MRhinoObject o) { return o as MRhinoGripObject; }
     public MRhinoObject Owner() { return m_owner; }
   }
@@ -57,7 +65,7 @@ namespace RMA.Rhino
   /// Walks the active document's objects. Grips are skipped unless IncludeGrips is called; after
   /// EnableSelectedFilter only selected objects come.
   /// </summary>
-  public class MRhinoObjectIterator : IEnumerable<MRhinoObject>
+  public class MRhinoObjectIterator
   {
     MRhinoDoc m_doc = MRhinoDoc.s_activeDoc;
     bool m_selected_only;
@@ -75,7 +83,6 @@ namespace RMA.Rhino
         yield return o;
       }
     }
-    IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
   }
 
   public class MRhinoObjRef
@@ -84,10 +91,14 @@ namespace RMA.Rhino
 
     public MRhinoObjRef(MRhinoObject o) { m_object = o; }
 
-    /// <summary>Refers to the active document's object with this id, or to nothing.</summary>
+    /// <summary>
+    /// Refers to the active document's object with this id, or to nothing.
+    /// </summary>
     public MRhinoObjRef(Guid id) { m_object = MRhinoDoc.s_activeDoc.m_objects.Find(o => o.m_attributes.m_uuid == id); }
 
-    /// <summary>Null when nothing is referred to or the geometry is no brep.</summary>
+    /// <summary>
+    /// Null when nothing is referred to or the geometry is no brep.
+    /// </summary>
     public IOnBrep Brep() { return m_object == null ? null : m_object.m_geometry as IOnBrep; }
   }
 
@@ -99,13 +110,21 @@ namespace RMA.Rhino
 
   public class MRhinoApp
   {
-    /// <summary>Every script run and every line printed, oldest first.</summary>
+    /// <summary>
+    /// Every script run and every line printed, oldest first.
+    /// </summary>
     public List<string> m_command_history = new List<string>();
-    /// <summary>The commands RunScript knows, registered by the host.</summary>
+    /// <summary>
+    /// The commands RunScript knows, registered by the host.
+    /// </summary>
     public List<MRhinoCommand> m_commands = new List<MRhinoCommand>();
-    /// <summary>Script words not yet taken: the getters take their answers from here first.</summary>
+    /// <summary>
+    /// Script words not yet taken: the getters take their answers from here first.
+    /// </summary>
     public Queue<string> m_answers = new Queue<string>();
-    /// <summary>The host's prompt when no answer waits: given the prompt, null on cancel, "" on Enter.</summary>
+    /// <summary>
+    /// The host's prompt when no answer waits: given the prompt, null on cancel, "" on Enter.
+    /// </summary>
     public Func<string, string> m_prompter;
 
     public void Print(string line) { m_command_history.Add(line); }
@@ -125,7 +144,8 @@ namespace RMA.Rhino
         while (m_answers.Count > 0)
         {
           string name = m_answers.Dequeue().TrimStart('-').TrimStart('_');
-          MRhinoCommand cmd = m_commands.Find(c => string.Equals(c.EnglishCommandName(), name, StringComparison.OrdinalIgnoreCase));
+          MRhinoCommand cmd = m_commands.Find(c => string.Equals(c.EnglishCommandName(), name,
+            StringComparison.OrdinalIgnoreCase));
           if (cmd == null) return false;
           cmd.RunCommand(MRhinoDoc.s_activeDoc);
         }
@@ -134,7 +154,9 @@ namespace RMA.Rhino
       finally { m_answers = outer; }
     }
 
-    /// <summary>A waiting script answer, else the host's prompt; null (cancel) with neither.</summary>
+    /// <summary>
+    /// A waiting script answer, else the host's prompt; null (cancel) with neither.
+    /// </summary>
     public string GetAnswer(string prompt)
     {
       string s = null;
@@ -150,11 +172,13 @@ namespace RMA.Rhino
       return s;
     }
 
-    /// <summary>The script's words; "double quotes" keep spaces in one word.</summary>
+    /// <summary>
+    /// The script's words; "double quotes" keep spaces in one word.
+    /// </summary>
     static List<string> Words(string script)
     {
       var words = new List<string>();
-      foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(script, "\"([^\"]*)\"|\\S+"))
+      foreach (Match m in Regex.Matches(script, "\"([^\"]*)\"|\\S+"))
         words.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Value);
       return words;
     }

@@ -20,7 +20,9 @@ namespace RMA.UI
     public Size m_size_docked_horz, m_size_docked_vert, m_size_floating;
     public DockLocation m_location = DockLocation.dockLocationFloating;
     public bool m_visible;
-    /// <summary>The host's window around the control, shown and hidden with it; null until the host makes one.</summary>
+    /// <summary>
+    /// The host's window around the control, shown and hidden with it; null until the host makes one.
+    /// </summary>
     public Control m_frame;
 
     public MRhinoUiDockBar(Guid id, string name, Control control)
@@ -39,10 +41,14 @@ namespace RMA.UI
     public void SetDockBarFlag(control_bar_flags flag, bool on) { }
     public void ShowCaptionButton(caption_button button, bool show) { }
 
-    /// <summary>Asked before the user closes the bar; false keeps it open.</summary>
+    /// <summary>
+    /// Asked before the user closes the bar; false keeps it open.
+    /// </summary>
     public virtual bool CanClose() { return true; }
 
-    /// <summary>Told after the bar was docked elsewhere or floated.</summary>
+    /// <summary>
+    /// Told after the bar was docked elsewhere or floated.
+    /// </summary>
     public virtual void OnDockBarPositionChanged(DockLocation dwNewLocation) { m_location = dwNewLocation; }
   }
 
@@ -50,20 +56,25 @@ namespace RMA.UI
   {
     static readonly Dictionary<Guid, MRhinoUiDockBar> s_bars = new Dictionary<Guid, MRhinoUiDockBar>();
 
-    /// <summary>Registers the bar floating; a bar with the same Guid is replaced.</summary>
+    /// <summary>
+    /// Registers the bar floating; a bar with the same Guid is replaced.
+    /// </summary>
     public static bool CreateRhinoDockBar(MRhinoUtilityPlugIn plugin, MRhinoUiDockBar bar, bool bShow)
     {
       return CreateRhinoDockBar(plugin, bar, bShow, MRhinoUiDockBar.DockLocation.dockLocationFloating);
     }
 
-    public static bool CreateRhinoDockBar(MRhinoUtilityPlugIn plugin, MRhinoUiDockBar bar, bool bShow, MRhinoUiDockBar.DockLocation location)
+    public static bool CreateRhinoDockBar(MRhinoUtilityPlugIn plugin, MRhinoUiDockBar bar, bool bShow,
+      MRhinoUiDockBar.DockLocation location)
     {
       s_bars[bar.m_id] = bar;
       bar.m_location = location;
       return ShowDockBar(bar.m_id, bShow, false);
     }
 
-    /// <summary>False for a Guid no bar was created with.</summary>
+    /// <summary>
+    /// False for a Guid no bar was created with.
+    /// </summary>
     public static bool ShowDockBar(Guid id, bool bShow, bool bDelay)
     {
       MRhinoUiDockBar bar;
@@ -74,7 +85,9 @@ namespace RMA.UI
       return true;
     }
 
-    /// <summary>Every bar created, for the host to frame.</summary>
+    /// <summary>
+    /// Every bar created, for the host to frame.
+    /// </summary>
     public static List<MRhinoUiDockBar> DockBars() { return new List<MRhinoUiDockBar>(s_bars.Values); }
 
     public static bool IsDockBarVisible(Guid id)

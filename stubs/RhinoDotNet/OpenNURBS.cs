@@ -13,7 +13,12 @@ namespace RMA.OpenNURBS
   public struct On3dPoint
   {
     public double x, y, z;
-    public On3dPoint(double x, double y, double z) { this.x = x; this.y = y; this.z = z; }
+    public On3dPoint(double x, double y, double z)
+    {
+      this.x = x;
+      this.y = y;
+      this.z = z;
+    }
   }
 
   public class OnMassProperties

@@ -15,7 +15,9 @@ namespace RMA.Rhino
     public static string s_path = Environment.GetEnvironmentVariable("RHINODOTNET_PROFILE") ??
       Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RhinoDotNet", "profile.ini");
 
-    /// <summary>Leaves value as it is and returns false when the entry is missing or no bool.</summary>
+    /// <summary>
+    /// Leaves value as it is and returns false when the entry is missing or no bool.
+    /// </summary>
     public bool LoadProfileBool(string section, string entry, ref bool value)
     {
       SortedDictionary<string, string> sec;

@@ -17,7 +17,8 @@ namespace RhinoHost
   public class HostForm : Form
   {
     public readonly List<MRhinoUtilityPlugIn> m_plugins = new List<MRhinoUtilityPlugIn>();
-    readonly Dictionary<MRhinoUtilityPlugIn, MRhinoPlugInAttributes> m_attributes = new Dictionary<MRhinoUtilityPlugIn, MRhinoPlugInAttributes>();
+    readonly Dictionary<MRhinoUtilityPlugIn, MRhinoPlugInAttributes> m_attributes =
+      new Dictionary<MRhinoUtilityPlugIn, MRhinoPlugInAttributes>();
     readonly List<Control> m_frames = new List<Control>();
     readonly ListBox m_doc_list = new ListBox();
     readonly TextBox m_history = new TextBox();
@@ -31,7 +32,9 @@ namespace RhinoHost
     public static MRhinoApp App { get { return RhUtil.RhinoApp(); } }
     public static MRhinoDoc Doc { get { return MRhinoDoc.s_activeDoc; } }
 
-    /// <summary>Loads the plug-ins in the folder of this program.</summary>
+    /// <summary>
+    /// Loads the plug-ins in the folder of this program.
+    /// </summary>
     public HostForm() : this(Path.GetDirectoryName(typeof(HostForm).Assembly.Location)) { }
 
     public HostForm(string dir)
@@ -64,7 +67,11 @@ namespace RhinoHost
       App.m_commands.Clear();
       App.m_commands.Add(new HostCommand("OptionsPage", OptionsPage));
       App.m_commands.Add(new HostCommand("PlugIns", PlugIns));
-      App.m_commands.Add(new HostCommand("Exit", doc => { Close(); return IRhinoCommand.result.success; }));
+      App.m_commands.Add(new HostCommand("Exit", doc =>
+      {
+        Close();
+        return IRhinoCommand.result.success;
+      }));
       App.m_prompter = Prompt;
       MRhinoDoc.s_activeDoc = new MRhinoDoc();
       AddBox(0, 2, 2, 2);
@@ -84,7 +91,9 @@ namespace RhinoHost
       Application.Idle += ShowHistory;
     }
 
-    /// <summary>A closed box from (x0,0,0) of size dx by dy by dz, then its eight corner grips.</summary>
+    /// <summary>
+    /// A closed box from (x0,0,0) of size dx by dy by dz, then its eight corner grips.
+    /// </summary>
     void AddBox(double x0, double dx, double dy, double dz)
     {
       var b = new OnBrep();
@@ -128,7 +137,9 @@ namespace RhinoHost
       }
     }
 
-    /// <summary>Puts a dock bar in a window: a panel docked on the left, or a floating tool window.</summary>
+    /// <summary>
+    /// Puts a dock bar in a window: a panel docked on the left, or a floating tool window.
+    /// </summary>
     void Frame(MRhinoUiDockBar bar)
     {
       Control frame;
@@ -137,7 +148,8 @@ namespace RhinoHost
       {
         var close = new Button { Text = "x", Dock = DockStyle.Right, Width = 20, FlatStyle = FlatStyle.Flat };
         close.Click += (s, e) => CloseBar(bar.m_id);
-        var caption = new Label { Text = bar.m_name, Dock = DockStyle.Top, Height = 18, BackColor = SystemColors.ActiveCaption };
+        var caption = new Label { Text = bar.m_name, Dock = DockStyle.Top, Height = 18,
+          BackColor = SystemColors.ActiveCaption };
         caption.Controls.Add(close);
         // A bar docked on the side takes the narrower of its docked sizes.
         int w = Math.Min(bar.m_size_docked_vert.Width, bar.m_size_docked_horz.Width);
@@ -149,8 +161,9 @@ namespace RhinoHost
       }
       else
       {
-        var form = new Form { Text = bar.m_name, FormBorderStyle = FormBorderStyle.SizableToolWindow, ShowInTaskbar = false, Owner = this,
-          StartPosition = FormStartPosition.Manual, Location = new Point(Right - 260, Top + 80) };
+        var form = new Form { Text = bar.m_name, FormBorderStyle = FormBorderStyle.SizableToolWindow,
+          ShowInTaskbar = false, Owner = this, StartPosition = FormStartPosition.Manual,
+          Location = new Point(Right - 260, Top + 80) };
         form.ClientSize = bar.m_size_floating.IsEmpty ? bar.m_control.Size : bar.m_size_floating;
         form.Controls.Add(bar.m_control);
         form.FormClosing += (s, e) =>
@@ -168,14 +181,18 @@ namespace RhinoHost
       bar.OnDockBarPositionChanged(bar.m_location);
     }
 
-    /// <summary>The user closes a bar: it hides unless CanClose says no.</summary>
+    /// <summary>
+    /// The user closes a bar: it hides unless CanClose says no.
+    /// </summary>
     public void CloseBar(Guid id)
     {
       MRhinoUiDockBar bar = MRhinoDockBarManager.DockBars().Find(b => b.m_id == id);
       if (bar != null && bar.CanClose()) MRhinoDockBarManager.ShowDockBar(id, false, false);
     }
 
-    /// <summary>A click on the document list selects the object there (or nothing); Ctrl-click adds it.</summary>
+    /// <summary>
+    /// A click on the document list selects the object there (or nothing); Ctrl-click adds it.
+    /// </summary>
     public void Pick(int index, bool ctrl)
     {
       var picked = new List<MRhinoObject>();
@@ -199,9 +216,11 @@ namespace RhinoHost
       else
       {
         var b = (OnBrep)o.m_geometry;
-        text = string.Format("Box {0} x {1} x {2}", b.m_V[7].x - b.m_V[0].x, b.m_V[7].y - b.m_V[0].y, b.m_V[7].z - b.m_V[0].z);
+        text = string.Format("Box {0} x {1} x {2}", b.m_V[7].x - b.m_V[0].x, b.m_V[7].y - b.m_V[0].y,
+          b.m_V[7].z - b.m_V[0].z);
       }
-      TextRenderer.DrawText(e.Graphics, text, m_doc_list.Font, e.Bounds, sel ? SystemColors.HighlightText : SystemColors.WindowText, TextFormatFlags.Left);
+      TextRenderer.DrawText(e.Graphics, text, m_doc_list.Font, e.Bounds,
+        sel ? SystemColors.HighlightText : SystemColors.WindowText, TextFormatFlags.Left);
     }
 
     class Watcher : MRhinoEventWatcher
@@ -210,7 +229,9 @@ namespace RhinoHost
       public override void OnSelectionChanged(MRhinoDoc doc) { m_list.Invalidate(); }
     }
 
-    /// <summary>Runs a line typed on the command line, as the command line's Enter does.</summary>
+    /// <summary>
+    /// Runs a line typed on the command line, as the command line's Enter does.
+    /// </summary>
     public void RunCommandLine(string line)
     {
       if (line.Trim().Length > 0 && !App.RunScript(line))
@@ -233,7 +254,9 @@ namespace RhinoHost
         RunCommandLine(text);
     }
 
-    /// <summary>Asks on the command line until Enter (the text typed) or Esc (null).</summary>
+    /// <summary>
+    /// Asks on the command line until Enter (the text typed) or Esc (null).
+    /// </summary>
     string Prompt(string prompt)
     {
       if (IsDisposed || !Visible) return null;
@@ -283,7 +306,8 @@ namespace RhinoHost
         App.Print(m_plugins[go.Option()].PlugInName() + " has no options pages.");
         return IRhinoCommand.result.failure;
       }
-      using (var dlg = new Form { Text = "Options", Name = "Options", StartPosition = FormStartPosition.CenterParent, ClientSize = new Size(420, 490) })
+      using (var dlg = new Form { Text = "Options", Name = "Options", StartPosition = FormStartPosition.CenterParent,
+        ClientSize = new Size(420, 490) })
       {
         var tabs = new TabControl { Dock = DockStyle.Fill };
         foreach (MRhinoOptionsDialogPage page in pages)
@@ -292,7 +316,8 @@ namespace RhinoHost
           tab.Controls.Add(page.GetPageControl());
           tabs.TabPages.Add(tab);
         }
-        var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
+        var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32,
+          FlowDirection = FlowDirection.RightToLeft };
         var cancel = new Button { Text = "Cancel", Name = "cancel", DialogResult = DialogResult.Cancel };
         var ok = new Button { Text = "OK", Name = "ok", DialogResult = DialogResult.OK };
         var defaults = new Button { Text = "Defaults", Name = "defaults" };
@@ -315,7 +340,9 @@ namespace RhinoHost
       }
     }
 
-    /// <summary>Prints each loaded plug-in with its version and the details of its attributes.</summary>
+    /// <summary>
+    /// Prints each loaded plug-in with its version and the details of its attributes.
+    /// </summary>
     IRhinoCommand.result PlugIns(MRhinoDoc doc)
     {
       foreach (MRhinoUtilityPlugIn p in m_plugins)
@@ -334,7 +361,9 @@ namespace RhinoHost
       return IRhinoCommand.result.success;
     }
 
-    /// <summary>Saves each plug-in's profile, once, as the window closes.</summary>
+    /// <summary>
+    /// Saves each plug-in's profile, once, as the window closes.
+    /// </summary>
     protected override void OnFormClosing(FormClosingEventArgs e)
     {
       base.OnFormClosing(e);
@@ -348,7 +377,9 @@ namespace RhinoHost
       }
     }
 
-    /// <summary>The host's part of the application goes with its window.</summary>
+    /// <summary>
+    /// The host's part of the application goes with its window.
+    /// </summary>
     protected override void Dispose(bool disposing)
     {
       if (disposing)
@@ -366,12 +397,18 @@ namespace RhinoHost
     {
       readonly string m_name;
       readonly Func<MRhinoDoc, IRhinoCommand.result> m_run;
-      public HostCommand(string name, Func<MRhinoDoc, IRhinoCommand.result> run) { m_name = name; m_run = run; }
+      public HostCommand(string name, Func<MRhinoDoc, IRhinoCommand.result> run)
+      {
+        m_name = name;
+        m_run = run;
+      }
       public override string EnglishCommandName() { return m_name; }
       public override IRhinoCommand.result RunCommand(MRhinoDoc doc) { return m_run(doc); }
     }
 
-    /// <summary>Commands given as /runscript="..." run once the window shows.</summary>
+    /// <summary>
+    /// Commands given as /runscript="..." run once the window shows.
+    /// </summary>
     [STAThread]
     public static void Main(string[] args)
     {
