@@ -47,9 +47,11 @@ namespace PriroTra {
 					// tangent turned
 					if (j == 0)
 						x = RG.Vector3d.CrossProduct(Math.Abs(t.Z) > 0.9 ? RG.Vector3d.XAxis : RG.Vector3d.ZAxis, t);
-					else
-						x = turn(RG.Point3d.Origin + x, RG.Point3d.Origin, RG.Vector3d.CrossProduct(tp, t),
-							Math.Atan2(RG.Vector3d.CrossProduct(tp, t).Length, tp * t)) - RG.Point3d.Origin;
+					else {
+						RG.Vector3d axis = RG.Vector3d.CrossProduct(tp, t);
+						x = turn(RG.Point3d.Origin + x, RG.Point3d.Origin, axis, Math.Atan2(axis.Length, tp * t))
+							- RG.Point3d.Origin;
+					}
 					tp = t;
 					x = x - t * (x * t);
 					x.Unitize();
