@@ -77,9 +77,9 @@ namespace PriroTraGH {
             // what gets output on success.
             Surf surf1 = goo1.Value.duplicate();
             Surf surf2 = null;
-            // A missing, invalid or identical second input makes both sides refer to the copy. The
-            // second set of edges and faces then indexes into that same surface.
-            if (goo2 != null && goo2.IsValid && goo1 != goo2) {
+            // A missing or invalid second input, or one holding the same surface, makes both sides refer
+            // to the copy. The second set of edges and faces then indexes into that same surface.
+            if (goo2 != null && goo2.IsValid && goo1.Value != goo2.Value) {
                 surf2 = goo2.Value;
             }
             if (surf2 == null) {

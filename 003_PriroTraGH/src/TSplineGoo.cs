@@ -93,10 +93,10 @@ namespace PriroTraGH {
 
         public override BoundingBox Boundingbox
         {
-            get { return Convert.toBoundingBox(Value.boundingBox); }
+            get { return IsValid ? Convert.toBoundingBox(Value.boundingBox) : BoundingBox.Empty; }
         }
         public override BoundingBox GetBoundingBox(Transform xform) {
-            return Convert.toBoundingBox(Value.getBoundingBox(Convert.toXform(xform)));
+            return IsValid ? Convert.toBoundingBox(Value.getBoundingBox(Convert.toXform(xform))) : BoundingBox.Empty;
         }
 
         public override IGH_GeometricGoo Transform(Transform xform) {

@@ -110,6 +110,10 @@ namespace Rhino.Geometry
   public struct BoundingBox
   {
     public Point3d Min, Max;
+    /// <summary>
+    /// The box of no points: its Min lies beyond its Max.
+    /// </summary>
+    public static readonly BoundingBox Empty = new BoundingBox(new Point3d(1, 0, 0), new Point3d(-1, 0, 0));
     public BoundingBox(Point3d min, Point3d max)
     {
       Min = min;

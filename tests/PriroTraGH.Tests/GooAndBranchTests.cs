@@ -76,6 +76,22 @@ public class GooAndBranchTests
         Assert.All(goo.Value.getAllGrips(), g => Assert.Equal(0, g.getPoint().z));
     }
 
+    [Fact]
+    public void OneSurfaceInTwoWrappersIsBridgedAsOneAndAnInvalidOneHasAnEmptyBox()
+    {
+        var r = new Runner();
+        Run(Cube, r);
+        var goo = (TSplineGoo)r.Components["c"].Params.Output[0].VolatileData[0];
+        GH_Component b = Runner.Create("tsBridge");
+        b.Params.Input.Find(p => p.NickName == "TS0").VolatileData = new List<object> { goo };
+        b.Params.Input.Find(p => p.NickName == "TS1").VolatileData = new List<object> { goo.Duplicate() };
+        b.Params.Input.Find(p => p.NickName == "f0").VolatileData = new List<object> { 0 };
+        b.Params.Input.Find(p => p.NickName == "f1").VolatileData = new List<object> { 1 };
+        b.ComputeData();
+        Assert.Equal("TSpline (G:16 V:16 E:32 F:16)", b.Params.Output[0].VolatileData.Single().ToString());
+        Assert.Equal(BoundingBox.Empty, ((IGH_PreviewData)new TSplineGoo()).ClippingBox);
+    }
+
     [Theory]
     [InlineData("c = tsCompress", "c: Error: Unable to get input T-Spline|c.TS (none)")]
     [InlineData("c = tsConvert G=line(0,0,0,1,0,0)", "c: Error: Unable to get input T-Spline")]
