@@ -92,6 +92,8 @@ namespace NordaVik
     // should be safe to call anytime (like command reactor finish object-type stage etc)
     public void refreshHUDStatus()
     {
+      // Before the plug-in has loaded there is no bar or control to refresh.
+      if (NordaVikPlugin.thePlugin == null) return;
       // Shows the panel when enabled with auto-show, and hides it when disabled with auto-hide.
       // With both options off, visibility is left as it is.
       bool isVisible = MRhinoDockBarManager.IsDockBarVisible(HUDDockBar.ID());

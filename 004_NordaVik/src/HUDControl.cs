@@ -32,13 +32,13 @@ namespace NordaVik {
     }
 
     /// <summary>
-    /// Pulls the current state from the octopus before translating. With no octopus, everything but
-    /// the enable and options buttons starts disabled.
+    /// Translates the designer's texts, then pulls the current state from the octopus, whose texts
+    /// come translated already. With no octopus, everything but the enable and options buttons starts disabled.
     /// </summary>
     public HUDControl() {
       InitializeComponent();
-      refreshHUDStatus();
       translateControlRecursive(this);
+      refreshHUDStatus();
     }
 
     /// <summary>
@@ -254,6 +254,9 @@ namespace NordaVik {
       // label.
       SuspendLayout();
 
+      foreach (Control old in selmicro_Flow.Controls.Cast<Control>().ToList()) {
+        old.Dispose();
+      }
       selmicro_Flow.Controls.Clear();
       DynamicTooltip.RemoveAll();
       for (int i = 0; i < infotypes.Count; i++) {

@@ -19,9 +19,9 @@ namespace NordaVik
         {
             UseSmallGripper(true);
 
-            // Horizontal docking uses a tall narrow size, the transpose of the vertical one.
-            SetInitialSizeDockedHorz(new System.Drawing.Size(34, 436));
-            SetInitialSizeDockedVert(new System.Drawing.Size(450, 39));
+            // Vertical docking uses a tall narrow size; horizontal docking, like floating, a wide short one.
+            SetInitialSizeDockedHorz(new System.Drawing.Size(450, 39));
+            SetInitialSizeDockedVert(new System.Drawing.Size(34, 436));
             SetInitialSizeFloating(new System.Drawing.Size(450, 39));
             SetDockBarFlag(0, false);
             SetDockBarFlag(control_bar_flags.cdockAllowNoDocked, false);

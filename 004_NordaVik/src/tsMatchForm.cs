@@ -526,10 +526,8 @@ namespace NordaVik
 		{
 			tsResult = TSConnect.tsMatchUIResult.Cancel;
 
-			// Cancel still copies the dialog values back, so edits reach mTSMatchUI even when the
-			// result is Cancel.
+			// Cancel copies nothing back, so edits are dropped and mTSMatchUI keeps its values.
 			DialogResult = DialogResult.Cancel;
-			copybackToFields();
 			Close();
 		}
 

@@ -151,8 +151,8 @@ namespace RhinoHost
         var caption = new Label { Text = bar.m_name, Dock = DockStyle.Top, Height = 18,
           BackColor = SystemColors.ActiveCaption };
         caption.Controls.Add(close);
-        // A bar docked on the side takes the narrower of its docked sizes.
-        int w = Math.Min(bar.m_size_docked_vert.Width, bar.m_size_docked_horz.Width);
+        // A bar docked on the side takes its vertical docked width.
+        int w = bar.m_size_docked_vert.Width;
         var panel = new Panel { Dock = DockStyle.Left, Width = w > 0 ? w : bar.m_control.Width };
         panel.Controls.Add(bar.m_control);
         panel.Controls.Add(caption);

@@ -69,6 +69,14 @@ public class GlueTests
   }
 
   [Fact]
+  public void TheHudCanBeRefreshedBeforeThePlugInLoads()
+  {
+    NordaVik.NordaVikPlugin.thePlugin = null;
+    Connect.provideOctopus(new TSUIOctopus());
+    new NordaVik.CSManagedGlue().refreshHUDStatus();
+  }
+
+  [Fact]
   public void SetsCallTheirListenersOnlyWhenTheyChange()
   {
     var oc = new TSUIOctopus();

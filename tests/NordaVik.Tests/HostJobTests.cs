@@ -190,8 +190,10 @@ public class HostJobTests : IDisposable
     Assert.Equal("    Breps:   1\r\n    Grips:   2\r\n", Start.Find<Label>(Start.Hud, "selinfo_text").Text);
     Assert.Equal(new[] { "B 1", "G 2" },
       Start.Find<Control>(Start.Hud, "selmicro_Flow").Controls.Cast<Control>().Select(c => c.Text));
+    Control old = Start.Find<Control>(Start.Hud, "selmicro_Flow").Controls[0];
     host.Pick(9, true);  // the 1x2x3 box
     Assert.Equal(string.Format("Volume: {0}", 14.0), Start.Find<Label>(Start.Hud, "volume_text").Text);
+    Assert.True(old.IsDisposed); // the strip's old labels are let go
     host.Pick(18, false); // the 3x3x1 box alone
     Assert.Equal(string.Format("Volume: {0}", 9.0), Start.Find<Label>(Start.Hud, "volume_text").Text);
     host.Pick(-1, false);
@@ -327,10 +329,10 @@ public class HostJobTests : IDisposable
       Assert.Contains("(tolerance 0.001, doc tolerance False, steps 1)", Start.Last());
       host.RunCommandLine("tsMatch");
       Assert.Equal("Match: Cancel", Start.Last(1));
-      Assert.Contains("steps 9)", Start.Last());
+      Assert.Contains("steps 1)", Start.Last()); // cancel copies nothing back
       host.RunCommandLine("tsMatch");
       Assert.Equal("Match: Cancel", Start.Last(1));
-      Assert.Contains("steps 9)", Start.Last()); // the close box copies nothing back
+      Assert.Contains("steps 1)", Start.Last()); // nor does the close box
     }
   }
 }
