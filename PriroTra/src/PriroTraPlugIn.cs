@@ -24,8 +24,8 @@ namespace tsImplementationDetails {
 		}
 		
 		public override int OnLoadPlugIn() {
-			Module1.installAssemblyResolver();
-			Module1.glueConnectOctopus();
+			Glue.installAssemblyResolver();
+			Glue.glueConnectOctopus();
 			if (TSUIOctopus.sHUDStatusUpdatedFuncs != null)
 				TSUIOctopus.sHUDStatusUpdatedFuncs.Invoke();
 			mWatcher.Register();
@@ -35,7 +35,7 @@ namespace tsImplementationDetails {
 		
 		class SelectionWatcher : MRhinoEventWatcher {
 			public override void OnSelectionChanged(MRhinoDoc doc) {
-				Module1.glueCheckSelSetChange();
+				Glue.glueCheckSelSetChange();
 				if (TSUIOctopus.sHUDStatusUpdatedFuncs != null)
 					TSUIOctopus.sHUDStatusUpdatedFuncs.Invoke();
 			}

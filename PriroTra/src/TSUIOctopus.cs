@@ -8,11 +8,11 @@ using TSConnect;
 namespace tsImplementationDetails {
 	/// <summary>
 	/// The core's side of TSConnect: the selection sets of the active document, the HUD's state, and
-	/// the host's prompts. Module1 provides one to Connect.
+	/// the host's prompts. Glue provides one to Connect.
 	/// </summary>
 	public class TSUIOctopus : IUIOctopus {
 		/// <summary>
-		/// The selection-set listeners; Module1 calls them on each selection change.
+		/// The selection-set listeners; Glue calls them on each selection change.
 		/// </summary>
 		public static SelectionSetsUpdated sSelectionSetsUpdatedFuncs = null;
 		/// <summary>

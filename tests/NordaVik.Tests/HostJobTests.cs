@@ -23,8 +23,8 @@ static class Start
     Connect.s_Octopus = null;
     Connect.s_Squid = null;
     // The core's glue as a new process has it: no resolver, no octopus.
-    foreach (string f in new[] { "mp", "qx" })
-      typeof(PriroTraPlugIn).Assembly.GetType("Module1").GetField(f, BindingFlags.NonPublic | BindingFlags.Static)
+    foreach (string f in new[] { "sResolverInstalled", "sOctopusProvided" })
+      typeof(PriroTraPlugIn).Assembly.GetType("Glue").GetField(f, BindingFlags.NonPublic | BindingFlags.Static)
         .SetValue(null, false);
     TSUIOctopus.sSelectionSetsUpdatedFuncs = null;
     TSUIOctopus.sHUDStatusUpdatedFuncs = null;

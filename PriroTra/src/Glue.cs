@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PriroTra;
 
-internal partial class Module1 {
+internal partial class Glue {
 	internal static SortedDictionary<BaseSurf, BaseSurfSelection> groupSelectionBySurf(IEnumerable<Grip> grips, IEnumerable<Edge> edges, IEnumerable<Face> faces) {
 		// Keys are ordered by the default comparer for BaseSurf, so BaseSurf must be comparable,
 		// and a null parent throws. Within each surface's selection, grips, edges and faces keep
@@ -75,44 +75,43 @@ internal partial class Module1 {
 		return result;
 	}
 	
-	// mp: the resolver is installed; qx: the octopus is provided.
-	internal static bool mp, qx;
+	internal static bool sResolverInstalled, sOctopusProvided;
 	
 	/// <summary>
 	/// Loads the requested assembly by its simple name from the folder of this assembly, or gives
 	/// null when no such file is there.
 	/// </summary>
-	internal static System.Reflection.Assembly aae(object sender, ResolveEventArgs args) {
-		string dir = System.IO.Path.GetDirectoryName(typeof(Module1).Assembly.Location);
+	internal static System.Reflection.Assembly resolveAssembly(object sender, ResolveEventArgs args) {
+		string dir = System.IO.Path.GetDirectoryName(typeof(Glue).Assembly.Location);
 		string path = System.IO.Path.Combine(dir, new System.Reflection.AssemblyName(args.Name).Name + ".dll");
 		return System.IO.File.Exists(path) ? System.Reflection.Assembly.LoadFrom(path) : null;
 	}
 	
 	internal static void installAssemblyResolver() {
-		AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(aae);
+		AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(resolveAssembly);
 		// Set only after the handler is attached; both glue methods do nothing until then.
-		mp = true;
+		sResolverInstalled = true;
 	}
 	
 	internal static void glueConnectOctopus() {
-		if (mp) {
+		if (sResolverInstalled) {
 			// The interface object is provided and the assembly loaded at most once, whichever
 			// glue method runs first.
-			if (!qx) {
+			if (!sOctopusProvided) {
 				TSConnect.Connect.provideOctopus(new tsImplementationDetails.TSUIOctopus());
 				System.Reflection.Assembly.Load("PriroTra");
 			}
-			qx = true;
+			sOctopusProvided = true;
 		}
 	}
 	
 	internal static void glueCheckSelSetChange() {
-		if (!qx) {
-			if (!mp)
+		if (!sOctopusProvided) {
+			if (!sResolverInstalled)
 				return;
 			TSConnect.Connect.provideOctopus(new tsImplementationDetails.TSUIOctopus());
 			System.Reflection.Assembly.Load("PriroTra");
-			qx = true;
+			sOctopusProvided = true;
 		}
 		// Null when no handler is registered, so a selection change then notifies nothing.
 		if (tsImplementationDetails.TSUIOctopus.sSelectionSetsUpdatedFuncs != null)
