@@ -16,8 +16,8 @@ namespace PriroTra {
 		/// <summary>
 		/// The count methods below read through this accessor rather than the mutable one.
 		/// </summary>
-		public abstract unsafe PriroTraurface* getNativeSurface();
-		public abstract unsafe PriroTraurface* getMutableNativeSurface();
+		public abstract unsafe PriroTraSurface* getNativeSurface();
+		public abstract unsafe PriroTraSurface* getMutableNativeSurface();
 		
 		/// <summary>
 		/// Equivalent to surf.getNativeSurface()->TSpline_getVertCount() .

@@ -17,7 +17,7 @@ namespace PriroTra {
 		/// </summary>
 		internal unsafe TMesh tmesh {
 			get {
-				PriroTraurface* s = getNativeSurface();
+				PriroTraSurface* s = getNativeSurface();
 				return s == null ? null : TSpline.mesh(s);
 			}
 		}
@@ -159,7 +159,7 @@ namespace PriroTra {
 	/// Catmull-Clark steps where a mesh or brep is asked for.
 	/// </summary>
 	public unsafe partial class Surf : BaseSurf {
-		PriroTraurface* mSurf = null;
+		PriroTraSurface* mSurf = null;
 		TopologyManip* mOp = null;
 
 		/// <summary>
@@ -181,8 +181,8 @@ namespace PriroTra {
 
 		public override Surf duplicate() { return mSurf == null ? new Surf() : new Surf(tmesh.clone()); }
 		public override TopologyManip* getOp() { return mOp; }
-		public override PriroTraurface* getNativeSurface() { return mSurf; }
-		public override PriroTraurface* getMutableNativeSurface() { return mSurf; }
+		public override PriroTraSurface* getNativeSurface() { return mSurf; }
+		public override PriroTraSurface* getMutableNativeSurface() { return mSurf; }
 
 		/// <summary>
 		/// Starts at 1 and grows with each change of topology; 0 with no native surface.

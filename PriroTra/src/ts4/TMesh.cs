@@ -1,4 +1,4 @@
-// Stand-in for the native T-spline kernel (ts4): the managed T-mesh that a PriroTraurface leads to.
+// Stand-in for the native T-spline kernel (ts4): the managed T-mesh that a PriroTraSurface leads to.
 // Real topology (verts with one grip each, faces as oriented loops of verts, edges between two
 // verts, two links per edge); the geometry drawn from it is kept simple (see Surf).
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace ts4 {
 	/// <summary>
 	/// The native surface: a handle to its T-mesh.
 	/// </summary>
-	public struct PriroTraurface {
+	public struct PriroTraSurface {
 		public IntPtr mesh;
 	}
 
@@ -20,30 +20,30 @@ namespace ts4 {
 	}
 
 	public static unsafe class TSpline {
-		public static PriroTraurface* create(TMesh mesh) {
-			PriroTraurface* s = (PriroTraurface*)Marshal.AllocHGlobal(sizeof(PriroTraurface));
+		public static PriroTraSurface* create(TMesh mesh) {
+			PriroTraSurface* s = (PriroTraSurface*)Marshal.AllocHGlobal(sizeof(PriroTraSurface));
 			s->mesh = GCHandle.ToIntPtr(GCHandle.Alloc(mesh));
 			return s;
 		}
 
-		public static TopologyManip* createOp(PriroTraurface* s) {
+		public static TopologyManip* createOp(PriroTraSurface* s) {
 			TopologyManip* op = (TopologyManip*)Marshal.AllocHGlobal(sizeof(TopologyManip));
 			op->mesh = s->mesh;
 			return op;
 		}
 
-		public static void free(PriroTraurface* s, TopologyManip* op) {
+		public static void free(PriroTraSurface* s, TopologyManip* op) {
 			GCHandle.FromIntPtr(s->mesh).Free();
 			Marshal.FreeHGlobal((IntPtr)s);
 			Marshal.FreeHGlobal((IntPtr)op);
 		}
 
-		public static TMesh mesh(PriroTraurface* s) { return (TMesh)GCHandle.FromIntPtr(s->mesh).Target; }
+		public static TMesh mesh(PriroTraSurface* s) { return (TMesh)GCHandle.FromIntPtr(s->mesh).Target; }
 
-		public static uint TSpline_getVertCount(PriroTraurface* s) { return (uint)mesh(s).vertCount; }
-		public static uint TSpline_getEdgeCount(PriroTraurface* s) { return (uint)mesh(s).edgeCount; }
-		public static uint TSpline_getFaceCount(PriroTraurface* s) { return (uint)mesh(s).faceCount; }
-		public static uint TSpline_getLinkCount(PriroTraurface* s) { return (uint)(2 * mesh(s).edgeCount); }
+		public static uint TSpline_getVertCount(PriroTraSurface* s) { return (uint)mesh(s).vertCount; }
+		public static uint TSpline_getEdgeCount(PriroTraSurface* s) { return (uint)mesh(s).edgeCount; }
+		public static uint TSpline_getFaceCount(PriroTraSurface* s) { return (uint)mesh(s).faceCount; }
+		public static uint TSpline_getLinkCount(PriroTraSurface* s) { return (uint)(2 * mesh(s).edgeCount); }
 		public static int TopologyManip_getVersion(TopologyManip* op) {
 			return ((TMesh)GCHandle.FromIntPtr(op->mesh).Target).version;
 		}
