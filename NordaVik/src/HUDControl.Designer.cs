@@ -82,7 +82,7 @@ namespace NordaVik {
       this.outerFlow.Name = "outerFlow";
       this.outerFlow.Size = new System.Drawing.Size(32, 408);
       this.outerFlow.TabIndex = 0;
-      this.outerFlow.Layout += new System.Windows.Forms.LayoutEventHandler(this.flowLayoutPanel1_Layout);
+      this.outerFlow.Layout += new System.Windows.Forms.LayoutEventHandler(this.outerFlow_Layout);
       //
       // enabled_check
       //

@@ -199,8 +199,8 @@ namespace NordaVik {
         return;
       }
 
-      string oldinfo = "";
-      string oldmicro = "";
+      string newinfo = "";
+      string newmicro = "";
       var infotypes = new List<string>();
       var infovalues = new List<int>();
 
@@ -212,21 +212,21 @@ namespace NordaVik {
       for (int i = 0; i < infotypes.Count; i++) {
         // Types [Faces] and values [4] give "    Faces:   4\r\n" for the label and "Faces: 4\n"
         // for the micro tooltip. Types stay untranslated here; the micro labels translate them.
-        oldinfo += string.Format("    {0}:   {1}\r\n", infotypes[i], infovalues[i]);
-        oldmicro += string.Format("{0}: {1}\n", infotypes[i], infovalues[i]);
+        newinfo += string.Format("    {0}:   {1}\r\n", infotypes[i], infovalues[i]);
+        newmicro += string.Format("{0}: {1}\n", infotypes[i], infovalues[i]);
       }
 
       // An empty list shows a placeholder. The micro strip is rebuilt here so stale labels vanish
       // even when the label already shows the placeholder and the check below skips.
-      if (oldinfo.Length == 0) {
-        oldinfo = CSManagedGlue.tr("Selection empty");
-        updateMicroSelectionInfo(oldmicro);
+      if (newinfo.Length == 0) {
+        newinfo = CSManagedGlue.tr("Selection empty");
+        updateMicroSelectionInfo(newmicro);
       }
 
       // don't update this unless it's changed, because it screws with the RhinoUI events
-      if (selinfo_text.Text != oldinfo) {
-        selinfo_text.Text = oldinfo;
-        updateMicroSelectionInfo(oldmicro);
+      if (selinfo_text.Text != newinfo) {
+        selinfo_text.Text = newinfo;
+        updateMicroSelectionInfo(newmicro);
       }
     }
 
@@ -293,7 +293,6 @@ namespace NordaVik {
         // Used as an ordered set: only the keys matter, the int values are never read.
         var bset = new SortedDictionary<Guid, int>();
         foreach (MRhinoObject rob in it) {
-          var robref = new MRhinoObjRef(rob);
           var grip = MRhinoGripObject.Cast(rob);
           if (grip == null) {
             Guid id = rob.Attributes().m_uuid;
@@ -308,17 +307,17 @@ namespace NordaVik {
             }
           }
         }
-        double fulballs = 0;
+        double volume = 0;
         foreach (var kv in bset) {
           var orb = new MRhinoObjRef(kv.Key);
           var b = orb.Brep();
           if (b != null) {
             var massprops = new OnMassProperties();
             b.VolumeMassProperties(ref massprops);
-            fulballs += massprops.Volume();
+            volume += massprops.Volume();
           }
         }
-        volume_text.Text = string.Format(CSManagedGlue.tr("Volume: {0}"), fulballs);
+        volume_text.Text = string.Format(CSManagedGlue.tr("Volume: {0}"), volume);
       } catch (Exception) {
         volume_text.Text = string.Format(CSManagedGlue.tr("Volume: {0}"), CSManagedGlue.tr("Error"));
       }
@@ -395,7 +394,7 @@ namespace NordaVik {
       // Setting Value outside the box's Minimum..Maximum throws; the designer leaves this one at
       // the default 0 to 100. A changed value raises ValueChanged, which writes the same number
       // back to the octopus.
-      multiplier_numeric.Value = (decimal)(double)oc.HUDMultiplier;
+      multiplier_numeric.Value = (decimal)oc.HUDMultiplier;
 
       paint_check.Checked = oc.HUDPaintEnabled;
 
@@ -410,7 +409,7 @@ namespace NordaVik {
       }
 
       // The radius box allows 0 to 1000; a radius outside that throws here.
-      softmanip_radius_numeric.Value = (decimal)(double)oc.HUDSoftManipRadius;
+      softmanip_radius_numeric.Value = (decimal)oc.HUDSoftManipRadius;
 
       retopo_check.Checked = oc.HUDRetopoSnapEnabled;
       if (retopo_check.Checked) {
@@ -462,7 +461,7 @@ namespace NordaVik {
     /// otherwise vertically, and the nested panels follow so their groups run along the same axis.
     /// Visibility is reapplied on each pass.
     /// </summary>
-    private void flowLayoutPanel1_Layout(object sender, LayoutEventArgs evt) {
+    private void outerFlow_Layout(object sender, LayoutEventArgs evt) {
       if (Width > Height) {
         outerFlow.FlowDirection = FlowDirection.LeftToRight;
         trs_Flow.FlowDirection = FlowDirection.LeftToRight;

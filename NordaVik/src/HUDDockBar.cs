@@ -37,7 +37,7 @@ namespace NordaVik
         {
             // Closing switches off the HUD only when autoshow is on and octopus() returns an
             // instance; the close itself always proceeds.
-            if ((bool)HUDOptionItem.OptAutoshowHUD && CSManagedGlue.octopus() !=null)
+            if (HUDOptionItem.OptAutoshowHUD && CSManagedGlue.octopus() !=null)
                 CSManagedGlue.octopus().HUDEnabled = false;
             return true;
         }
@@ -45,7 +45,7 @@ namespace NordaVik
         public override void OnDockBarPositionChanged(MRhinoUiDockBar.DockLocation dwNewLocation)
         {
             // The caption button is shown only while the bar floats; any docked location hides it.
-            ShowCaptionButton(MRhinoUiDockBar.caption_button.caption_button_docked, (int)dwNewLocation == (int)DockLocation.dockLocationFloating);
+            ShowCaptionButton(MRhinoUiDockBar.caption_button.caption_button_docked, dwNewLocation == DockLocation.dockLocationFloating);
             base.OnDockBarPositionChanged(dwNewLocation);
         }
     }

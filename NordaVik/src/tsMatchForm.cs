@@ -6,7 +6,7 @@ using System.Windows.Forms;
 namespace NordaVik
 {
 	/// <summary>
-	/// Modal dialog that edits a tsMatchUI in place and reports the chosen action in tsResult.
+	/// Dialog that edits a tsMatchUI in place and reports the chosen action in tsResult.
 	/// </summary>
 	public class tsMatchForm : System.Windows.Forms.Form
 	{
@@ -427,16 +427,16 @@ namespace NordaVik
 			bool G2_avail = (mTSMatchUI.c_available_match_quality > 1);
 			// Tangent scale is enabled when match_quality is 1 or 2, and curvature only when it is
 			// 2. These enabled states are set once, at construction.
-			bool G0_selected = (mTSMatchUI.match_quality >= 1);
-			bool G1_selected = (mTSMatchUI.match_quality >= 2);
+			bool above_G0 = (mTSMatchUI.match_quality >= 1);
+			bool above_G1 = (mTSMatchUI.match_quality >= 2);
 
 			G1_radio.Enabled = G1_avail;
 			G2_radio.Enabled = G2_avail;
 
-			tangent_scale_textbox.Enabled = G0_selected;
-			tangent_scale_label.Enabled = G0_selected;
+			tangent_scale_textbox.Enabled = above_G0;
+			tangent_scale_label.Enabled = above_G0;
 
-			curvature_check.Enabled = G1_selected;
+			curvature_check.Enabled = above_G1;
 
 			falloff_distance_textbox.Enabled = falloff_check.Checked;
 			falloff_distance_label.Enabled = falloff_check.Checked;

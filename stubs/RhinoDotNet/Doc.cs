@@ -89,8 +89,6 @@ namespace RMA.Rhino
   {
     MRhinoObject m_object;
 
-    public MRhinoObjRef(MRhinoObject o) { m_object = o; }
-
     /// <summary>
     /// Refers to the active document's object with this id, or to nothing.
     /// </summary>
