@@ -54,12 +54,11 @@ namespace PriroTraGH
       if (!DA.GetData(2, ref yfaces)) { yfaces = 2; }
       if (!DA.GetData(3, ref zfaces)) { zfaces = 2; }
 
-      Plane pl = bx.Plane;
       Point3d mincorner, maxcorner;
 
       // Corners are remapped into plane space because buildBox takes the plane separately; world
       // coordinates would offset the box twice.
-      pl.RemapToPlaneSpace(bx.PointAt(0, 0, 0), out mincorner);
+      bx.Plane.RemapToPlaneSpace(bx.PointAt(0, 0, 0), out mincorner);
       bx.Plane.RemapToPlaneSpace(bx.PointAt(1, 1, 1), out maxcorner);
 
       PriroTra.Surf surf = PriroTra.Util.buildBox(Convert.toTsPlane(bx.Plane), Convert.toPoint4d(mincorner), Convert.toPoint4d(maxcorner), xfaces, yfaces, zfaces, false, false, false);

@@ -76,7 +76,7 @@ namespace PriroTraGH
 
             // buildCone takes the around count before the vertical count, which is the reverse of
             // the input order; swapping them here would swap the mesh density.
-            PriroTra.Surf ret = (PriroTra.Surf)PriroTra.Util.buildCone(Convert.toTsPlane(basePlane), Convert.toPoint4d(new Point3d(0.0, 0.0, 0.0)), radius, height, aroundFaces, vFaces, false, false, false, 1, false);
+            PriroTra.Surf ret = PriroTra.Util.buildCone(Convert.toTsPlane(basePlane), Convert.toPoint4d(new Point3d(0.0, 0.0, 0.0)), radius, height, aroundFaces, vFaces, false, false, false, 1, false);
 
             // Surfaces that come back invalid are reported and not output.
             if (ret.isValid == false)

@@ -60,11 +60,11 @@ namespace PriroTraGH
                 return;
             }
 
-            double oradius = 0.5;
+            double radius = 0.5;
             double height = 1;
             // A failed read of radius or height ends the solve silently, with no runtime message
             // and no output.
-            if (!DA.GetData<double>(1, ref oradius)) { return; }
+            if (!DA.GetData<double>(1, ref radius)) { return; }
             if (!DA.GetData<double>(2, ref height)) {  return; }
 
             int vFaces = 4;
@@ -85,7 +85,7 @@ namespace PriroTraGH
             Surf zCylinder = Util.buildCylinder(
                         Convert.toTsPlane(basePlane),
                         Convert.toPoint4d(new Point3d(0, 0, 0)),
-                        oradius, height,
+                        radius, height,
                         aFaces, vFaces,
                         false, false, false, false,
                         1, false);

@@ -78,11 +78,11 @@ namespace PriroTraGH
             UVNFrame[] uvn = sInput.getUVNFrames(es.ToArray());
             for (int i = 0; i < es.Count; i++){
                 Edge e = es[i];
-                UVNFrame y = uvn[i];
-                eps.Add(Convert.toPoint3d(y.P));
-                epu.Add(Convert.toVector3d(y.U));
-                epv.Add(Convert.toVector3d(y.V));
-                epn.Add(Convert.toVector3d(y.N));
+                UVNFrame frame = uvn[i];
+                eps.Add(Convert.toPoint3d(frame.P));
+                epu.Add(Convert.toVector3d(frame.U));
+                epv.Add(Convert.toVector3d(frame.V));
+                epn.Add(Convert.toVector3d(frame.N));
                 eindex.Add(e.index);
                 ebrd.Add(e.isOnBorder);
                 eman.Add(e.isManifold);

@@ -64,7 +64,7 @@ namespace PriroTraGH
 			if (!DA.GetData<bool>(2, ref combined)) { combined = true; }
 
 			// All edits are made on a duplicate, so the upstream input surface is never changed.
-			PriroTra.Surf TSobj = (PriroTra.Surf)ghTSpline.Value.duplicate();
+			PriroTra.Surf TSobj = ghTSpline.Value.duplicate();
 
 			// build list of faces to extrude
 			List<PriroTra.Face> faces = new List<PriroTra.Face>();
@@ -72,7 +72,7 @@ namespace PriroTraGH
 			{
 				// Each curve selects the face nearest to its start point. Two curves that start
 				// near the same face add that face twice.
-				PriroTra.Face newFace = (PriroTra.Face)TSobj.getClosestFace(Convert.toPoint4d(c.PointAtStart));
+				PriroTra.Face newFace = TSobj.getClosestFace(Convert.toPoint4d(c.PointAtStart));
 				faces.Add(newFace);
 			}
 			// The extrusion has to happen before the move below, which then displaces the extruded

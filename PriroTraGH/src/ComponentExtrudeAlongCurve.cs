@@ -95,10 +95,9 @@ namespace PriroTraGH
                 firstTopo.Add(new Topo(outputSurface, outputSurface.getClosestFace(Convert.toPoint4d(currentCurve.PointAtStart)).index, Topo.TopoType.T_FACE));
 
                 // create a pointer to the native curve
-                IntPtr nativeCurvePointer = System.IntPtr.Zero;
                 // This is a const pointer to the curve's native geometry; it is only used for the
                 // call that follows and is not kept.
-                nativeCurvePointer = Rhino.Runtime.Interop.NativeGeometryConstPointer(currentCurve);
+                IntPtr nativeCurvePointer = Rhino.Runtime.Interop.NativeGeometryConstPointer(currentCurve);
 
                     // Use extrudeAlongCurve
                     Util.extrudeAlongCurve(outputSurface, firstTopo, currentSegment, nativeCurvePointer);

@@ -144,7 +144,7 @@ namespace PriroTraGH
 
             // Empty arrays reach pipeSurface for inputs that were not given or were cleared. The
             // 0.01 is a fixed argument that no input can change.
-            PriroTra.Surf ret = (PriroTra.Surf) PriroTra.Util.pipeSurface(curves, def_rad, 0.01, def_jnt, curveSegs.ToArray(), endRots.ToArray(), endRads.ToArray(), endPcts.ToArray());
+            PriroTra.Surf ret = PriroTra.Util.pipeSurface(curves, def_rad, 0.01, def_jnt, curveSegs.ToArray(), endRots.ToArray(), endRads.ToArray(), endPcts.ToArray());
 
             // An invalid result produces a warning and no output.
             if (ret.isValid == false)

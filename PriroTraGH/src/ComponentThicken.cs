@@ -64,9 +64,9 @@ namespace PriroTraGH
       // untouched.
       PriroTra.Surf outSurf = inObj.Value.duplicate();
 
-      PriroTra.BaseUtil.ThickenEdgeType _creased = creased ? PriroTra.BaseUtil.ThickenEdgeType.CreasedThickenEdgeType : PriroTra.BaseUtil.ThickenEdgeType.UncreasedThickenEdgeType;
-      if (useOff) { PriroTra.BaseUtil.thickenSurface(outSurf, off, _creased); }
-      else { PriroTra.BaseUtil.thickenSurface(outSurf, Convert.toPoint4d(offv), _creased); }
+      PriroTra.BaseUtil.ThickenEdgeType edgeType = creased ? PriroTra.BaseUtil.ThickenEdgeType.CreasedThickenEdgeType : PriroTra.BaseUtil.ThickenEdgeType.UncreasedThickenEdgeType;
+      if (useOff) { PriroTra.BaseUtil.thickenSurface(outSurf, off, edgeType); }
+      else { PriroTra.BaseUtil.thickenSurface(outSurf, Convert.toPoint4d(offv), edgeType); }
 
       TSplineGoo outObj = new TSplineGoo(outSurf);
       DA.SetData(0, outObj);

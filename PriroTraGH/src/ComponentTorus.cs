@@ -80,7 +80,7 @@ namespace PriroTraGH
 
             // The radii and span counts go through unchecked, so zero or negative values are left
             // for buildTorus to accept or reject.
-            PriroTra.Surf ret = (PriroTra.Surf)PriroTra.Util.buildTorus(Convert.toTsPlane(basePlane), Convert.toPoint4d(new Point3d(0.0, 0.0, 0.0)), inner, outer, innerSpans, outerSpans, false, false, false, false, 1, false);
+            PriroTra.Surf ret = PriroTra.Util.buildTorus(Convert.toTsPlane(basePlane), Convert.toPoint4d(new Point3d(0.0, 0.0, 0.0)), inner, outer, innerSpans, outerSpans, false, false, false, false, 1, false);
 
             // An invalid result produces a warning and no output, instead of passing a broken
             // surface downstream.

@@ -147,7 +147,7 @@ namespace PriroTraGH {
                     Brep brep = Brep.TryConvertBrep(Rhino.Runtime.Interop.CreateFromNativePointer(ptr));
                     if (brep != null && brep.IsValid) {
                         GH_Surface ghs = new GH_Surface();
-                        ghs.Value = (Brep)brep;
+                        ghs.Value = brep;
                         object obj = ghs;
                         target = (T)obj;
                         return true;
@@ -160,7 +160,7 @@ namespace PriroTraGH {
                     Brep brep = Brep.TryConvertBrep(Rhino.Runtime.Interop.CreateFromNativePointer(ptr));
                     if (brep != null && brep.IsValid) {
                         GH_Brep ghb = new GH_Brep();
-                        ghb.Value = (Brep)brep;
+                        ghb.Value = brep;
                         object obj = ghb;
                         target = (T)obj;
                         return true;
