@@ -24,7 +24,7 @@ namespace TSConnect
 		double tangent_scale { get; set; }
 		double curv_param_weight { get; set; }
 		/// <summary>
-		/// Integer setting alongside match_quality, which is also an int.
+		/// The highest continuity the dialog offers: 0 for G0 only, 1 up to G1, 2 up to G2.
 		/// </summary>
 		int c_available_match_quality { get; set; }
 

@@ -6,7 +6,7 @@ namespace PriroTra {
 		/// <summary>
 		/// True if this surf is valid AKA it hasn't been deleted by the user.
 		/// </summary>
-		public abstract bool isValid { [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] get; }
+		public abstract bool isValid { [return: MarshalAs(UnmanagedType.U1)] get; }
 		
 		/// <summary>
 		/// Duplicates this surface, returning a new Surf.
